@@ -1,0 +1,9 @@
+namespace BraroTra.Dapper
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    public class ProcedureStatusObject
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Model.Manifacturing
+{
+    /// <summary>
+    /// Secondary resource; it adds nothing to the base class.
+    /// </summary>
+    public class WorkItemSecResource : WorkerItemResource
+    {
+
+    }
+}

@@ -1,0 +1,33 @@
+namespace Model.Wine
+{
+    /// <summary>
+    /// Represents the table WocIdent in pantheon. Used in applo mobile app -  work task for wine "Add, Edit and Right Click Edit" when is task Bottling. 
+    /// </summary>
+    public class WineIdent
+    {
+        /// <summary>
+        /// Main pantheon key.
+        /// </summary>
+        public int anQId { get; set; }
+
+        /// <summary>
+        /// Identificator counter number.
+        /// </summary>
+        public int anNo { get; set; }
+
+        /// <summary>
+        /// Identificator caption.
+        /// </summary>
+        public string acCaption { get; set; }
+        
+        /// <summary>
+        /// Identificator description.
+        /// </summary>
+        public string acDescr { get; set; }
+
+        /// <summary>
+        /// Help context.
+        /// </summary>
+        public int anHelpContext { get; set; }
+    }
+}
