@@ -23,7 +23,8 @@ namespace Model
             Blocked = 4,
             Conflict = 5,
             Tampered = 6,
-            OverLimit = 7
+            OverLimit = 7,
+            NoLicense = 8
         }
 
         /// <summary>
@@ -36,7 +37,11 @@ namespace Model
             /// rather than reuse existing ones.
             /// </summary>
             UNKNOWN = 0, PAFK = 1, PAFE = 2, PAFD = 3, PAFN = 4, PAFG = 5, PAFC = 6, PAFJ = 7, PAFI = 8, PAFB = 9, PAMF = 10,
-            PAVC = 11, PAVM = 12, PACS = 13, PAMB = 14, PA2S = 15
+            PAVC = 11, PAVM = 12, PACS = 13, PAMB = 14, PA2S = 15,
+            // The descriptive names the licence check switches on, one for each code above.
+            Unknown = UNKNOWN, Wine = PAFK, Wineyard = PAFE, Vegetables = PAFD, Pigs = PAFN, CattleAndHoofed = PAFG, Orchard = PAFC,
+            Chickens = PAFJ, GoatsAndSheeps = PAFI, Agriculture = PAFB, PantheonMF = PAMF, PantheonVetClient = PAVC,
+            PantheonVetMaster = PAVM, PantheonConnector = PACS, MeteoBlue = PAMB, Sentinel = PA2S
         }
 
         /// <summary>
@@ -65,7 +70,10 @@ namespace Model
             DEMO = 1,
             PARA = 2,
             PARC = 3,
-            PARF = 4
+            PARF = 4,
+            Demo = DEMO,
+            System = 5,
+            Farm = 6
         };
 
         /// <summary>
@@ -88,7 +96,7 @@ namespace Model
             /// No explicit numbers are given, so HR = 0 and SI = 1, and reordering the members
             /// swaps them.
             /// </summary>
-            HR, SI
+            HR, SI, W, L
         }
     }
 

@@ -40,7 +40,12 @@ namespace Model.Manifacturing
             ACT,
             LBR,
             TNK,
-            NONE
+            NONE,
+            // The names ManifacturingBL switches on: the ATT, ACT and worker (LBR) slots, and no group.
+            AuttoGroup = ATT,
+            Machine = ACT,
+            Worker = LBR,
+            Unknown = NONE
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
 using Model;
-using Model.LicenseData;
-using Model.RegFarm;
-using Model.Reports.Eltiag_media_system;
-using Model.Reports.Invoice;
+using static Model.LicenseData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

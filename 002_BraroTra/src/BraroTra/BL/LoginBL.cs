@@ -106,7 +106,7 @@ namespace BraroTra.BL
 		}
 		private void SetSelectedDatabase()//this is called after listOfDatabases is filaed
 		{
-			if (listOfDatabases.IEnumerableIsNullOrEmpty() || selectedDatabaseId == null)
+			if (listOfDatabases.IsNullOrEmpty() || selectedDatabaseId == null)
 			{
 				return;
 			}

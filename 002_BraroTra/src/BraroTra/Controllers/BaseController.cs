@@ -16,13 +16,13 @@ namespace BraroTra.Controllers
         protected UserConnectionData sessionClassNew;
 
         public void CreateResults(object list, Type typ, ref Model.ReturnClass rc, int? page = null, int? results = null,
-            string timeToSync = null)
+            string syncTime = null)
         {
             rc.totalResults = ((dynamic)list).Count;
 
-            if (timeToSync != null)
+            if (syncTime != null)
             {
-                rc.syncDateTime = timeToSync;
+                rc.syncDateTime = syncTime;
             }
 
             if (page != null && results != null)

@@ -4,7 +4,6 @@ using System.Runtime.Remoting.Contexts;
 using System.Web.Http;
 using System.Web.Http.Description;
 using Common;
-using Common.PushNotifications;
 using Dapper;
 using Model;
 using System.Data.SqlClient;

@@ -1,6 +1,7 @@
 using Common;
 using Dapper;
 using Model;
+using BraroTra.Repository;
 using Model.RemoteSupport;
 using System;
 using System.Configuration;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Description;
-using BraroTra.Attributes;
 using BraroTra.Repository;
 using Model;
 using VetWebApi.Attributes;

@@ -1,10 +1,7 @@
 using Dapper;
-using BraroTra.DAL;
-using BraroTra.Helpers;
 using BraroTra.Repository;
 using Model;
-using Model.LicenseData;
-using Model.RegFarm;
+using static Model.LicenseData;
 using Model.Weather;
 using System;
 using System.Collections.Generic;
@@ -14,10 +11,7 @@ using VetWebApi.Models;
 using WebActivatorEx;
 using VetWebApi.Attributes;
 using System.Web.Http.Description;
-using Model.TransactionFiles;
 using System.Net.Http;
-using System.Data.Entity.Validation;
-using VetWebApi.Helpers;
 
 namespace BraroTra.Controllers.GPS
 {

@@ -1,5 +1,3 @@
-using BraroTra.Attributes;
-using BraroTra.AuthenticationFilters;
 using BraroTra.Repository;
 using Model;
 using System;

@@ -1,5 +1,4 @@
 using Dapper;
-using Model.Common;
 using Model.GPS;
 using System;
 using System.Collections.Generic;

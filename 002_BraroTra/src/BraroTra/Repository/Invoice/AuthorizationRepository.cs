@@ -1,6 +1,4 @@
 using Dapper;
-using Model.Common;
-using Model.Invoice;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

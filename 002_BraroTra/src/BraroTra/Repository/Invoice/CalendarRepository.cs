@@ -1,7 +1,5 @@
 using Dapper;
 using Model.Calendar;
-using Model.Common;
-using Model.Invoice;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
