@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -40,10 +41,11 @@ namespace Tests
             var start = new ProcessStartInfo(Path.Combine(Root, "start.sh"), "api") { UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables["RUN_DIR"] = RunDir;
             start.EnvironmentVariables["WEB_ROOT"] = webRoot;
-            start.EnvironmentVariables["SQL_PORT"] = "";
+            start.EnvironmentVariables["SQL_PORT"] = SqlPort.ToString();
             start.EnvironmentVariables["API_PORT"] = ApiPort.ToString();
             start.EnvironmentVariables["FASTCGI_PORT"] = FreePort().ToString();
-            start.EnvironmentVariables["SQL_SEEDS"] = Path.Combine(Root, "stubs", "SqlServer", "seed.sql") + " " + Path.Combine(Root, "tests", "data", "seed.sql");
+            start.EnvironmentVariables["SQL_SEEDS"] = string.Join(" ", new[] { Path.Combine(Root, "stubs", "SqlServer", "seed.sql") }
+                .Concat(Directory.GetFiles(Path.Combine(Root, "tests", "data"), "*.sql").OrderBy(f => f)));
             host = Process.Start(start);
             host.OutputDataReceived += (s, e) => { };
             host.BeginOutputReadLine();

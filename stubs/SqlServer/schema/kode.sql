@@ -1,0 +1,1 @@
+CREATE TABLE AvtorizPartner (Jezik varchar, TelbeViaSubjekt varchar, SerialNo varchar);

@@ -1,1 +1,0 @@
--- Test data of the tests' stand-in data folder, applied after stubs/SqlServer/seed.sql.
