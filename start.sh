@@ -1,9 +1,10 @@
 #!/usr/bin/env bash
 # Starts a part of the project in the foreground (stopped with Ctrl+C):
-#   ./start.sh api           the SQL Server stand-in, then the web API (fastcgi-mono-server4 behind nginx) on 127.0.0.1:9009
+#   ./start.sh api           the SQL Server stand-in and the code-list service stand-in, then the web API (fastcgi-mono-server4 behind nginx) on 127.0.0.1:9009
 #   ./start.sh controlpanel  the control panel (under Xvfb when there is no display)
 # Settings from the environment: API_PORT (9009), FASTCGI_PORT (9010), SQL_PORT (1433; empty: no stand-in is started),
 # SQL_SEEDS (seed files of a new stand-in data folder; default stubs/SqlServer/seed.sql),
+# CODELIST_PORT (9011, the port of Web.config's CodeListServiceAddress; empty: no code-list service stand-in is started),
 # RUN_DIR (.run: registry, stand-in data, nginx files), WEB_ROOT (002_BraroTra), MONO_REGISTRY_PATH (RUN_DIR/registry).
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
@@ -11,6 +12,7 @@ RUN_DIR=${RUN_DIR:-$root/.run}
 API_PORT=${API_PORT:-9009}
 FASTCGI_PORT=${FASTCGI_PORT:-9010}
 SQL_PORT=${SQL_PORT-1433}
+CODELIST_PORT=${CODELIST_PORT-9011}
 WEB_ROOT=${WEB_ROOT:-$root/002_BraroTra}
 export MONO_REGISTRY_PATH=${MONO_REGISTRY_PATH:-$RUN_DIR/registry} MONO_IOMAP=all
 mkdir -p "$RUN_DIR/nginx" "$MONO_REGISTRY_PATH"
@@ -22,6 +24,10 @@ api)
   if [ -n "$SQL_PORT" ]; then
     seeds=(); for seed in ${SQL_SEEDS:-}; do seeds+=(--seed "$seed"); done
     dotnet "$root/stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll" --port "$SQL_PORT" --data "$RUN_DIR/sqldata" "${seeds[@]}" &
+    pids+=($!)
+  fi
+  if [ -n "$CODELIST_PORT" ]; then
+    dotnet "$root/stubs/CodeListService/bin/Debug/net10.0/CodeListService.dll" --port "$CODELIST_PORT" &
     pids+=($!)
   fi
   export TMPDIR="$RUN_DIR/tmp"; mkdir -p "$TMPDIR"

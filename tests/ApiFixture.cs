@@ -24,7 +24,7 @@ namespace Tests
         public static readonly string Root = FindRoot();
         public const string User = "farmer", Password = "Farmer2026";
         public readonly string RunDir = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
-        public readonly int SqlPort = FreePort(), ApiPort = FreePort();
+        public readonly int SqlPort = FreePort(), ApiPort = FreePort(), CodeListPort = FreePort();
         private readonly Process host;
 
         public ApiFixture()
@@ -33,7 +33,7 @@ namespace Tests
             Directory.CreateDirectory(webRoot);
             File.Copy(Path.Combine(Root, "002_BraroTra", "Global.asax"), Path.Combine(webRoot, "Global.asax"));
             File.WriteAllText(Path.Combine(webRoot, "Web.config"), File.ReadAllText(Path.Combine(Root, "002_BraroTra", "Web.config"))
-                .Replace("127.0.0.1,1433", "127.0.0.1," + SqlPort));
+                .Replace("127.0.0.1,1433", "127.0.0.1," + SqlPort).Replace("127.0.0.1:9011", "127.0.0.1:" + CodeListPort));
             Process.Start("ln", $"-s \"{Path.Combine(Root, "002_BraroTra", "bin")}\" \"{Path.Combine(webRoot, "bin")}\"").WaitForExit();
 
             SaveRegistrySettings("127.0.0.1," + SqlPort, User);
@@ -44,6 +44,7 @@ namespace Tests
             start.EnvironmentVariables["SQL_PORT"] = SqlPort.ToString();
             start.EnvironmentVariables["API_PORT"] = ApiPort.ToString();
             start.EnvironmentVariables["FASTCGI_PORT"] = FreePort().ToString();
+            start.EnvironmentVariables["CODELIST_PORT"] = CodeListPort.ToString();
             start.EnvironmentVariables["SQL_SEEDS"] = string.Join(" ", new[] { Path.Combine(Root, "stubs", "SqlServer", "seed.sql") }
                 .Concat(Directory.GetFiles(Path.Combine(Root, "tests", "data"), "*.sql").OrderBy(f => f)));
             host = Process.Start(start);

@@ -43,6 +43,6 @@ namespace Model
         /// <summary>
         /// Parcel No.
         /// </summary>
-        public string anSecNo { get; set; }
+        public string anSeqNo { get; set; }
     }
 }

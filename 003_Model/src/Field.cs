@@ -29,5 +29,18 @@ namespace Model
         /// Munisipality Code.
         /// </summary>
         public string acMunicipCode { get; set; }
+
+        /// <summary>
+        /// Geometry as well-known text.
+        /// </summary>
+        public string acGeometry { get; set; }
+
+        public decimal? anLatitude { get; set; }
+        public decimal? anLongitude { get; set; }
+
+        /// <summary>
+        /// Name of the field's subject.
+        /// </summary>
+        public string acName2 { get; set; }
     }
 }

@@ -43,8 +43,8 @@ namespace Model
         public string acClassifGrape { get; set; }
         public string acClassifWine { get; set; }
         public string acSetOfItemNutrition { get; set; }
-        public string acMealClassif { get; set; }
-        public string acMealClassif2 { get; set; }
+        public string acNutriClassif { get; set; }
+        public string acNutriClassif2 { get; set; }
         public string acClassifWineBottled { get; set; }
         public string acClassifWineMust { get; set; }
         public string acClassifWineMustBottled { get; set; }

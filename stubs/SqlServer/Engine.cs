@@ -275,6 +275,8 @@ partial class Session
         foreach (var (n, id) in Srv.Dbs()) { pn.Value = n; pi.Value = id; cmd.ExecuteNonQuery(); }
     }
 
+    public object Peek(string v) => V.GetValueOrDefault(v);
+
     object Lookup(string v)
     {
         switch (v)
@@ -315,6 +317,7 @@ partial class Session
                 var vals = rows.Select(x => x[i]);
                 var t = ColType.FromDecl(decls[i]);
                 if (t == null || !vals.All(t.Accepts)) t = ColType.Infer(vals);
+                if (rw.CharCols.Contains(i)) t = new(CK.NVar, 4000);
                 var nm = r.GetName(i); if (nm.StartsWith("__noname")) nm = "";
                 cols.Add((nm, t));
             }

@@ -77,7 +77,7 @@ partial class Session
                     var a = SplitTop(t.Skip(1).ToList());
                     throw new SqlErr(Convert.ToInt32(Eval(a[0])), Val.Str(Eval(a[1])), 16, (byte)Convert.ToInt32(Eval(a[2])));
                 }
-            case "MERGE": throw new SqlErr(50000, "MERGE is not supported by the stand-in yet.");
+            case "MERGE": Dml(Merge(t)); return;
         }
         Dml(t);
     }
@@ -92,6 +92,29 @@ partial class Session
         if (cmd == 0xC6) { decl.Clear(); return; }
         rowcount = Math.Max(0, n);
         if (cmd != 0) Out.Done(DoneTok, (NoCount ? 0 : 0x10) | 0x01, cmd, rowcount);
+    }
+
+    // MERGE [INTO] t [AS] a USING (<select>) [AS] s [(cols)] ON <cond> WHEN NOT MATCHED [BY TARGET] THEN INSERT (cols) VALUES (vals)
+    //   ->  WITH s [(cols)] AS (<select>) INSERT INTO t (cols) SELECT vals FROM s WHERE NOT EXISTS (SELECT 1 FROM t AS a WHERE <cond>)
+    static List<Tok> Merge(List<Tok> t)
+    {
+        int i = t[1].Is("INTO") ? 2 : 1, us = Depth0(t, x => x.Is("USING"), i);
+        var target = t.GetRange(i, us - i); if (target.Count > 1 && target[^2].Is("AS")) target.RemoveAt(target.Count - 2);
+        bool aliased = target.Count > 1 && target[^1].IsName && !target[^2].IsOp(".");
+        var table = aliased ? target.Take(target.Count - 1).ToList() : target; var alias = target[^1];
+        int close = us + 1; for (int d = 0; close < t.Count; close++) if (t[close].IsOp("(")) d++; else if (t[close].IsOp(")") && --d == 0) break;
+        int on = Depth0(t, x => x.Is("ON"), close + 1);
+        int when = Depth0(t, x => x.Is("WHEN"), on + 1), then = Depth0(t, x => x.Is("THEN"), when + 1), vals = Depth0(t, x => x.Is("VALUES"), then + 1);
+        var shape = Lexer.Emit(t.GetRange(when, then - when)).ToUpperInvariant().Replace(" ", "");
+        if (!t[us + 1].IsOp("(") || (shape != "WHENNOTMATCHED" && shape != "WHENNOTMATCHEDBYTARGET") || !t[then + 1].Is("INSERT") || vals < 0 || Depth0(t, x => x.Is("WHEN"), then + 1) >= 0)
+            throw new SqlErr(50000, "The stand-in's MERGE takes only USING (<select>) ... WHEN NOT MATCHED [BY TARGET] THEN INSERT (...) VALUES (...).");
+        var source = t.GetRange(close + 1, on - close - 1).Where(x => !x.Is("AS")).ToList();
+        var r = new List<Tok> { W("WITH") }; r.AddRange(source); r.Add(W("AS")); r.AddRange(t.GetRange(us + 1, close - us));
+        r.AddRange(new[] { W("INSERT"), W("INTO") }); r.AddRange(table); r.AddRange(t.GetRange(then + 2, vals - then - 2));
+        r.Add(W("SELECT")); r.AddRange(t.Skip(vals + 2).Take(t.Count - vals - 3)); r.Add(W("FROM")); r.Add(source[0]);
+        r.AddRange(new[] { W("WHERE"), W("NOT"), W("EXISTS"), new Tok(TK.Op, "("), W("SELECT"), new Tok(TK.Num, "1"), W("FROM") });
+        r.AddRange(table); r.Add(W("AS")); r.Add(alias); r.Add(W("WHERE")); r.AddRange(t.GetRange(on + 1, when - on - 1)); r.Add(new Tok(TK.Op, ")"));
+        return r;
     }
 
     static int Depth0(List<Tok> t, Func<Tok, bool> f, int from = 0)
@@ -203,8 +226,50 @@ partial class Session
             int li = t.FindIndex(x => x.Is("LOGIN"));
             Srv.CreateUser(li > 0 ? t[li + 1].T : t[i + 1].T, Db); return;
         }
-        if (what is "PROCEDURE" or "PROC" or "FUNCTION" or "TRIGGER") return;
+        if (what == "TRIGGER") { CreateTrigger(t, i + 1); return; }
+        if (what is "PROCEDURE" or "PROC" or "FUNCTION") return;
         decl.Clear(); Run(t);
+    }
+
+    static readonly HashSet<string> AfterTable = new(StringComparer.OrdinalIgnoreCase) { "WHERE", "JOIN", "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "OUTER", "ON", "GROUP", "ORDER", "HAVING", "UNION", "EXCEPT", "INTERSECT" };
+
+    // CREATE TRIGGER name ON table {AFTER|FOR} event[, event] AS [BEGIN] INSERT/UPDATE/DELETE/SELECT ... [END]  ->  a SQLite
+    // trigger per event (name, or name_EVENT for several), in which the pseudo-tables inserted and deleted are the row's NEW and OLD.
+    void CreateTrigger(List<Tok> t, int i)
+    {
+        int on = t.FindIndex(i, x => x.Is("ON")), ev = t.FindIndex(on, x => x.Is("AFTER") || x.Is("FOR")), asi = t.FindIndex(ev, x => x.Is("AS"));
+        var name = t[on - 1].T; var table = new Rewriter(this).Names(t.GetRange(on + 1, ev - on - 1))[^1].T;
+        var events = t.GetRange(ev + 1, asi - ev - 1).Where(x => x.IsName).Select(x => x.U).ToList();
+        var cols = new List<string>();
+        using (var cmd = C.CreateCommand()) { cmd.CommandText = $"PRAGMA table_info(\"{table}\")"; using var r = cmd.ExecuteReader(); while (r.Read()) cols.Add(r.GetString(1)); }
+        var body = new Parser(t.Skip(asi + 1).ToList()).Batch();
+        if (body.Count == 1 && body[0] is Blk b) body = b.L;
+        var sql = new List<string>();
+        foreach (var e in events)
+        {
+            var stmts = new List<string>();
+            foreach (var st in body)
+            {
+                if (st is not Simple s || !(s.T[0].Is("INSERT") || s.T[0].Is("UPDATE") || s.T[0].Is("DELETE") || s.T[0].Is("SELECT"))) continue;
+                var x = new List<Tok>();
+                for (int k = 0; k < s.T.Count; k++)
+                {
+                    var p = s.T[k];
+                    if (!(p.Is("inserted") || p.Is("deleted")) || !(s.T[k - 1].Is("FROM") || s.T[k - 1].Is("JOIN"))) { x.Add(p); continue; }
+                    var row = p.Is("inserted") ? (e == "DELETE" ? null : "NEW") : (e == "INSERT" ? null : "OLD");
+                    x.AddRange(Lexer.Lex("(SELECT " + string.Join(", ", cols.Select(c => (row == null ? "NULL" : row + ".\"" + c + "\"") + " AS \"" + c + "\"")) + (row == null ? " WHERE 0)" : ")")));
+                    if (!(k + 1 < s.T.Count && (s.T[k + 1].Is("AS") || s.T[k + 1].K == TK.QId || s.T[k + 1].K == TK.Word && !AfterTable.Contains(s.T[k + 1].T)))) { x.Add(W("AS")); x.Add(new Tok(TK.QId, p.T)); }
+                }
+                var rw = new Rewriter(this); stmts.Add(rw.Sql(Transform(x)));
+                if (rw.Vars.Count > 0) throw new SqlErr(50000, "The stand-in's triggers take no variables.");
+            }
+            sql.Add($"CREATE TRIGGER \"{name}{(events.Count > 1 ? "_" + e : "")}\" AFTER {e} ON \"{table}\" BEGIN {string.Join("; ", stmts)}; END");
+        }
+        decl.Clear();
+        try { foreach (var s in sql) X(s); }
+        catch (Microsoft.Data.Sqlite.SqliteException e) when (e.Message.Contains("already exists"))
+        { throw new SqlErr(2714, $"There is already an object named '{name}' in the database."); }
+        catch (Microsoft.Data.Sqlite.SqliteException e) { throw Map(e, string.Join("; ", sql)); }
     }
 
     void CreateTable(List<Tok> t, int i)
@@ -217,7 +282,7 @@ partial class Session
         int q = p, d = 0; for (; q < t.Count; q++) { if (t[q].IsOp("(")) d++; else if (t[q].IsOp(")") && --d == 0) break; }
         var defs = SplitTop(t.GetRange(p + 1, q - p - 1));
         bool identity = defs.Any(x => x.Any(y => y.Is("IDENTITY")));
-        var outp = new List<string>(); var rv = new List<string>(); bool timeChg = false;
+        var outp = new List<string>(); var rv = new List<string>(); bool timeChg = false; var cols = new List<string>();
         foreach (var def in defs)
         {
             var d0 = def[0];
@@ -226,7 +291,7 @@ partial class Session
                 if (d0.Is("INDEX") || identity && def.Any(x => x.Is("PRIMARY"))) continue;
                 outp.Add(Lexer.Emit(rw.Names(Clean(def)))); continue;
             }
-            var col = d0.T; int j = 1;
+            var col = d0.T; int j = 1; cols.Add(col);
             string type = "nvarchar";
             if (j < def.Count && def[j].IsName && !def[j].Is("AS"))
             {
@@ -275,7 +340,7 @@ partial class Session
                 var sets = new List<string>();
                 foreach (var c in rv) sets.Add($"\"{c}\" = (SELECT v FROM __dbts)");
                 if (timeChg) sets.Add(ev == "INSERT" ? $"adTimeChg = ifnull(NEW.adTimeChg, {Now})" : $"adTimeChg = CASE WHEN NEW.adTimeChg IS OLD.adTimeChg THEN {Now} ELSE NEW.adTimeChg END");
-                sql += $"; CREATE TRIGGER {sc}\"trg_{plain}_{ev}\" AFTER {ev} ON \"{plain}\" BEGIN {(rv.Count > 0 ? "UPDATE __dbts SET v = v + 1; " : "")}UPDATE \"{plain}\" SET {string.Join(", ", sets)} WHERE rowid = NEW.rowid; END";
+                sql += $"; CREATE TRIGGER {sc}\"trg_{plain}_{ev}\" AFTER {ev}{(ev == "UPDATE" ? " OF " + string.Join(", ", cols.Where(c => !rv.Contains(c) && !c.Equals("adTimeChg", StringComparison.OrdinalIgnoreCase)).Select(c => $"\"{c}\"")) : "")} ON \"{plain}\" BEGIN {(rv.Count > 0 ? "UPDATE __dbts SET v = v + 1; " : "")}UPDATE \"{plain}\" SET {string.Join(", ", sets)} WHERE rowid = NEW.rowid; END";
             }
         }
         decl.Clear();

@@ -139,6 +139,7 @@ class Rewriter
     readonly Session s;
     public HashSet<string> Vars = new();
     public bool UsesSysDb;
+    public HashSet<int> CharCols = new(); // result columns that are a CAST/CONVERT to a character type
     public Rewriter(Session s) { this.s = s; }
 
     static readonly HashSet<string> KW = new(StringComparer.OrdinalIgnoreCase) {
@@ -208,6 +209,10 @@ class Rewriter
             }
             if (parts[^1] == null) { parts.RemoveAt(parts.Count - 1); j--; }
             i = j - 1;
+            // inline table-valued function: FROM/JOIN f(args) -> (its SELECT, the arguments in place of its parameters)
+            if (r.Count > 0 && (r[^1].Is("FROM") || r[^1].Is("JOIN")) && j < t.Count && t[j].IsOp("(") && parts[^1] != null
+                && s.Srv.FuncFile(parts[^1].T) is string tvf && Inline(tvf, t, ref i) is List<Tok> body)
+            { r.Add(O("(")); r.AddRange(Names(body)); r.Add(O(")")); continue; }
             if (parts.Count == 1)
             {
                 if (x.Is("CURRENT_TIMESTAMP")) { r.AddRange(new[] { W("getdate"), O("("), O(")") }); continue; }
@@ -245,6 +250,35 @@ class Rewriter
         return r;
     }
 
+    // The SELECT of functions/<name>.sql when it is "CREATE FUNCTION name(@p type, ...) RETURNS TABLE AS RETURN (SELECT ...)",
+    // with the call's arguments (t from i + 1: "(args)", i ends on its ")") in place of the parameters; else null.
+    static List<Tok> Inline(string file, List<Tok> t, ref int i)
+    {
+        var f = Lexer.Lex(File.ReadAllText(file));
+        int rt = f.FindIndex(x => x.Is("RETURNS"));
+        if (rt < 0 || rt + 1 >= f.Count || !f[rt + 1].Is("TABLE")) return null;
+        var ps = f.Take(rt).Where(x => x.K == TK.Var).Select(x => x.T).ToList();
+        var body = f.Skip(f.FindIndex(rt, x => x.Is("AS")) + 1).ToList();
+        if (body.Count > 0 && body[0].Is("RETURN")) body.RemoveAt(0);
+        while (body.Count > 0 && body[^1].IsOp(";")) body.RemoveAt(body.Count - 1);
+        if (body.Count > 1 && body[0].IsOp("(") && body[^1].IsOp(")")) body = body.GetRange(1, body.Count - 2);
+        var args = new List<List<Tok>> { new() }; int d = 0, k = i + 2;
+        for (; k < t.Count; k++)
+        {
+            if (t[k].IsOp("(")) d++; else if (t[k].IsOp(")") && d-- == 0) break;
+            if (d == 0 && t[k].IsOp(",")) args.Add(new()); else args[^1].Add(t[k]);
+        }
+        i = k;
+        var r = new List<Tok>();
+        foreach (var x in body)
+        {
+            int p = x.K == TK.Var ? ps.FindIndex(n => n.Equals(x.T, StringComparison.OrdinalIgnoreCase)) : -1;
+            if (p < 0 || p >= args.Count) { r.Add(x); continue; }
+            r.Add(O("(")); r.AddRange(args[p]); r.Add(O(")"));
+        }
+        return r;
+    }
+
     static readonly Dictionary<string, string> Rename = new(StringComparer.OrdinalIgnoreCase)
     {
         ["ISNULL"] = "ifnull", ["LEFT"] = "tleft", ["RIGHT"] = "tright", ["SCOPE_IDENTITY"] = "last_insert_rowid",
@@ -260,6 +294,11 @@ class Rewriter
         {
             if (seq[i] is not Grp g) continue;
             Pass(g.It, false);
+            // CASE @bit WHEN 'true' / 'false': the string converts to bit, as in T-SQL
+            if (g.Case && g.It.Count > 3 && g.It[1] is Tok cv && cv.K == TK.Var && s.Peek(cv.T) is long)
+                for (int k = 2; k + 1 < g.It.Count; k++)
+                    if (g.It[k] is Tok wk && wk.Is("WHEN") && g.It[k + 1] is Tok bs && bs.K == TK.Str && (bs.T.Equals("true", StringComparison.OrdinalIgnoreCase) || bs.T.Equals("false", StringComparison.OrdinalIgnoreCase)))
+                        g.It[k + 1] = new Tok(TK.Num, bs.T.Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
             if (g.Case || i == 0 || seq[i - 1] is not Tok f || f.K != TK.Word) continue;
             var fu = f.U;
             if (fu is "CAST" or "TRY_CAST")
@@ -279,6 +318,12 @@ class Rewriter
             }
             else if (fu is "DATEADD" or "DATEDIFF" or "DATEPART" or "DATENAME" or "DATEDIFF_BIG" or "DATETRUNC" && g.It.Count > 0 && g.It[0] is Tok p && p.K == TK.Word)
                 g.It[0] = new Tok(TK.Str, p.T.ToLowerInvariant());
+            else if (fu is "YEAR" or "MONTH" or "DAY")
+            {
+                // an int with INTEGER affinity, so that a string compared with it is converted as in T-SQL ('20'+'26' = YEAR(...))
+                var w = new Grp(); w.It.AddRange(new object[] { W(fu.ToLowerInvariant()), g, W("AS"), W("INTEGER") });
+                seq[i - 1] = W("CAST"); seq[i] = w; continue;
+            }
             if (Rename.TryGetValue(f.T, out var nn)) seq[i - 1] = W(nn);
         }
         ValuesAlias(seq);
@@ -351,6 +396,11 @@ class Rewriter
             while (b < seq.Count && !(seq[b] is Tok e && (e.K == TK.Word && ListEnd.Contains(e.T) || e.IsOp(";")))) b++;
             var items = Split(seq.GetRange(a, b - a));
             bool name = top && first; first = false;
+            if (name && !items.Any(x => x.Count > 0 && x[^1] is Tok xs && xs.IsOp("*")))
+                for (int k = 0; k < items.Count; k++)
+                    if (items[k].Count >= 2 && items[k][0] is Tok fc && fc.Is("tcast") && items[k][1] is Grp cg && Split(cg.It) is var ps && ps.Count >= 2
+                        && ps[1] is [Tok ct] && ct.K == TK.Str && ct.T.ToLowerInvariant().TrimStart('n') is var ty && (ty.StartsWith("varchar") || ty.StartsWith("char")))
+                        CharCols.Add(k);
             var outp = new List<object>();
             foreach (var it in items)
             {

@@ -10,5 +10,9 @@ namespace Model.Agriculture
         /// Total of the hours carried in acWorkersHrsList.
         /// </summary>
         public double anWorkersHrsSum { get; set; }//NP.044
+        /// <summary>
+        /// The name vFA_AgroWOItems gives acWorkersHrsList.
+        /// </summary>
+        public string acWorkersListHrs { set { acWorkersHrsList = value; } }
     }
 }

@@ -18,6 +18,11 @@ namespace Model.Wine
         public string acWineCellarSubject { get; set; }
 
         /// <summary>
+        /// Cellar name.
+        /// </summary>
+        public string acWineCellarSubjectName { get; set; }
+
+        /// <summary>
         /// Container code.
         /// </summary>
         public string acWineContainerSubject { get; set; }

@@ -43,9 +43,11 @@ namespace Model.Wine
         public string acIdent { get; set; }
 
         /// <summary>
-        /// Wine item name.
+        /// Wine item name. The containers query selects the item's name and then the container type's name, both
+        /// as acName: each value set moves the one before it here and itself goes to acName1.
         /// </summary>
-        public string acName { get; set; }
+        public string acName { get { return itemName; } set { itemName = acName1; acName1 = value; } }
+        private string itemName;
 
         /// <summary>
         /// Wine item vintage

@@ -83,6 +83,11 @@ namespace Model.Wine
         public string acWineCellarSubjet { get; set; }
 
         /// <summary>
+        /// Cellar code as the documents query selects it.
+        /// </summary>
+        public string acWineCellarSubject { set { acWineCellarSubjet = value; } }
+
+        /// <summary>
         /// Container counter no.
         /// </summary>
         public int anNo { get; set; }

@@ -26,6 +26,16 @@ namespace Model.Wine
         public string acDescr { get; set; }
 
         /// <summary>
+        /// The caption as api/wine/ident selects it.
+        /// </summary>
+        public string Column1 { set { acCaption = value; } }
+
+        /// <summary>
+        /// The description as api/wine/ident selects it.
+        /// </summary>
+        public string Column2 { set { acDescr = value; } }
+
+        /// <summary>
         /// Help context.
         /// </summary>
         public int anHelpContext { get; set; }

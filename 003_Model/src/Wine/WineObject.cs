@@ -68,6 +68,11 @@ namespace Model.Wine
         public string acIsDouble { get; set; }
 
         /// <summary>
+        /// Image ID of the container type.
+        /// </summary>
+        public int anImageID { get; set; }
+
+        /// <summary>
         /// Serial number.
         /// </summary>
         public string acSerialNo { get; set; }

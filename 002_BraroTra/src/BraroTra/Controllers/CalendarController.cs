@@ -11,7 +11,6 @@ using Model.Calendar;
 using VetWebApi.Models;
 using VetWebApi.Repository.Invoice;
 using BraroTra.Repository.Invoice;
-using Model.Dapper;
 
 namespace BraroTra.Controllers
 {

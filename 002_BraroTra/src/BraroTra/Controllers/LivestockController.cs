@@ -1,6 +1,5 @@
 using Common;
 using Dapper;
-using BraroTra.Models;
 using BraroTra.Repository;
 using BraroTra.Repository.Animal;
 using Model;

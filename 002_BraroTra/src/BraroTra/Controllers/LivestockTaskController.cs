@@ -8,8 +8,6 @@ using VetWebApi.Attributes;
 using VetWebApi.Models;
 using VetWebApi.Repository.Invoice;
 using Model;
-using Model.Tables;
-using VetWebApi.Common;
 using Model.Animals;
 
 namespace BraroTra.Controllers

@@ -42,6 +42,7 @@ namespace BraroTra.Controllers.ThirdyPartyData
 <cPassword>PASSWORD_PLACEHOLDER</cPassword>
 </getSifrantList></SOAP-ENV:Body></SOAP-ENV:Envelope>
 ";
+        private string serviceAddress = System.Configuration.ConfigurationManager.AppSettings["CodeListServiceAddress"] ?? "https://codelists.example/wsizmenjavasifrantov/Sifranti.asmx";
         [HttpPost]
         [IncludeInApiExplorer]
         [Route("api/third_party/item")]
@@ -51,14 +52,14 @@ namespace BraroTra.Controllers.ThirdyPartyData
             try {
                 using (HttpClient client = new HttpClient())
                 {
-                    client.BaseAddress = new Uri("https://codelists.example/wsizmenjavasifrantov/Sifranti.asmx");
+                    client.BaseAddress = new Uri(serviceAddress);
                     client.DefaultRequestHeaders.Clear();
                     client.DefaultRequestHeaders.Add("cache-control", "no-cache");
                     client.DefaultRequestHeaders.TryAddWithoutValidation("content-type", "text/xml; charset=utf-8");
                     string safeLocalization = SecurityElement.Escape(SecurityElement.Escape((acLocalization ?? "").Replace("'", "''")));
                     requestXML = requestXML.Replace("acLocalizationVariable", safeLocalization);
                     StringContent c = new StringContent(requestXML, Encoding.UTF8, "text/xml");
-                    var response = await client.PostAsync("https://codelists.example/wsizmenjavasifrantov/Sifranti.asmx", c);
+                    var response = await client.PostAsync(serviceAddress, c);
                     if (response.IsSuccessStatusCode)
                     {
                         var webClient = response.Content.ReadAsStringAsync().Result;

@@ -22,6 +22,18 @@ namespace VetWebApi.Repository.Document
 
         }
 
+        /// <summary>
+        /// The database's serial number from tPA_SysParamSys, as stored; the serialNo given is
+        /// returned when the table has no row.
+        /// </summary>
+        public string GetSerialNo(string serialNo)
+        {
+            using (var conn = GetOpenConnection())
+            {
+                return conn.Query<string>("SELECT acSerialNo FROM tPA_SysParamSys").FirstOrDefault() ?? serialNo;
+            }
+        }
+
 		public IEnumerable<Move> GetDocuments(SyncTime syncTime, string acDocType, int limitDays)
         {
             using (var conn = GetOpenConnection())

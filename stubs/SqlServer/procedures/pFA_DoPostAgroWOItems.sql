@@ -1,0 +1,49 @@
+-- Posts a work item of production cycle cWOKey (Model.Agriculture.WorkItem) into vFA_AgroWOItems: cIsInsert 'T'
+-- adds it with the cycle's next operation number, otherwise operation nNoOperation is updated; cReopenCycle 'T'
+-- reopens the cycle. The cycle's key goes to the caller's #lhf_WOExKey. An unknown cycle is refused.
+CREATE PROCEDURE pFA_DoPostAgroWOItems
+  @cIsInsert varchar(1) = NULL, @cReopenCycle varchar(1) = NULL, @cWOKey varchar(13) = NULL, @nNoOperation int = NULL,
+  @cCostDrv varchar(16) = NULL, @cTask varchar(16) = NULL, @cOperation varchar(16) = NULL, @dDate datetime = NULL,
+  @nWorkHoursAvg decimal(19,6) = NULL, @cNote varchar(max) = NULL, @cType varchar(30) = NULL, @cIsSuccess varchar(1) = NULL,
+  @nProtectionType int = NULL, @cDevelopStage varchar(30) = NULL, @cDiseaseType varchar(30) = NULL, @cProtectOnForecast varchar(80) = NULL,
+  @cCAList varchar(max) = NULL, @nCAsCount int = NULL, @cWorkersList varchar(max) = NULL, @cWorkersHrsList varchar(max) = NULL,
+  @nWorkersCount int = NULL, @cToolsList varchar(max) = NULL, @nToolsCount int = NULL, @cIssuedMaterialsList varchar(max) = NULL,
+  @nIssuedMaterialsCount int = NULL, @cMaterialReceived varchar(16) = NULL, @nQtyMaterialReceived decimal(19,6) = NULL,
+  @cUMMaterialReceived varchar(3) = NULL, @cMatReceivedFadnCode varchar(30) = NULL, @cReceiverWarehouse varchar(30) = NULL,
+  @anNoOperation_new smallint = NULL OUTPUT, @acStatus varchar(1) = NULL OUTPUT, @acError varchar(1024) = NULL OUTPUT
+AS
+BEGIN
+  IF NOT EXISTS (select ACKEY from tHF_WOEx where ACKEY = @cWOKey)
+  BEGIN
+    SELECT 'Production cycle ' + ISNULL(@cWOKey, '') + ' does not exist.' AS acError, 'F' AS acStatus
+    RETURN
+  END
+  insert into #lhf_WOExKey (ACWOKEY) values (@cWOKey)
+  IF @cReopenCycle = 'T'
+    update tHF_WOEx set acStatus = 'D', acStatusMF = 'E', adWOFinishDate = null where ACKEY = @cWOKey
+  DECLARE @anWONo int
+  IF @cIsInsert = 'T'
+  BEGIN
+    select @anWONo = ISNULL(MAX(anWONo), 0) + 1 from vFA_AgroWOItems where acWOKey = @cWOKey
+    insert into vFA_AgroWOItems (acWOKey, anWONo, adDate, anWorkHoursAvg, acOperation, acTask, acType, anProtectionType,
+      acDevelopStage, acDiseaseType, acProtectOnForecast, acMaterialReceived, anQtyMaterialReceived, acUMMaterialReceived,
+      acMatReceivedFadnCode, acNote, acCAList, acWorkersList, acWorkersListHrs, acIssuedMaterialsList, acToolsList,
+      acReceiverWarehouse, acIsSuccess)
+    values (@cWOKey, @anWONo, @dDate, @nWorkHoursAvg, @cOperation, @cTask, @cType, @nProtectionType,
+      @cDevelopStage, @cDiseaseType, @cProtectOnForecast, @cMaterialReceived, @nQtyMaterialReceived, @cUMMaterialReceived,
+      @cMatReceivedFadnCode, @cNote, @cCAList, @cWorkersList, @cWorkersHrsList, @cIssuedMaterialsList, @cToolsList,
+      @cReceiverWarehouse, @cIsSuccess)
+  END
+  ELSE
+  BEGIN
+    SET @anWONo = @nNoOperation
+    update vFA_AgroWOItems set adDate = @dDate, anWorkHoursAvg = @nWorkHoursAvg, acOperation = @cOperation, acTask = @cTask,
+      acType = @cType, anProtectionType = @nProtectionType, acDevelopStage = @cDevelopStage, acDiseaseType = @cDiseaseType,
+      acProtectOnForecast = @cProtectOnForecast, acMaterialReceived = @cMaterialReceived, anQtyMaterialReceived = @nQtyMaterialReceived,
+      acUMMaterialReceived = @cUMMaterialReceived, acMatReceivedFadnCode = @cMatReceivedFadnCode, acNote = @cNote, acCAList = @cCAList,
+      acWorkersList = @cWorkersList, acWorkersListHrs = @cWorkersHrsList, acIssuedMaterialsList = @cIssuedMaterialsList,
+      acToolsList = @cToolsList, acReceiverWarehouse = @cReceiverWarehouse, acIsSuccess = @cIsSuccess
+    where acWOKey = @cWOKey and anWONo = @anWONo
+  END
+  SELECT '' AS acError, 'T' AS acStatus, @anWONo AS anNoOperation_new
+END
