@@ -75,8 +75,8 @@ namespace Tests
         public void ParametersSync()
         {
             var parameters = Ok(HttpMethod.Post, "api/document/parameters", Window)["results"].Single(p => (string)p["acActiveWorker"] == "W-07");
-            Assert.Equal("FEED-1", (string)parameters["acNutriClassif"]);
-            Assert.Equal("FEED-2", (string)parameters["acNutriClassif2"]);
+            Assert.Equal("FEED-1", (string)parameters["acMealClassif"]);
+            Assert.Equal("FEED-2", (string)parameters["acMealClassif2"]);
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace Tests
             Assert.Equal("ACTIVE", (string)location["acOrderStatus"]);
 
             var plan = Ok(HttpMethod.Get, "api/googleglass/fertplan")["results"].Single(p => (string)p["acCA"] == "CA-12");
-            Assert.Equal("3", (string)plan["anSeqNo"]);
+            Assert.Equal("3", (string)plan["anSecNo"]);
             Assert.Equal("NPK 15-15-15", (string)plan["acFertilizer"]);
             Assert.Equal(250.0, (double)plan["anQtyFertilizer"]);
         }

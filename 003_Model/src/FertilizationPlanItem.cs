@@ -43,6 +43,11 @@ namespace Model
         /// <summary>
         /// Parcel No.
         /// </summary>
-        public string anSeqNo { get; set; }
+        public string anSecNo { get; set; }
+
+        /// <summary>
+        /// Parcel No. as the plan query selects it.
+        /// </summary>
+        public string anSeqNo { set { anSecNo = value; } }
     }
 }

@@ -43,8 +43,10 @@ namespace Model
         public string acClassifGrape { get; set; }
         public string acClassifWine { get; set; }
         public string acSetOfItemNutrition { get; set; }
-        public string acNutriClassif { get; set; }
-        public string acNutriClassif2 { get; set; }
+        public string acMealClassif { get; set; }
+        public string acMealClassif2 { get; set; }
+        public string acNutriClassif { set { acMealClassif = value; } }
+        public string acNutriClassif2 { set { acMealClassif2 = value; } }
         public string acClassifWineBottled { get; set; }
         public string acClassifWineMust { get; set; }
         public string acClassifWineMustBottled { get; set; }

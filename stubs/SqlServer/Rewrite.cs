@@ -299,6 +299,10 @@ class Rewriter
                 for (int k = 2; k + 1 < g.It.Count; k++)
                     if (g.It[k] is Tok wk && wk.Is("WHEN") && g.It[k + 1] is Tok bs && bs.K == TK.Str && (bs.T.Equals("true", StringComparison.OrdinalIgnoreCase) || bs.T.Equals("false", StringComparison.OrdinalIgnoreCase)))
                         g.It[k + 1] = new Tok(TK.Num, bs.T.Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
+            // CASE @text WHEN 4: the string converts to the number, as in T-SQL
+            if (g.Case && g.It.Count > 3 && g.It[1] is Tok nv && nv.K == TK.Var && s.Peek(nv.T) is string
+                && g.It.Where((o, k) => k > 0 && g.It[k - 1] is Tok wn && wn.Is("WHEN")).Any(o => o is Tok wv && wv.K == TK.Num))
+                g.It[1] = Numeric(nv);
             if (g.Case || i == 0 || seq[i - 1] is not Tok f || f.K != TK.Word) continue;
             var fu = f.U;
             if (fu is "CAST" or "TRY_CAST")
@@ -326,11 +330,19 @@ class Rewriter
             }
             if (Rename.TryGetValue(f.T, out var nn)) seq[i - 1] = W(nn);
         }
+        // @text = 4, 4 = @text: the string converts to the number, as in T-SQL
+        for (int i = 0; i < seq.Count; i++)
+            if (seq[i] is Tok v && v.K == TK.Var && s.Peek(v.T) is string
+                && (i + 2 < seq.Count && Compare(seq[i + 1]) && seq[i + 2] is Tok n1 && n1.K == TK.Num || i >= 2 && Compare(seq[i - 1]) && seq[i - 2] is Tok n2 && n2.K == TK.Num))
+                seq[i] = Numeric(v);
         ValuesAlias(seq);
         Top(seq);
         SelectList(seq, top);
         Plus(seq);
     }
+
+    static bool Compare(object o) => o is Tok t && t.K == TK.Op && t.T is "=" or "<>" or "!=" or "<" or ">" or "<=" or ">=";
+    static Grp Numeric(Tok v) { var g = new Grp(); var c = new Grp(); c.It.AddRange(new object[] { v, W("AS"), W("NUMERIC") }); g.It.Add(W("CAST")); g.It.Add(c); return g; }
 
     // (VALUES (..),(..)) v (a, b)  ->  (SELECT column1 AS a, column2 AS b FROM (VALUES ...)) v
     static void ValuesAlias(List<object> seq)

@@ -25,9 +25,9 @@ INSERT INTO vFA_WOAgroCycle (anQId, acWOKey, acCostDrv, acIdent, acCycleStatus, 
   (8102, 'AG24000000002', 'AGC2', 'AGWHEAT', 'N', 'AGRO', '2024-05-01'), (8101, 'AG24000000001', 'AGC1', 'AGWHEAT', 'D', 'AGRO', '2024-03-01');
 INSERT INTO tHF_WOEx (anQId, ACKEY, acCostDrv, acStatus, acStatusMF, adWOFinishDate, adTimeChg) VALUES
   (8101, 'AG24000000001', 'AGC1', 'Z', 'Z', '2024-06-01', '2019-06-01');
-INSERT INTO tFA_FieldCA (anQid, acCA, acName, anArea, anQIdField, adValidFrom, acGeometryTransformed, acSetOfUse, acActive, adTimeChg) VALUES
-  (8101, 'AGCA1', 'North strip', 1.5, 8101, '2024-01-01', 'POLYGON ((0 0, 10 0, 10 10, 0 0))', 'AGC', 'T', '2024-06-15'),
-  (8102, 'AGCA2', 'South strip', 2, 8101, '2018-01-01', NULL, 'AGC', 'T', '2019-06-01');
+INSERT INTO tFA_FieldCA (anQid, acCA, acField, acName, anArea, anQIdField, adValidFrom, acGeometryTransformed, acSetOfUse, acActive, adTimeChg) VALUES
+  (8101, 'AGCA1', 'AGF1', 'North strip', 1.5, 8101, '2024-01-01', 'POLYGON ((0 0, 10 0, 10 10, 0 0))', 'AGC', 'T', '2024-06-15'),
+  (8102, 'AGCA2', 'AGF1', 'South strip', 2, 8101, '2018-01-01', NULL, 'AGC', 'T', '2019-06-01');
 INSERT INTO tHE_CostDrv (acCostDrv, acName) VALUES ('AGCA1', 'North strip CA'), ('AGCA2', 'South strip CA');
 INSERT INTO tFA_WOAgroCycleCAs (acWOKey, acCA, acField, anArea, anQId, anPlantCount, acOrientation) VALUES
   ('AG24000000001', 'AGCA1', 'AGF1', 1.5, 8101, 1200, 'AGN'), ('AG24000000001', 'AGCA2', 'AGF1', 2, 8102, 0, 'AGN');

@@ -21,15 +21,24 @@ BEGIN
   insert into #lhf_WOExKey (ACWOKEY) values (@cWOKey)
   IF @cReopenCycle = 'T'
     update tHF_WOEx set acStatus = 'D', acStatusMF = 'E', adWOFinishDate = null where ACKEY = @cWOKey
-  DECLARE @anWONo int
+  -- the view's anWorkersHrsSum: the hours of cWorkersHrsList, one per line
+  DECLARE @anWONo int, @anWorkersHrsSum float, @acHrs varchar(max), @i int
+  SET @anWorkersHrsSum = 0
+  SET @acHrs = ISNULL(@cWorkersHrsList, '') + CHAR(13)
+  WHILE CHARINDEX(CHAR(13), @acHrs) > 0
+  BEGIN
+    SET @i = CHARINDEX(CHAR(13), @acHrs)
+    SET @anWorkersHrsSum = @anWorkersHrsSum + CAST('0' + LTRIM(RTRIM(REPLACE(SUBSTRING(@acHrs, 1, @i - 1), CHAR(10), ''))) AS float)
+    SET @acHrs = SUBSTRING(@acHrs, @i + 1, LEN(@acHrs))
+  END
   IF @cIsInsert = 'T'
   BEGIN
     select @anWONo = ISNULL(MAX(anWONo), 0) + 1 from vFA_AgroWOItems where acWOKey = @cWOKey
-    insert into vFA_AgroWOItems (acWOKey, anWONo, adDate, anWorkHoursAvg, acOperation, acTask, acType, anProtectionType,
+    insert into vFA_AgroWOItems (acWOKey, anWONo, adDate, anWorkersHrsSum, anWorkHoursAvg, acOperation, acTask, acType, anProtectionType,
       acDevelopStage, acDiseaseType, acProtectOnForecast, acMaterialReceived, anQtyMaterialReceived, acUMMaterialReceived,
       acMatReceivedFadnCode, acNote, acCAList, acWorkersList, acWorkersListHrs, acIssuedMaterialsList, acToolsList,
       acReceiverWarehouse, acIsSuccess)
-    values (@cWOKey, @anWONo, @dDate, @nWorkHoursAvg, @cOperation, @cTask, @cType, @nProtectionType,
+    values (@cWOKey, @anWONo, @dDate, @anWorkersHrsSum, @nWorkHoursAvg, @cOperation, @cTask, @cType, @nProtectionType,
       @cDevelopStage, @cDiseaseType, @cProtectOnForecast, @cMaterialReceived, @nQtyMaterialReceived, @cUMMaterialReceived,
       @cMatReceivedFadnCode, @cNote, @cCAList, @cWorkersList, @cWorkersHrsList, @cIssuedMaterialsList, @cToolsList,
       @cReceiverWarehouse, @cIsSuccess)
@@ -37,7 +46,7 @@ BEGIN
   ELSE
   BEGIN
     SET @anWONo = @nNoOperation
-    update vFA_AgroWOItems set adDate = @dDate, anWorkHoursAvg = @nWorkHoursAvg, acOperation = @cOperation, acTask = @cTask,
+    update vFA_AgroWOItems set adDate = @dDate, anWorkersHrsSum = @anWorkersHrsSum, anWorkHoursAvg = @nWorkHoursAvg, acOperation = @cOperation, acTask = @cTask,
       acType = @cType, anProtectionType = @nProtectionType, acDevelopStage = @cDevelopStage, acDiseaseType = @cDiseaseType,
       acProtectOnForecast = @cProtectOnForecast, acMaterialReceived = @cMaterialReceived, anQtyMaterialReceived = @nQtyMaterialReceived,
       acUMMaterialReceived = @cUMMaterialReceived, acMatReceivedFadnCode = @cMatReceivedFadnCode, acNote = @cNote, acCAList = @cCAList,

@@ -62,9 +62,19 @@ namespace BraroTra.Repository.Animal
                         }
 
                         // Each arrival in the wrapper is posted in turn on the same transaction.
-                        // retVal and cError hold the result of the last group only.
+                        // The first group that fails stops the loop with its error.
                         retVal = this.AddGroup(fa.group, acDocumentNo, addedLivestockWrapper.fatteningType, conn, transaction, out cError);
+                        if (!retVal)
+                        {
+                            break;
+                        }
 
+                    }
+
+                    // The arrivals are committed together, once every group was posted.
+                    if (retVal)
+                    {
+                        transaction.Commit();
                     }
 
                 }
@@ -930,12 +940,9 @@ namespace BraroTra.Repository.Animal
             cError = parameters.Get<string>("acError");
             string acStatus = parameters.Get<string>("acStatus");
 
-            // This commits the transaction passed in by the caller when acError comes back empty.
-            // AddFatteningArrival never commits on its own, so its arrival and serial rows become
-            // permanent only through this call.
+            // An empty acError means the group was posted; the caller commits the transaction.
             if (string.IsNullOrEmpty(cError))
             {
-                trans.Commit();
                 return true;
 
             }

@@ -190,9 +190,7 @@ namespace VetWebApi.Repository.Document
                 p.Add("acClassif", ident.acClassif, DbType.String);
                 p.Add("acSetOfItem", ident.acSetOfItem, DbType.String);
                 p.Add("acUM", ident.acUm, DbType.String);
-                // anQId is sent as Int16 here but as Int32 in DeleteIdent, so a value above 32767
-                // fails to convert.
-                p.Add("anQId", ident.anQId, DbType.Int16);
+                p.Add("anQId", ident.anQId, DbType.Int32);
 
                 cn.Execute(sp, p, commandType: CommandType.StoredProcedure);
                 return true;
