@@ -37,6 +37,10 @@ namespace Tests
             Assert.True((bool)company["success"], (string)company["error"]);
             Assert.Equal("Demo Farm d.o.o.", (string)company["results"]["acOurCompany"]);
             Assert.Equal("EUR", (string)company["results"]["acPrimCurrency"]);
+
+            var unchanged = api.Call(HttpMethod.Post, "api/owner/company/offline", new { timeFromSync = "2024-07-01 00:00:00.000" });
+            Assert.True((bool)unchanged["success"], (string)unchanged["error"]);
+            Assert.Null(unchanged["results"]);
         }
 
         [Fact]

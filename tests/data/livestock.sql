@@ -46,3 +46,4 @@ INSERT INTO tHE_SetItem (acIdent, acName, acUM) VALUES ('FEED1', 'Hay', 'kg');
 INSERT INTO tHE_Stock (acWarehouse, acIdent, anStock) VALUES ('WH1', 'FEED1', 60), ('WH2', 'FEED1', 40);
 INSERT INTO tFA_SetLiveStockEstimatedPrice (acAnimalType, acSex, acOrientation, anAgeInDaysFrom, anAgeInDaysTo, anPrice) VALUES ('903', 'F', 'M', 0, 100000, 850.5);
 INSERT INTO tFA_SetCalendarResource (acName, anResourceID) VALUES ('Vet', 701);
+INSERT INTO tFA_AnimalGroupsFilter (anQId, acAnimalGroupFilterName, acSetOfAnimalType, acSex) VALUES (7001, 'Cows', '903', 'F');

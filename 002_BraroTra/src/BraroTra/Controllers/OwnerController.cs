@@ -48,10 +48,10 @@ namespace BraroTra.Controllers
             {
                 OwnerRepository repository = new OwnerRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                // This call is synchronous and returns a single Company. A null result makes
-                // GetType throw, which is reported as an error through rc.
+                // This call is synchronous and returns a single Company, or null when it did not
+                // change within the window.
                 var company = repository.GetCompanyOffline(syncTime);
-                CreateResult(company, company.GetType(), ref rc, syncTime.timeToSync);
+                CreateResult(company, typeof(Company), ref rc, syncTime.timeToSync);
             }
             catch (Exception ex)
             {

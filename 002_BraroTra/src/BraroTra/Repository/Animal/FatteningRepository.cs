@@ -150,8 +150,8 @@ namespace BraroTra.Repository.Animal
 
                             acKey = parameters.Get<string>("acKey");
                             woKey = parameters.Get<string>("acWOKey");
-                            // cError is overwritten by each procedure call, so the commit check
-                            // below sees only the error from the last call that ran.
+                            // cError is overwritten by the group procedure call below, and an error
+                            // from that call stops the loop.
                             cError = parameters.Get<string>("acError");
                         }
                         catch (Exception e)
@@ -211,6 +211,10 @@ namespace BraroTra.Repository.Animal
 
                             string acStatus = parameters.Get<string>("acStatus");
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
                         }
                         catch (Exception e)
                         {
@@ -394,6 +398,10 @@ namespace BraroTra.Repository.Animal
                             conn.Query(fatteningProcedure, parameters, transaction, true, null, CommandType.StoredProcedure);
 
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
 
                         }
                         catch (Exception e)
@@ -558,6 +566,10 @@ namespace BraroTra.Repository.Animal
                             conn.Query(fatteningProcedure, parameters, transaction, true, null, CommandType.StoredProcedure);
 
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
 
                         }
                         catch (Exception e)
@@ -666,10 +678,15 @@ namespace BraroTra.Repository.Animal
                             parameters.Add("acError", null, dbType: DbType.String, direction: ParameterDirection.Output, 1024);
 
 
-                            // The group procedure's acError output is not read for weighing. Only
-                            // exceptions stop the loop, so procedure-reported errors still lead to
-                            // a commit.
+                            // An error from the group procedure stops the loop, and nothing is
+                            // committed.
                             conn.Query(fatteningProcedure, parameters, transaction, true, null, CommandType.StoredProcedure);
+
+                            cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
 
                         }
                         catch (Exception e)
@@ -842,9 +859,11 @@ namespace BraroTra.Repository.Animal
                     groupParameters.Add("acStatus", null, dbType: DbType.String, direction: ParameterDirection.Output, 1);
                     groupParameters.Add("acError", null, dbType: DbType.String, direction: ParameterDirection.Output, 1024);
 
-                    // Output values from these procedures are not read in this method, so cError
-                    // stays "" and the transaction always commits unless a call throws.
+                    // The work order's acError is not read; the group procedure's acError decides
+                    // the commit.
                     conn.Query(fatteningProcedure, groupParameters, transaction, true, null, CommandType.StoredProcedure);
+
+                    cError = groupParameters.Get<string>("acError");
 
                     if (string.IsNullOrEmpty(cError))
                     {

@@ -465,7 +465,7 @@ namespace VetWebApi.Repository.Invoice
                                                              select CAST(SCOPE_IDENTITY() AS int)", conn, transaction))
                     {
                         setCmdParamsFromModel(cmd, milkDiary);
-                        anQIdDiary = (int)cmd.ExecuteScalar();
+                        anQIdDiary = Convert.ToInt32(cmd.ExecuteScalar());
                     }
                     foreach (var worker in milkDiary.workerArrayList)
                     {
