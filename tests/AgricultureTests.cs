@@ -23,9 +23,7 @@ namespace Tests
 
         private JToken Results(string path)
         {
-            var rc = api.Call(HttpMethod.Get, path);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
-            return rc["results"];
+            return api.Succeed(HttpMethod.Get, path)["results"];
         }
 
         [Theory]

@@ -105,6 +105,16 @@ namespace Tests
             return JObject.Parse(text);
         }
 
+        /// <summary>
+        /// Call, asserting that the action reports success.
+        /// </summary>
+        public JObject Succeed(HttpMethod method, string path, object body = null, string dbid = null)
+        {
+            var rc = Call(method, path, body, dbid);
+            Assert.True((bool)rc["success"], path + ": " + (string)rc["error"]);
+            return rc;
+        }
+
         public void Dispose()
         {
             try

@@ -23,9 +23,7 @@ namespace Tests
 
         private JObject Ok(HttpMethod method, string path, object body = null)
         {
-            var result = api.Call(method, path, body);
-            Assert.True((bool)result["success"], path + ": " + (string)result["error"]);
-            return result;
+            return api.Succeed(method, path, body);
         }
 
         [Fact]

@@ -27,8 +27,7 @@ namespace Tests
         [InlineData("POULTRY", 0)]
         public void ArrivalPostsTheDocumentAndTheGroup(string type, int serialRows)
         {
-            var rc = api.Call(HttpMethod.Put, "api/fatteningarrival", new { fatteningType = type, fatteningArrivals = new[] { Arrival(type, type + "-NEW", "FS200", 20) } });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/fatteningarrival", new { fatteningType = type, fatteningArrivals = new[] { Arrival(type, type + "-NEW", "FS200", 20) } });
 
             Assert.Equal(new[] { "SUPPLIER1|" + Item(type) + "|20|KOS|120" }, Rows("select M.acIssuer, I.acIdent, I.anQty, I.acUM, I.anPrice from tHE_Move M join tHE_MoveItem I on I.acKey = M.acKey where M.acReceiver = @herd", new { herd = type + "-NEW" }));
             Assert.Equal(new[] { "ARRIVAL|20|500" }, Rows("select acEventType, anNoOfanimalsCurrent, anWeightCurrent from " + Table(type) + " where acHerdCode = @herd", new { herd = type + "-NEW" }));
@@ -38,8 +37,7 @@ namespace Tests
         [Fact]
         public void TwoArrivalsInOneBodyArePostedTogether()
         {
-            var rc = api.Call(HttpMethod.Put, "api/fatteningarrival", new { fatteningType = "PIG", fatteningArrivals = new[] { Arrival("PIG", "PIG-TWO", "FS301", 20), Arrival("PIG", "PIG-TWO", "FS302", 15) } });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/fatteningarrival", new { fatteningType = "PIG", fatteningArrivals = new[] { Arrival("PIG", "PIG-TWO", "FS301", 20), Arrival("PIG", "PIG-TWO", "FS302", 15) } });
 
             Assert.Equal(new[] { "FS301|20", "FS302|15" }, Rows("select G.acSerialNo, S.anQty from tFA_PigGroups G join tHE_MoveItemSerialNo S on S.acSerialNo = G.acSerialNo where G.acHerdCode = 'PIG-TWO' order by G.acSerialNo", new { }));
         }
@@ -107,8 +105,7 @@ namespace Tests
         public void WeighingPostsTheGroupWeight(string type)
         {
             string herd = type + "-WEIGH";
-            var rc = api.Call(HttpMethod.Put, "api/fatteningweighing?fatteningType=" + type, new[] { Group(type, herd, "WEIGHING", 40, 1500) });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/fatteningweighing?fatteningType=" + type, new[] { Group(type, herd, "WEIGHING", 40, 1500) });
 
             Assert.Equal(new[] { "WEIGHING|1500" }, Rows("select acEventType, anWeightCurrent from " + Table(type) + " where acHerdCode = @herd", new { herd }));
             Assert.Equal(new[] { Item(type) + "|40|KOS" }, Rows("select I.acIdent, I.anQty, I.acUM from tHE_Move M join tHE_MoveItem I on I.acKey = M.acKey where M.acReceiver = @herd", new { herd }));

@@ -21,9 +21,7 @@ namespace Tests
 
         private JToken Results(HttpMethod method, string path, object body = null)
         {
-            var rc = api.Call(method, path, body);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
-            return rc["results"];
+            return api.Succeed(method, path, body)["results"];
         }
 
         private static int[] Ids(JToken rows)

@@ -39,8 +39,7 @@ namespace Tests
         [Fact]
         public void MaterialSearchFindsItemsByNameWithTheirStockPerWarehouse()
         {
-            var rc = api.Call(HttpMethod.Get, "api/ident/searchusedmaterial?acIdent=maize");
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Get, "api/ident/searchusedmaterial?acIdent=maize");
 
             var material = rc["results"].Single();
             Assert.Equal("ID-IN", (string)material["acIdent"]);
@@ -52,11 +51,9 @@ namespace Tests
         [Fact]
         public void AddedItemComesBackInTheItemSyncUntilDeleted()
         {
-            var added = api.Call(HttpMethod.Put, "api/ident/add", new { acIdent = "ID-NEW", acName = "Seed oats", acClassif = "CL-IN", acSetOfItem = "TI", acUm = "KG" });
-            Assert.True((bool)added["success"], (string)added["error"]);
+            var added = api.Succeed(HttpMethod.Put, "api/ident/add", new { acIdent = "ID-NEW", acName = "Seed oats", acClassif = "CL-IN", acSetOfItem = "TI", acUm = "KG" });
             // An item whose anQId is above 32767 is updated too.
-            var updated = api.Call(HttpMethod.Put, "api/ident/add", new { anQId = 40000, acIdent = "ID-BIG", acName = "Seed spelt", acClassif = "CL-IN", acSetOfItem = "TI", acUm = "KG" });
-            Assert.True((bool)updated["success"], (string)updated["error"]);
+            var updated = api.Succeed(HttpMethod.Put, "api/ident/add", new { anQId = 40000, acIdent = "ID-BIG", acName = "Seed spelt", acClassif = "CL-IN", acSetOfItem = "TI", acUm = "KG" });
 
             var items = api.Call(HttpMethod.Post, "api/ident/", Window)["results"];
             var item = items.Single(i => (string)i["acIdent"] == "ID-NEW");
@@ -71,8 +68,7 @@ namespace Tests
         [Fact]
         public void PriceCalculationReturnsTheItemPriceWithAndWithoutVat()
         {
-            var rc = api.Call(HttpMethod.Post, "api/ident/priceCalcForItemResult", new { cSubject = "OWN-IN", cPriceRate = "", cWarehouse = "WH-IN", cIdent = "ID-IN", nQty = 2 });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Post, "api/ident/priceCalcForItemResult", new { cSubject = "OWN-IN", cPriceRate = "", cWarehouse = "WH-IN", cIdent = "ID-IN", nQty = 2 });
 
             var price = rc["results"];
             Assert.Equal(12.2, (double)price["nVrniCenaMP"]);
@@ -82,9 +78,7 @@ namespace Tests
 
         private List<string> Sync(string path, string field)
         {
-            var rc = api.Call(HttpMethod.Post, path, Window);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
-            return rc["results"].Select(r => (string)r[field]).ToList();
+            return api.Succeed(HttpMethod.Post, path, Window)["results"].Select(r => (string)r[field]).ToList();
         }
     }
 }

@@ -49,18 +49,15 @@ namespace Tests
         [Fact]
         public void LookupsAnswerFromTheirTables()
         {
-            var filter = api.Call(HttpMethod.Get, "api/livestock/filter?filterAnQId=7001");
-            Assert.True((bool)filter["success"], (string)filter["error"]);
+            var filter = api.Succeed(HttpMethod.Get, "api/livestock/filter?filterAnQId=7001");
             var animals = filter["results"].Where(row => (int)row["anQIdFilter"] == 7001).Select(row => (int)row["anQIdAnimal"]).ToList();
             Assert.Contains(7001, animals);
             Assert.DoesNotContain(7002, animals);
 
-            var price = api.Call(HttpMethod.Post, "api/livestock/estimatedprice", new { adDateOfBirth = "2023-01-01T00:00:00", acSex = "F", acOrientation = "M", acAnimalType = "903" });
-            Assert.True((bool)price["success"], (string)price["error"]);
+            var price = api.Succeed(HttpMethod.Post, "api/livestock/estimatedprice", new { adDateOfBirth = "2023-01-01T00:00:00", acSex = "F", acOrientation = "M", acAnimalType = "903" });
             Assert.Equal(850.5, (double)price["results"]["anEstimatedPrice"]);
 
-            var items = api.Call(HttpMethod.Post, "api/livestock/feeding/items", new { acMeal = "M-IN", acGmid = "G100" });
-            Assert.True((bool)items["success"], (string)items["error"]);
+            var items = api.Succeed(HttpMethod.Post, "api/livestock/feeding/items", new { acMeal = "M-IN", acGmid = "G100" });
             var hay = items["results"].Single();
             Assert.Equal(new[] { 4.0, 100.0, 96.0 }, new[] { (double)hay["anNeedQty"], (double)hay["anAvailTotalWHQty"], (double)hay["anDiffQty"] });
         }
@@ -89,8 +86,7 @@ namespace Tests
         [MemberData(nameof(Events))]
         public void PostedEventShowsInItsSync(string path, object body, string syncPath, string field, string value)
         {
-            var rc = api.Call(HttpMethod.Put, path, body);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, path, body);
 
             Assert.Contains(value, Sync(syncPath, field));
         }
@@ -142,8 +138,7 @@ namespace Tests
         [Fact]
         public void SavedCalendarEventShowsInTheCalendarSync()
         {
-            var rc = api.Call(HttpMethod.Put, "api/calendar", new { acIsUpdate = "F", anEventType = 701, acCaption = "Vet visit", adStart = "2024-05-06T09:00:00.250", adFinish = "2024-05-06T10:00:00" });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/calendar", new { acIsUpdate = "F", anEventType = 701, acCaption = "Vet visit", adStart = "2024-05-06T09:00:00.250", adFinish = "2024-05-06T10:00:00" });
 
             var calendarEvent = api.Call(HttpMethod.Post, "api/calendarevent/offline", Window)["results"].Single(e => (string)e["acEventDescription"] == "Vet visit");
             Assert.Equal("Vet", (string)calendarEvent["acEventTypeName"]);
@@ -152,8 +147,7 @@ namespace Tests
         [Fact]
         public void FarmRegistrationShowsInTheOwnerSync()
         {
-            var rc = api.Call(HttpMethod.Put, "api/veon/farmregistration", new { acSubject = "FARM1", acName3 = "Farm One", acAddress = "Main 1", acPost = "1000", acCountry = "SI", acAnimalsOnFarmCattle = "12", acOrientationCattle = "M" });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/veon/farmregistration", new { acSubject = "FARM1", acName3 = "Farm One", acAddress = "Main 1", acPost = "1000", acCountry = "SI", acAnimalsOnFarmCattle = "12", acOrientationCattle = "M" });
 
             Assert.Contains(api.Call(HttpMethod.Post, "api/owner/offline", Window)["results"], o => (string)o["acSubject"] == "FARM1" && (string)o["acAddress"] == "Main 1");
         }
@@ -169,9 +163,7 @@ namespace Tests
 
         private List<string> Sync(string path, string field)
         {
-            var rc = api.Call(HttpMethod.Post, path, Window);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
-            return rc["results"].SelectTokens("$.." + field).Select(v => (string)v).ToList();
+            return api.Succeed(HttpMethod.Post, path, Window)["results"].SelectTokens("$.." + field).Select(v => (string)v).ToList();
         }
     }
 }

@@ -54,8 +54,7 @@ namespace Tests
         [Fact]
         public void PostedWorkOrderItemShowsInTheItemSync()
         {
-            var rc = api.Call(HttpMethod.Put, "api/manufacturing/workorderitem", Wrapper(new[] { new { anQIdRes = 11, anQIdCA = 8001, anPlanArea = 2.0, anArea = 1.5, anQId = 21 } }));
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/manufacturing/workorderitem", Wrapper(new[] { new { anQIdRes = 11, anQIdCA = 8001, anPlanArea = 2.0, anArea = 1.5, anQId = 21 } }));
 
             var items = api.Call(HttpMethod.Post, "api/manufacturing/workorderitems", new { timeFromSync = "2020-01-01 00:00:00.000" })["results"];
             Assert.Contains(items, item => (string)item["acKey"] == WorkOrderKey && (int)item["anNo"] == 7 && (string)item["acIdent"] == "SPRAYING");

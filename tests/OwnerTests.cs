@@ -26,30 +26,25 @@ namespace Tests
         [Fact]
         public void OwnerAndCompanySyncReturnTheRowsChangedInsideTheWindowWithTheDatabaseClock()
         {
-            var owners = api.Call(HttpMethod.Post, "api/owner/offline", Window);
-            Assert.True((bool)owners["success"], (string)owners["error"]);
+            var owners = api.Succeed(HttpMethod.Post, "api/owner/offline", Window);
             Assert.Contains("OWN-IN", Subjects(owners));
             Assert.DoesNotContain("OWN-OUT", Subjects(owners));
             var clock = DateTime.ParseExact((string)owners["syncDateTime"], "yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
             Assert.InRange(clock, DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5));
 
-            var company = api.Call(HttpMethod.Post, "api/owner/company/offline", Window);
-            Assert.True((bool)company["success"], (string)company["error"]);
+            var company = api.Succeed(HttpMethod.Post, "api/owner/company/offline", Window);
             Assert.Equal("Demo Farm d.o.o.", (string)company["results"]["acOurCompany"]);
             Assert.Equal("EUR", (string)company["results"]["acPrimCurrency"]);
 
-            var unchanged = api.Call(HttpMethod.Post, "api/owner/company/offline", new { timeFromSync = "2024-07-01 00:00:00.000" });
-            Assert.True((bool)unchanged["success"], (string)unchanged["error"]);
+            var unchanged = api.Succeed(HttpMethod.Post, "api/owner/company/offline", new { timeFromSync = "2024-07-01 00:00:00.000" });
             Assert.Null(unchanged["results"]);
         }
 
         [Fact]
         public void PostedSubjectAndHoldingComeBackInTheOwnerSyncUntilDeleted()
         {
-            var subject = api.Call(HttpMethod.Put, "api/add/subject", new { acSubject = "OWN-NEW", acName2 = "Kmetija Zupan", acAddress = "Vas 5", acPost = "1000", acCountry = "SI", acSupplier = "T", acBuyer = "T" });
-            Assert.True((bool)subject["success"], (string)subject["error"]);
-            var holding = api.Call(HttpMethod.Put, "api/add/holding", new { acSubject = "SI100200", acName3 = "Hlev Zupan", acAddress = "Vas 5", acPost = "1000", acCountry = "SI", acActive = "T" });
-            Assert.True((bool)holding["success"], (string)holding["error"]);
+            var subject = api.Succeed(HttpMethod.Put, "api/add/subject", new { acSubject = "OWN-NEW", acName2 = "Kmetija Zupan", acAddress = "Vas 5", acPost = "1000", acCountry = "SI", acSupplier = "T", acBuyer = "T" });
+            var holding = api.Succeed(HttpMethod.Put, "api/add/holding", new { acSubject = "SI100200", acName3 = "Hlev Zupan", acAddress = "Vas 5", acPost = "1000", acCountry = "SI", acActive = "T" });
 
             var owners = api.Call(HttpMethod.Post, "api/owner/offline", Window)["results"];
             var posted = owners.Single(o => (string)o["acSubject"] == "OWN-NEW");
@@ -94,8 +89,7 @@ namespace Tests
         [InlineData("api/bookcoded/wine/offline", "oilQuality", "acOilQuality", "EV", "LA")]
         public void CodeBookSyncFillsEachListFromItsResultSet(string path, string list, string field, string inside, string outside)
         {
-            var rc = api.Call(HttpMethod.Post, path, Window);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Post, path, Window);
 
             var values = rc["results"][list].Select(r => (string)r[field]).ToList();
             Assert.Contains(inside, values);
@@ -105,8 +99,7 @@ namespace Tests
         [Fact]
         public void AuthorisationSyncReturnsTheFarmingFunctionsTheUserMaySelect()
         {
-            var rc = api.Call(HttpMethod.Post, "api/authorization", Window);
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Post, "api/authorization", Window);
 
             var functions = rc["results"].Select(r => (string)r["acFunction"]).ToList();
             Assert.Contains("FARMING_LIVESTOCK", functions);

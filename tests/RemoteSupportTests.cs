@@ -31,16 +31,14 @@ namespace Tests
         [Fact]
         public void SurveyIsSaved()
         {
-            var rc = api.Call(HttpMethod.Put, "api/remotesupport/survey", new { INT_ID = 4711, SATISFACTION = 5, PROFESIONALISM = 4, SOLVED = 1, SUGGESTION = "Quick help" });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/remotesupport/survey", new { INT_ID = 4711, SATISFACTION = 5, PROFESIONALISM = 4, SOLVED = 1, SUGGESTION = "Quick help" });
             Assert.Equal("Quick help", Scalar("SELECT SUGGESTION FROM [weblogins].[dbo].[ISL_SURVEY] WHERE INT_ID = @id AND SATISFACTION = 5", 4711));
         }
 
         [Fact]
         public void SessionStartsForTheHostUser()
         {
-            var rc = api.Call(HttpMethod.Get, "api/remotesupport/userid?cDescription=Printer%20setup");
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Get, "api/remotesupport/userid?cDescription=Printer%20setup");
             long id = long.Parse((string)rc["results"]["anuserid"]);
             Assert.Equal("Printer setup", Scalar("SELECT DESCRIPTION FROM [weblogins].[dbo].[ISL_SESSION] WHERE INT_ID = @id AND USER_ID = 7", id));
         }
@@ -48,8 +46,7 @@ namespace Tests
         [Fact]
         public void SupporterOfTheSessionIsReturned()
         {
-            var rc = api.Call(HttpMethod.Get, "api/remotesupport/supporterid?userID=9001");
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Get, "api/remotesupport/supporterid?userID=9001");
             Assert.Equal("SUP-ANA", (string)rc["results"]["islUsrCode"]);
         }
 

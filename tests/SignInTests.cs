@@ -33,8 +33,7 @@ namespace Tests
         [Fact]
         public void DetailAnswersFromTheChosenDatabase()
         {
-            var detail = api.Call(HttpMethod.Get, "api/database/detail", dbid: DatabaseId("PA_Demo"));
-            Assert.True((bool)detail["success"], (string)detail["error"]);
+            var detail = api.Succeed(HttpMethod.Get, "api/database/detail", dbid: DatabaseId("PA_Demo"));
             Assert.Equal("1000", (string)detail["results"]["anBuildNo"]);
             Assert.Equal("SI", (string)detail["results"]["acLocalisation"]);
             Assert.NotNull(detail["results"]["minMobileVersionCode"]);
@@ -53,8 +52,7 @@ namespace Tests
         [Fact]
         public void LicenceListIsEmptyWithoutLicenceRows()
         {
-            var licences = api.Call(HttpMethod.Get, "api/license", dbid: DatabaseId("PA_Demo"));
-            Assert.True((bool)licences["success"], (string)licences["error"]);
+            var licences = api.Succeed(HttpMethod.Get, "api/license", dbid: DatabaseId("PA_Demo"));
             Assert.Empty(licences["results"]);
         }
 

@@ -21,13 +21,11 @@ namespace Tests
         [Fact]
         public void ImportAddsTheLocalizationsItemsWithAKnownClassification()
         {
-            var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=SI");
-            Assert.True((bool)import["success"], (string)import["error"]);
+            var import = api.Succeed(HttpMethod.Post, "api/third_party/item?acLocalization=SI");
             // The batch's row count, as SQL Server counts it: the 4 SI rows put into @x plus the 3 items merged.
             Assert.Equal(7, (int)import["results"]);
 
-            var idents = api.Call(HttpMethod.Post, "api/ident/", new { timeFromSync = "2000-01-01 00:00:00.000", timeToSync = "" });
-            Assert.True((bool)idents["success"], (string)idents["error"]);
+            var idents = api.Succeed(HttpMethod.Post, "api/ident/", new { timeFromSync = "2000-01-01 00:00:00.000", timeToSync = "" });
             var codes = idents["results"].Select(i => ((string)i["acIdent"]).Trim()).ToList();
             Assert.Contains("SI-CB-LIM", codes);
             Assert.Contains("SI-CB-SIM", codes);

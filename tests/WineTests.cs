@@ -93,8 +93,7 @@ namespace Tests
             var rc = api.Call(HttpMethod.Put, "api/wine/setwinetask", WineTask("PRETOK", "MALV;SOD1;300"));
             Assert.True((bool)rc["success"], (string)rc["error"]);
 
-            var data = api.Call(HttpMethod.Get, "api/wine/workorderdata?acWineContainerSubject=SOD1");
-            Assert.True((bool)data["success"], (string)data["error"]);
+            var data = api.Succeed(HttpMethod.Get, "api/wine/workorderdata?acWineContainerSubject=SOD1");
             Assert.Equal(20.0, (double)data["results"]["anSugarLevel"]);
             Assert.Equal("after racking", (string)data["results"]["acNote"]);
         }
@@ -123,8 +122,7 @@ namespace Tests
         [Fact]
         public void ContainerTemperatureShowsInItsReadings()
         {
-            var rc = api.Call(HttpMethod.Put, "api/wine/container/temp", new { anContainerQid = 9002, adDate = "2024-06-03T09:30:00", anTemp = 12.25 });
-            Assert.True((bool)rc["success"], (string)rc["error"]);
+            var rc = api.Succeed(HttpMethod.Put, "api/wine/container/temp", new { anContainerQid = 9002, adDate = "2024-06-03T09:30:00", anTemp = 12.25 });
 
             var readings = api.Call(HttpMethod.Get, "api/wine/container/9002/temp");
             Assert.Equal(12.25, (double)readings.SelectToken("results[?(@.adDate == '2024-06-03T09:30:00')].anTemp"));
