@@ -7,12 +7,8 @@ CREATE PROCEDURE pFA_DoPostPigGroupDisposition
   @acStatus varchar(1) = NULL OUTPUT, @acError varchar(1024) = NULL OUTPUT, @acKey varchar(13) = NULL OUTPUT
 AS
 BEGIN
-  DECLARE @anQId int
-  SELECT @anQId = ISNULL(MAX(anQId), 0) + 1 FROM tHE_Move
-  SET @acKey = RIGHT('0000000000000' + CAST(@anQId AS varchar(13)), 13)
-  insert into tHE_Move (anQId, acKey, acDocType, adDate, acIssuer, acReceiver, adTimeChg)
-  values (@anQId, @acKey, @acDocType, @adDate, @acWarehouse, @acIssuer, GETDATE())
-  insert into tHE_MoveItem (anQId, acKey, anNo, acIdent, anQty, acUM, anPrice, adTimeChg)
-  select ISNULL(MAX(anQId), 0) + 1, @acKey, 1, @acIdent, @anQty, @acUm, @anPrice, GETDATE() from tHE_MoveItem
+  -- An issue is a receipt the other way round: from the warehouse to acIssuer.
+  EXEC pFA_PutIdentToWarehouse @acIdent = @acIdent, @anQty = @anQty, @acUm = @acUm, @acDocType = @acDocType, @adDate = @adDate, @anPrice = @anPrice,
+    @acWarehouse = @acIssuer, @acIssuer = @acWarehouse, @acKey = @acKey OUTPUT
   SELECT '' AS acError, 'T' AS acStatus, @acKey AS acKey
 END

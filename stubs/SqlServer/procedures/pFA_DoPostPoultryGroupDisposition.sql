@@ -7,12 +7,7 @@ CREATE PROCEDURE pFA_DoPostPoultryGroupDisposition
   @acStatus varchar(1) = NULL OUTPUT, @acError varchar(1024) = NULL OUTPUT, @acKey varchar(13) = NULL OUTPUT
 AS
 BEGIN
-  DECLARE @anQId int
-  SELECT @anQId = ISNULL(MAX(anQId), 0) + 1 FROM tHE_Move
-  SET @acKey = RIGHT('0000000000000' + CAST(@anQId AS varchar(13)), 13)
-  insert into tHE_Move (anQId, acKey, acDocType, adDate, acIssuer, acReceiver, adTimeChg)
-  values (@anQId, @acKey, @acDocType, @adDate, @acWarehouse, @acIssuer, GETDATE())
-  insert into tHE_MoveItem (anQId, acKey, anNo, acIdent, anQty, acUM, anPrice, adTimeChg)
-  select ISNULL(MAX(anQId), 0) + 1, @acKey, 1, @acIdent, @anQty, @acUm, @anPrice, GETDATE() from tHE_MoveItem
+  EXEC pFA_DoPostPigGroupDisposition @acIdent = @acIdent, @anQty = @anQty, @acUm = @acUm, @acDocType = @acDocType, @adDate = @adDate, @anPrice = @anPrice,
+    @acWarehouse = @acWarehouse, @acIssuer = @acIssuer, @acKey = @acKey OUTPUT
   SELECT '' AS acError, 'T' AS acStatus, @acKey AS acKey
 END
