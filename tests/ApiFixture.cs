@@ -26,6 +26,7 @@ namespace Tests
         public readonly string RunDir = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
         public readonly int SqlPort = FreePort(), ApiPort = FreePort(), CodeListPort = FreePort();
         private readonly Process host;
+        private readonly StringBuilder errorOutput = new StringBuilder();
 
         public ApiFixture()
         {
@@ -38,7 +39,7 @@ namespace Tests
 
             SaveRegistrySettings("127.0.0.1," + SqlPort, User);
 
-            var start = new ProcessStartInfo(Path.Combine(Root, "start.sh"), "api") { UseShellExecute = false, RedirectStandardOutput = true };
+            var start = new ProcessStartInfo(Path.Combine(Root, "start.sh"), "api") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             start.EnvironmentVariables["RUN_DIR"] = RunDir;
             start.EnvironmentVariables["WEB_ROOT"] = webRoot;
             start.EnvironmentVariables["SQL_PORT"] = SqlPort.ToString();
@@ -50,6 +51,8 @@ namespace Tests
             host = Process.Start(start);
             host.OutputDataReceived += (s, e) => { };
             host.BeginOutputReadLine();
+            host.ErrorDataReceived += (s, e) => { lock (errorOutput) errorOutput.AppendLine(e.Data); };
+            host.BeginErrorReadLine();
 
             for (int i = 0; ; i++)
             {
@@ -63,6 +66,14 @@ namespace Tests
                 }
                 Thread.Sleep(1000);
             }
+        }
+
+        /// <summary>
+        /// What the started host has written to its error output so far.
+        /// </summary>
+        public string ErrorOutput
+        {
+            get { lock (errorOutput) return errorOutput.ToString(); }
         }
 
         /// <summary>

@@ -42,5 +42,14 @@ namespace Tests
             Assert.False((bool)import["success"]);
             Assert.Equal("Internal Server Error", (string)import["error"]);
         }
+
+        [Fact]
+        public void FailedImportIsRecordedInTheHostsErrorOutput()
+        {
+            // The code-list stand-in has no rows for ZZ; the action fails after awaiting the service.
+            var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=ZZ");
+            Assert.False((bool)import["success"]);
+            Assert.Contains("ERROR /api/third_party/item?acLocalization=ZZ", api.ErrorOutput);
+        }
     }
 }

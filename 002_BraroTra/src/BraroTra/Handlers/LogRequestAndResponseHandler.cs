@@ -13,6 +13,9 @@ namespace BraroTra.Handlers
     {
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
+            // The request's context is kept before the awaits: Mono's host does not restore
+            // HttpContext.Current after an await that really waited.
+            var context = HttpContext.Current;
             // The request body is read before the pipeline runs. Web API buffers the content, so
             // controllers can still bind it afterwards.
             var requestBody = await request.Content.ReadAsStringAsync();
@@ -24,9 +27,8 @@ namespace BraroTra.Handlers
             // after the colon.
             if ((responseBody != null) && (responseBody.Contains("\"success\":false")))
             {
-                // HttpContext.Current can be null after an await or under self-hosting. In that
-                // case nothing is logged, but the response is still returned.
-                var context = HttpContext.Current;
+                // Under self-hosting there is no context. In that case nothing is logged, but the
+                // response is still returned.
                 if (context != null)
                 {
                     var ex = new HttpException((int)HttpStatusCode.BadRequest, "Request body:" + requestBody + "------------------------>>>>>\nResponse body" + responseBody);
