@@ -64,6 +64,7 @@ namespace Tests
             Assert.True((bool)rc["success"], (string)rc["error"]);
             var workOrders = api.Call(HttpMethod.Post, "api/manufacturing/workorder", new { timeFromSync = "2020-01-01 00:00:00.000" })["results"];
             Assert.Equal("D", (string)workOrders.Single(w => (string)w["acKey"] == CycleKey)["acStatus"]);
+            Assert.Equal("D", (string)Results("api/cycle?acModule=AGRO").Single(c => (string)c["acWOKey"] == CycleKey)["acCycleStatus"]);
         }
 
         [Fact]
@@ -117,6 +118,22 @@ namespace Tests
             Assert.Equal("Sowing", (string)detail["acNote"]);
             Assert.Equal("AGCA2", (string)detail["acCAList"]);
             Assert.Equal("3\r4.5", (string)detail["acWorkersHrsList"]);
+
+            var areas = Results($"api/agriculture/selectedCa?acWOKey={CycleKey}&anWONo={item["anWONo"]}&acCostDrv=AGC1");
+            Assert.Equal(new[] { "AGCA1|F", "AGCA2|T" }, areas.Select(ca => ca["acCA"] + "|" + ca["acIsSelected"]));
+            var workers = Results($"api/agriculture/selectedworkers?acWOKey={CycleKey}&anWONo={item["anWONo"]}");
+            Assert.Equal(new[] { 3.0, 4.5 }, new[] { "AGW1", "AGW2" }.Select(w => (double)workers.Single(x => (string)x["acWorker"] == w && (string)x["acIsSelected"] == "T")["anTime"]));
+
+            // An update (its operation number sent as a JSON number) replaces the item's crop areas and workers.
+            api.Succeed(HttpMethod.Put, "api/agriculture/workitem", new
+            {
+                IsInsert = "F", anNoOperation = (int)item["anWONo"], acWOKey = CycleKey, acCostDrv = "AGC1", acTask = "AGSOW", acOperation = "AGPLOUGH",
+                acCAList = "AGCA1", anCAsCount = 1, acWorkersList = "AGW2", acWorkersHrsList = "5", anWorkersCount = 1
+            });
+            areas = Results($"api/agriculture/selectedCa?acWOKey={CycleKey}&anWONo={item["anWONo"]}&acCostDrv=AGC1");
+            Assert.Equal(new[] { "AGCA1|T", "AGCA2|F" }, areas.Select(ca => ca["acCA"] + "|" + ca["acIsSelected"]));
+            workers = Results($"api/agriculture/selectedworkers?acWOKey={CycleKey}&anWONo={item["anWONo"]}");
+            Assert.Equal(new[] { "AGW2|5" }, workers.Where(w => (string)w["acIsSelected"] == "T").Select(w => w["acWorker"] + "|" + w["anTime"]));
         }
 
         [Fact]

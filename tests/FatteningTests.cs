@@ -23,15 +23,17 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("PIG", 1)]
-        [InlineData("POULTRY", 0)]
-        public void ArrivalPostsTheDocumentAndTheGroup(string type, int serialRows)
+        [InlineData("PIG", 1, 23)]
+        [InlineData("POULTRY", 0, 20)]
+        public void ArrivalPostsTheDocumentAndTheGroup(string type, int serialRows, double stock)
         {
             var rc = api.Succeed(HttpMethod.Put, "api/fatteningarrival", new { fatteningType = type, fatteningArrivals = new[] { Arrival(type, type + "-NEW", "FS200", 20) } });
 
             Assert.Equal(new[] { "SUPPLIER1|" + Item(type) + "|20|KOS|120" }, Rows("select M.acIssuer, I.acIdent, I.anQty, I.acUM, I.anPrice from tHE_Move M join tHE_MoveItem I on I.acKey = M.acKey where M.acReceiver = @herd", new { herd = type + "-NEW" }));
             Assert.Equal(new[] { "ARRIVAL|20|500" }, Rows("select acEventType, anNoOfanimalsCurrent, anWeightCurrent from " + Table(type) + " where acHerdCode = @herd", new { herd = type + "-NEW" }));
             Assert.Equal(new[] { serialRows.ToString() }, Rows("select count(*) from tHE_MoveItemSerialNo S join tHE_Move M on M.acKey = S.acKey where M.acReceiver = @herd", new { herd = type + "-NEW" }));
+            var stocks = api.Succeed(HttpMethod.Post, "api/stocks/", new { timeFromSync = "2024-01-01 00:00:00.000", timeToSync = "" })["results"];
+            Assert.Equal(stock, (double)stocks.Single(row => (string)row["acWarehouse"] == type + "-NEW" && (string)row["acIdent"] == Item(type))["anStock"]);
         }
 
         [Fact]

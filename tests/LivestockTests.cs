@@ -66,7 +66,6 @@ namespace Tests
         {
             yield return new object[] { "api/livestock/card", new { acIsInsert = "T", acSetOfAnimalType = "903", acAnimal = "SI2001", acName = "Card", acSex = "F", acGMID = "G200", adDateBirth = "2024-01-01T00:00:00", adDateMarking = "1704153600" }, "api/livestock/offline", "acAnimal", "SI2001" };
             yield return new object[] { "api/livestock/weight", new[] { new { acSetOfAnimalType = "903", acAnimal = "SI2002", adDate = "2024-05-01T00:00:00", anWeight = 321.5, acUM = "kg" } }, "api/livestockweighing/offline", "acAnimal", "SI2002" };
-            yield return new object[] { "api/livestock/move", new { acSetOfAnimalType = "903", acAnimalsList = "SI3001", anMoveDate = "2024-05-02", acMovedFromSubject = "G300", acMovedToSubject = "G301", acMoveCode = "MV" }, "api/livestockmovement/offline", "acToLocation", "G301" };
             yield return new object[] { "api/moveanimalsout", new { acMoveType = "SALE", acSetOfAnimalType = "903", adDateOfElim = "1714608000", acMovedFromSubject = "G300", acMovedToSubject = "BUYER1", anAnimalCount = 1, acAnimalsList = "SI3002" }, "api/livestockmovement/offline", "acToLocation", "BUYER1" };
             yield return new object[] { "api/livestock/animalID", new { acSetOfAnimalType = "903", acAnimal_old = "SI3006", acAnimal_new = "SI3007", adDateMarking = "1714608000" }, "api/livestock/offline", "acAnimal", "SI3007" };
             yield return new object[] { "api/livestock/storno/elimination", new { acMoveKeyElim = "EL-9" }, "api/livestock/offline", "acAnimal", "SI3009" };
@@ -89,6 +88,17 @@ namespace Tests
             var rc = api.Succeed(HttpMethod.Put, path, body);
 
             Assert.Contains(value, Sync(syncPath, field));
+        }
+
+        [Fact]
+        public void MoveTakesTheListedAnimalsOnly()
+        {
+            var rc = api.Succeed(HttpMethod.Put, "api/livestock/move", new { acSetOfAnimalType = "903", acAnimalsList = "SI3001", anMoveDate = "2024-05-02", acMovedFromSubject = "G300", acMovedToSubject = "G301", acMoveCode = "MV" });
+
+            var movements = api.Succeed(HttpMethod.Post, "api/livestockmovement/offline", Window)["results"];
+            Assert.Contains(movements, m => (string)m["acAnimal"] == "SI3001" && (string)m["acToLocation"] == "G301");
+            // SI300's number is the start of SI3001's, but it is not in the list.
+            Assert.DoesNotContain(movements, m => (string)m["acAnimal"] == "SI300");
         }
 
         [Fact]

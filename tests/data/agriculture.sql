@@ -20,11 +20,11 @@ INSERT INTO tFA_SetEcoStatus (acCode, acName, adTimeChg) VALUES ('AGECO', 'Organ
 INSERT INTO tFA_SetCAOrientation (acOrientation, acName, adTimeChg) VALUES ('AGN', 'North', '2019-06-01');
 INSERT INTO tFA_SetAgroProtectionType (anNo, acName, acIsChemical, adTimeChg) VALUES (81, 'Copper spray', 'T', '2019-06-01');
 INSERT INTO tFA_SetLiveStockMoveType (acCode, acName, acGroupCode, adTimeChg) VALUES ('AGBUY', 'Bought in', 'IN', '2019-06-01'), ('AGSOLD', 'Sold', 'OUT', '2019-06-01');
--- Production cycles of module AGRO: AG24000000001 (in work, closed in tHF_WOEx) and AG24000000002 (new).
-INSERT INTO vFA_WOAgroCycle (anQId, acWOKey, acCostDrv, acIdent, acCycleStatus, acModule, adDate) VALUES
-  (8102, 'AG24000000002', 'AGC2', 'AGWHEAT', 'N', 'AGRO', '2024-05-01'), (8101, 'AG24000000001', 'AGC1', 'AGWHEAT', 'D', 'AGRO', '2024-03-01');
+-- Production cycles of module AGRO: AG24000000001 (closed) and AG24000000002 (new), their status in tHF_WOEx.
+INSERT INTO tFA_WOAgroCycle (anQId, acWOKey, acCostDrv, acIdent, acModule, adDate) VALUES
+  (8102, 'AG24000000002', 'AGC2', 'AGWHEAT', 'AGRO', '2024-05-01'), (8101, 'AG24000000001', 'AGC1', 'AGWHEAT', 'AGRO', '2024-03-01');
 INSERT INTO tHF_WOEx (anQId, ACKEY, acCostDrv, acStatus, acStatusMF, adWOFinishDate, adTimeChg) VALUES
-  (8101, 'AG24000000001', 'AGC1', 'Z', 'Z', '2024-06-01', '2019-06-01');
+  (8101, 'AG24000000001', 'AGC1', 'Z', 'Z', '2024-06-01', '2019-06-01'), (8102, 'AG24000000002', 'AGC2', 'N', 'N', NULL, '2019-06-01');
 INSERT INTO tFA_FieldCA (anQid, acCA, acField, acName, anArea, anQIdField, adValidFrom, acGeometryTransformed, acSetOfUse, acActive, adTimeChg) VALUES
   (8101, 'AGCA1', 'AGF1', 'North strip', 1.5, 8101, '2024-01-01', 'POLYGON ((0 0, 10 0, 10 10, 0 0))', 'AGC', 'T', '2024-06-15'),
   (8102, 'AGCA2', 'AGF1', 'South strip', 2, 8101, '2018-01-01', NULL, 'AGC', 'T', '2019-06-01');

@@ -6,6 +6,8 @@ INSERT INTO tHE_SetItem (anQId, acIdent, acName, acUM, adTimeChg) VALUES
   (9101, 'FAT-PIG', 'Fattening pig', 'KOS', '2024-03-10'),
   (9102, 'FAT-BROILER', 'Broiler', 'KOS', '2024-03-10'),
   (9103, 'FAT-MED', 'Coccidiostat', 'ML', '2024-03-10');
+-- The pig arrival's warehouse holds 3 pigs before the arrival; the poultry arrival's holds none.
+INSERT INTO tHE_Stock (anQId, anStock, acWarehouse, acIdent, adTimeChg) VALUES (9101, 3, 'PIG-NEW', 'FAT-PIG', '2023-01-10');
 INSERT INTO tFA_Meal (acMeal, acMealName, acAnimalType, adTimeChg) VALUES ('FAT-MEAL', 'Grower', '906', '2024-03-10');
 INSERT INTO tFA_MealItem (acMeal, anNo, acIdent, anQty, acUm, adTimeChg) VALUES ('FAT-MEAL', 1, 'FAT-FEED', 2.5, 'KG', '2024-03-10');
 INSERT INTO tFA_PigGroups (anQId, acGMID, acSerialNo, acHerdCode, acWarehouse, acBreed, acIdent, acEventType, adDateOfArrival, anNoOfAnimalsArrival, anNoOfanimalsCurrent, anWeightArrival, anWeightCurrent, adTimeChg) VALUES

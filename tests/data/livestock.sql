@@ -9,7 +9,8 @@ INSERT INTO tFA_LiveStock (anQId, acSetOfAnimalType, acAnimal, acName, acSex, ac
   (7004, '903', 'SI3002', 'Seller', 'F', 'G300', NULL, NULL, '2023-01-10'),
   (7005, '903', 'SI3006', 'Auto', 'F', 'G300', NULL, NULL, '2023-01-10'),
   (7006, '903', 'SI3009', 'Sold', 'F', 'G300', NULL, 'EL-9', '2023-01-10'),
-  (7007, '903', 'SI3010', 'Gone', 'F', 'G300', NULL, 'EL-10', '2023-01-10');
+  (7007, '903', 'SI3010', 'Gone', 'F', 'G300', NULL, 'EL-10', '2023-01-10'),
+  (7008, '903', 'SI300', 'Stayer', 'F', 'G300', NULL, NULL, '2023-01-10');
 INSERT INTO tFA_LiveStockHealth (anQId, acIsGroupInput, acSetOfAnimalType, acAnimal, anNo, adDate, acType, acCode, acDiagnosis, adTimeChg) VALUES
   (7001, 'F', '903', 'SI1001', 1, '2024-03-09', 'V1', 'HS1', 'Cough', '2024-03-10'),
   (7002, 'F', '903', 'SI1009', 1, '2022-12-01', 'V1', 'HS1', 'Cough', '2023-01-10');

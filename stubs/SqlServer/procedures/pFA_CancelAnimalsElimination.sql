@@ -5,6 +5,6 @@ CREATE PROCEDURE pFA_CancelAnimalsElimination
 AS
 BEGIN
   update tFA_LiveStock set adDateOfElim = NULL, acTypeOfElim = NULL, acTypeOfElimOther = NULL, acMovedToGMID = NULL, acMoveKeyElim = NULL, anMoveNoElim = NULL
-  where acSetOfAnimalType = @acSetOfAnimalType and acMoveKeyElim = @acKey and @acAnimalList LIKE '%' + acAnimal + '%'
+  where acSetOfAnimalType = @acSetOfAnimalType and acMoveKeyElim = @acKey and CHAR(13) + REPLACE(@acAnimalList, CHAR(10), CHAR(13)) + CHAR(13) LIKE '%' + CHAR(13) + acAnimal + CHAR(13) + '%'
   SELECT '' AS acError, 'T' AS acStatus
 END

@@ -1,6 +1,7 @@
 -- Posts a work item of production cycle cWOKey (Model.Agriculture.WorkItem) into vFA_AgroWOItems: cIsInsert 'T'
 -- adds it with the cycle's next operation number, otherwise operation nNoOperation is updated; cReopenCycle 'T'
--- reopens the cycle. The cycle's key goes to the caller's #lhf_WOExKey. An unknown cycle is refused.
+-- reopens the cycle. The item's crop areas (cCAList) go to tFA_WOItemCAs and each worker of cWorkersList with the
+-- hours of cWorkersHrsList to tHE_MoveItemWork through the item's vFA_WOItemOperation row, replacing earlier rows. The cycle's key goes to the caller's #lhf_WOExKey. An unknown cycle is refused.
 CREATE PROCEDURE pFA_DoPostAgroWOItems
   @cIsInsert varchar(1) = NULL, @cReopenCycle varchar(1) = NULL, @cWOKey varchar(13) = NULL, @nNoOperation int = NULL,
   @cCostDrv varchar(16) = NULL, @cTask varchar(16) = NULL, @cOperation varchar(16) = NULL, @dDate datetime = NULL,
@@ -22,7 +23,7 @@ BEGIN
   IF @cReopenCycle = 'T'
     update tHF_WOEx set acStatus = 'D', acStatusMF = 'E', adWOFinishDate = null where ACKEY = @cWOKey
   -- the view's anWorkersHrsSum: the hours of cWorkersHrsList, one per line
-  DECLARE @anWONo int, @anWorkersHrsSum float, @acHrs varchar(max), @i int
+  DECLARE @anWONo int, @anWorkersHrsSum float, @acHrs varchar(max), @i int, @acList varchar(max), @acItem varchar(max)
   SET @anWorkersHrsSum = 0
   SET @acHrs = ISNULL(@cWorkersHrsList, '') + CHAR(13)
   WHILE CHARINDEX(CHAR(13), @acHrs) > 0
@@ -53,6 +54,33 @@ BEGIN
       acWorkersList = @cWorkersList, acWorkersListHrs = @cWorkersHrsList, acIssuedMaterialsList = @cIssuedMaterialsList,
       acToolsList = @cToolsList, acReceiverWarehouse = @cReceiverWarehouse, acIsSuccess = @cIsSuccess
     where acWOKey = @cWOKey and anWONo = @anWONo
+  END
+  delete from tFA_WOItemCAs where acWOKey = @cWOKey and anWONo = @anWONo
+  delete from tHE_MoveItemWork where exists (select acWOKey from vFA_WOItemOperation O where O.acWOKey = @cWOKey and O.anWONo = @anWONo
+    and O.acMoveKeyOperation = tHE_MoveItemWork.acKey and O.anMoveNoOperation = tHE_MoveItemWork.anNo)
+  delete from vFA_WOItemOperation where acWOKey = @cWOKey and anWONo = @anWONo
+  insert into vFA_WOItemOperation (acWOKey, anWONo, acMoveKeyOperation, anMoveNoOperation) values (@cWOKey, @anWONo, @cWOKey, @anWONo)
+  SET @acList = ISNULL(@cCAList, '') + CHAR(13)
+  WHILE CHARINDEX(CHAR(13), @acList) > 0
+  BEGIN
+    SET @i = CHARINDEX(CHAR(13), @acList)
+    SET @acItem = LTRIM(RTRIM(REPLACE(SUBSTRING(@acList, 1, @i - 1), CHAR(10), '')))
+    IF @acItem <> ''
+      insert into tFA_WOItemCAs (acWOKey, anWONo, acCA) values (@cWOKey, @anWONo, @acItem)
+    SET @acList = SUBSTRING(@acList, @i + 1, LEN(@acList))
+  END
+  SET @acList = ISNULL(@cWorkersList, '') + CHAR(13)
+  SET @acHrs = ISNULL(@cWorkersHrsList, '') + CHAR(13)
+  WHILE CHARINDEX(CHAR(13), @acList) > 0
+  BEGIN
+    SET @i = CHARINDEX(CHAR(13), @acList)
+    SET @acItem = LTRIM(RTRIM(REPLACE(SUBSTRING(@acList, 1, @i - 1), CHAR(10), '')))
+    SET @acList = SUBSTRING(@acList, @i + 1, LEN(@acList))
+    SET @i = CHARINDEX(CHAR(13), @acHrs + CHAR(13))
+    IF @acItem <> ''
+      insert into tHE_MoveItemWork (acWorker, anTime, acKey, anNo)
+      values (@acItem, CAST('0' + LTRIM(RTRIM(REPLACE(SUBSTRING(@acHrs, 1, @i - 1), CHAR(10), ''))) AS float), @cWOKey, @anWONo)
+    SET @acHrs = SUBSTRING(@acHrs, @i + 1, LEN(@acHrs))
   END
   SELECT '' AS acError, 'T' AS acStatus, @anWONo AS anNoOperation_new
 END

@@ -9,8 +9,8 @@ BEGIN
   insert into tFA_LiveStockMovement (acSetOfAnimalType, acAnimal, anMoveDate, acMoveType, acFromLocation, acToLocation, acToLocationName, acMovedAnimalsList)
   select acSetOfAnimalType, acAnimal, @anMoveDate, @acMoveCode, @acMovedFromSubject, @acMovedToSubject, @acMovedToSubjectName, @acAnimalsList
   from tFA_LiveStock
-  where acSetOfAnimalType = @acSetOfAnimalType and @acAnimalsList LIKE '%' + acAnimal + '%'
+  where acSetOfAnimalType = @acSetOfAnimalType and CHAR(13) + REPLACE(@acAnimalsList, CHAR(10), CHAR(13)) + CHAR(13) LIKE '%' + CHAR(13) + acAnimal + CHAR(13) + '%'
   update tFA_LiveStock set acGmid = @acMovedToSubject
-  where acSetOfAnimalType = @acSetOfAnimalType and @acAnimalsList LIKE '%' + acAnimal + '%'
+  where acSetOfAnimalType = @acSetOfAnimalType and CHAR(13) + REPLACE(@acAnimalsList, CHAR(10), CHAR(13)) + CHAR(13) LIKE '%' + CHAR(13) + acAnimal + CHAR(13) + '%'
   SELECT '' AS acError, 'T' AS acStatus
 END

@@ -8,5 +8,5 @@ BEGIN
                                              where H.acSetOfAnimalType = tFA_LiveStock.acSetOfAnimalType and H.acAnimal = tFA_LiveStock.acAnimal
                                                and (H.adDateEnd is null or H.adDateEnd >= GETDATE())
                                              order by H.anNo desc)
-  where acSetOfAnimalType = @acSetOfAnimalType and @acAnimalsList LIKE '%' + acAnimal + '%'
+  where acSetOfAnimalType = @acSetOfAnimalType and CHAR(13) + REPLACE(@acAnimalsList, CHAR(10), CHAR(13)) + CHAR(13) LIKE '%' + CHAR(13) + acAnimal + CHAR(13) + '%'
 END

@@ -122,7 +122,9 @@ CREATE TABLE vFA_SetOfUse (acSetOfUse varchar, anType decimal(19,6));
 CREATE TABLE vFA_SetWineSort (anQId int, acIdent varchar, acName varchar, acUM varchar, anWineType int, anColor int, acModule varchar, acSerialNo varchar, adTimeChg datetime);
 CREATE TABLE vFA_SubjGmid (acSubject varchar, acName2 varchar, acName3 varchar);
 CREATE TABLE vFA_Vets (acVetService varchar, anVetNo int, acVetName varchar, acVetNameAndService varchar);
-CREATE TABLE vFA_WOAgroCycle (anQId int, acWOKey varchar, acIsPermCrop varchar, adDateStartPlan datetime, adDateEndPlan datetime, adDateEnd datetime, acCostDrv varchar, acIdent varchar, anPlanQty float, acUM varchar, adDate datetime, acNote varchar, acCycleStatus varchar, acCostDrvName varchar, acEcoStatus varchar, acModule varchar);
+CREATE TABLE tFA_WOAgroCycle (anQId int, acWOKey varchar, acIsPermCrop varchar, adDateStartPlan datetime, adDateEndPlan datetime, adDateEnd datetime, acCostDrv varchar, acIdent varchar, anPlanQty float, acUM varchar, adDate datetime, acNote varchar, acCostDrvName varchar, acEcoStatus varchar, acModule varchar);
+-- A cycle's status is its work order's (tHF_WOEx), which reopening a cycle sets.
+CREATE VIEW vFA_WOAgroCycle AS SELECT C.*, W.acStatus AS acCycleStatus FROM tFA_WOAgroCycle C LEFT JOIN tHF_WOEx W ON W.ACKEY = C.acWOKey;
 CREATE TABLE vFA_WOItemIssuedMaterial (acIdent varchar, anLnkWONoOperation decimal(19,6), acClassif varchar, acMoveKey varchar, acWOKey varchar, acIdentName varchar, acIssuerWareHouse varchar, acSetOfFADNCode varchar, acSetOfFADNName varchar, anQty float, acUM varchar, acIsSelfProduced bit);
 CREATE TABLE vFA_WOItemOperation (acMoveKeyOperation varchar, anMoveNoOperation decimal(19,6), acWOKey varchar, anWONo int);
 CREATE TABLE vFA_WOItemTools (acType varchar, acInventNum varchar);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace VetWebApi.Attributes
@@ -15,7 +16,12 @@ namespace VetWebApi.Attributes
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            return (reader.Value as string)?.Trim();
+            // Numbers and dates come already parsed: they are read as the text Json.NET gives a string property.
+            if (reader.Value == null)
+                return null;
+            return (reader.TokenType == JsonToken.Date
+                ? ((DateTime)reader.Value).ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFK", CultureInfo.InvariantCulture)
+                : Convert.ToString(reader.Value, CultureInfo.InvariantCulture)).Trim();
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
