@@ -27,102 +27,72 @@ namespace BraroTra.Repository.Inventory
         /// </summary>
         public async Task<IEnumerable<ManufacturingResources>> GetManufacturingResources(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, acKey, acName, acType, anNoOfShifts, anHourPerShift, acSetOfResurs, anMaxHourPerShift from tHF_SetResurs
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<ManufacturingResources>(query, syncTime);
-            }
+            const string query = @"select anQId, acKey, acName, acType, anNoOfShifts, anHourPerShift, acSetOfResurs, anMaxHourPerShift from tHF_SetResurs
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<ManufacturingResources>(query, syncTime);
         }
 
         public async Task<IEnumerable<ManufacturingResourcesType>> GetManufacturingResourcesTypes(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, acSetOfResurs, acName, acResursTypeGroup from tHF_SetResursType
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<ManufacturingResourcesType>(query, syncTime);
-            }
+            const string query = @"select anQId, acSetOfResurs, acName, acResursTypeGroup from tHF_SetResursType
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<ManufacturingResourcesType>(query, syncTime);
         }
 
         public async Task<IEnumerable<WoEx>> GetManufacturingWorkOrder(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select acKey, anNo, anQId, anQIdCA, acDocType, acIdent, acUM, anPlanQty, anProducedQty, adSchedStartTime, adSchedEndTime, acStatus, acReceiver, anQtySeries, acName from tHF_WOEx
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<WoEx>(query, syncTime);
-            }
+            const string query = @"select acKey, anNo, anQId, anQIdCA, acDocType, acIdent, acUM, anPlanQty, anProducedQty, adSchedStartTime, adSchedEndTime, acStatus, acReceiver, anQtySeries, acName from tHF_WOEx
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<WoEx>(query, syncTime);
         }
 
         public async Task<IEnumerable<WoExItem>> GetManufacturingWorkOrderItems(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select acIdent, anNo, acKey, anQId, acUM, acDescr, anPlanQty, anQty1, anPlanQtyPerHa, anPlanQtyCalc, acOperationType, acNote, adSchedStartTime, adSchedEndTime, acFixedResource, acFixedTime from tHF_WOExItem
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<WoExItem>(query, syncTime);
-            }
+            const string query = @"select acIdent, anNo, acKey, anQId, acUM, acDescr, anPlanQty, anQty1, anPlanQtyPerHa, anPlanQtyCalc, acOperationType, acNote, adSchedStartTime, adSchedEndTime, acFixedResource, acFixedTime from tHF_WOExItem
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<WoExItem>(query, syncTime);
         }
 
         public async Task<IEnumerable<WoExItemResourcesMaterial>> GetItemResourcesMaterial(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, anQIdMaterial, anPlanQty, anQty, anQIdWarehousePlan, anQIDWarehouse, anSubNo, anQIdRes, adSchedStartDate, adSchedEndDate, adStartDate, adEndDate from tHF_WOExItemResourcesMaterial
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<WoExItemResourcesMaterial>(query, syncTime);
-            }
+            const string query = @"select anQId, anQIdMaterial, anPlanQty, anQty, anQIdWarehousePlan, anQIDWarehouse, anSubNo, anQIdRes, adSchedStartDate, adSchedEndDate, adStartDate, adEndDate from tHF_WOExItemResourcesMaterial
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<WoExItemResourcesMaterial>(query, syncTime);
         }
 
         public async Task<IEnumerable<WoExItemResources>> GetItemResources(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select acKey, anNo, anVariant, anSubNo, acResursID, anQty, acNote, anQId, acResType, anPlanQty, anShift, adSchedStartDate, adSchedEndDate, adStartDate, adEndDate, anQIdResGroup, acResourceTypeGroup from tHF_WOExItemResources
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<WoExItemResources>(query, syncTime);
-            }
+            const string query = @"select acKey, anNo, anVariant, anSubNo, acResursID, anQty, acNote, anQId, acResType, anPlanQty, anShift, adSchedStartDate, adSchedEndDate, adStartDate, adEndDate, anQIdResGroup, acResourceTypeGroup from tHF_WOExItemResources
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<WoExItemResources>(query, syncTime);
         }
 
         public async Task<IEnumerable<WoExItemResourcesCA>> GetItemResourcesCA(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, anQIdRes, anQIdCA, anPlanArea, anArea from tHF_WOExItemResourcesCA
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<WoExItemResourcesCA>(query, syncTime);
-            }
+            const string query = @"select anQId, anQIdRes, anQIdCA, anPlanArea, anArea from tHF_WOExItemResourcesCA
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<WoExItemResourcesCA>(query, syncTime);
         }
 
         public async Task<IEnumerable<SetHoldUp>> GetSetHoldUps(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, acKey, acName from tHF_SetHoldUp
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<SetHoldUp>(query, syncTime);
-            }
+            const string query = @"select anQId, acKey, acName from tHF_SetHoldUp
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<SetHoldUp>(query, syncTime);
         }
 
         public async Task<IEnumerable<LinkWoExItemRes>> getLinkItemRes(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, anQIdParentRes, anQIdChildRes from tHF_LinkWoExItemResWoExItemRes
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LinkWoExItemRes>(query, syncTime);
-            }
+            const string query = @"select anQId, anQIdParentRes, anQIdChildRes from tHF_LinkWoExItemResWoExItemRes
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LinkWoExItemRes>(query, syncTime);
         }
 
         public async Task<IEnumerable<ResourceGroup>> GetResourceGroups(SyncTime syncTime)
         {
-            using (SqlConnection conn = GetOpenConnection())
-            {
-                const string query = @"select anQId, acKey, acDescription, acSetOfResurs from tHF_ResourceGroup
-                                 WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<ResourceGroup>(query, syncTime);
-            }
+            const string query = @"select anQId, acKey, acDescription, acSetOfResurs from tHF_ResourceGroup
+                             WHERE adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<ResourceGroup>(query, syncTime);
         }
 
         /// <summary>

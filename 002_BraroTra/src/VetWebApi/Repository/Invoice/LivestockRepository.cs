@@ -34,17 +34,14 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public IEnumerable<Livestock> GetLivestockOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acSetOfAnimalType, acAnimal, acName, acSex, acBreed, acOrientation, acStatus, acStatusHealth, acTransponderCode, acAnimalClassif,
-                                  adDateBirth, adDateOfElim, acGmid, acHerdCode, acGenotype, acBirthID, acColorAtBirth, acIsAutoID, adDateMarking, adRegDateCRG,
-                                  acMotherID, acMotherName, acBreedMother, adDateBirthMother, acFatherID, acFatherName, acFatherSID, acBreedFather, adDateBirthFather,
-                                  acMothersFatherSID, acMothersFatherName, adDateArrival, acTypeArrival, acGMIDArrival, acMoveKeyArrival, anMoveNoArrival,
-                                  adMoveDateArrival, anMovePriceArrival, acMoveKeyElim
-                               from tFA_LiveStock
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return conn.Query<Livestock>(sql, syncTime);
-            }
+            string sql = @"select anQId, acSetOfAnimalType, acAnimal, acName, acSex, acBreed, acOrientation, acStatus, acStatusHealth, acTransponderCode, acAnimalClassif,
+                              adDateBirth, adDateOfElim, acGmid, acHerdCode, acGenotype, acBirthID, acColorAtBirth, acIsAutoID, adDateMarking, adRegDateCRG,
+                              acMotherID, acMotherName, acBreedMother, adDateBirthMother, acFatherID, acFatherName, acFatherSID, acBreedFather, adDateBirthFather,
+                              acMothersFatherSID, acMothersFatherName, adDateArrival, acTypeArrival, acGMIDArrival, acMoveKeyArrival, anMoveNoArrival,
+                              adMoveDateArrival, anMovePriceArrival, acMoveKeyElim
+                           from tFA_LiveStock
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return GenericSelect<Livestock>(sql, syncTime);
         }
 
         /// <summary>
@@ -52,137 +49,107 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public IEnumerable<Livestock> GetLivestockOfflineNew(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select L.anQId, L.acSetOfAnimalType, L.acAnimal, L.acName, L.acSex, L.acBreed, L.acOrientation, L.acStatus, L.acStatusHealth, L.acTransponderCode, L.acAnimalClassif,
-                                  L.adDateBirth, L.adDateOfElim, L.acGmid, L.acHerdCode, L.acGenotype, L.acBirthID, L.acColorAtBirth, L.acIsAutoID, L.adDateMarking, L.adRegDateCRG,
-                                  L.acMotherID, L.acMotherName, L.acBreedMother, L.adDateBirthMother, L.acFatherID, L.acFatherName, L.acFatherSID, L.acBreedFather, L.adDateBirthFather,
-                                  L.acMothersFatherSID, L.acMothersFatherName, L.adDateArrival, L.acTypeArrival, L.acGMIDArrival, L.acMoveKeyArrival, L.anMoveNoArrival,
-                                  L.adMoveDateArrival, L.anMovePriceArrival, L.acMoveKeyElim,
-                                  G.acName2 as acGmidName, C.acName as acAnimalClassifName, MA.acName as acTypeArrivalName, ME.acName as acTypeOfElimName,
-                                  O.acName as orientationName, HS.acStatusName as healthStatusName
-                               from tFA_LiveStock L
-                               left outer join tHE_SetSubj G on G.acSubject = L.acGmid
-                               left outer join tHE_SetItemCateg C on C.acClassif = L.acAnimalClassif
-                               left outer join tFA_SetLiveStockMoveType MA on MA.acCode = L.acTypeArrival
-                               left outer join tFA_SetLiveStockMoveType ME on ME.acCode = L.acTypeOfElim
-                               left outer join tFA_SetLiveStockOrientation O on O.acType = L.acOrientation
-                               left outer join tFA_SetOfAnimalStatus HS on HS.acStatusType = 'HS' and HS.acStatusCode = L.acStatusHealth
-                               where L.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return conn.Query<Livestock>(sql, syncTime);
-            }
+            string sql = @"select L.anQId, L.acSetOfAnimalType, L.acAnimal, L.acName, L.acSex, L.acBreed, L.acOrientation, L.acStatus, L.acStatusHealth, L.acTransponderCode, L.acAnimalClassif,
+                              L.adDateBirth, L.adDateOfElim, L.acGmid, L.acHerdCode, L.acGenotype, L.acBirthID, L.acColorAtBirth, L.acIsAutoID, L.adDateMarking, L.adRegDateCRG,
+                              L.acMotherID, L.acMotherName, L.acBreedMother, L.adDateBirthMother, L.acFatherID, L.acFatherName, L.acFatherSID, L.acBreedFather, L.adDateBirthFather,
+                              L.acMothersFatherSID, L.acMothersFatherName, L.adDateArrival, L.acTypeArrival, L.acGMIDArrival, L.acMoveKeyArrival, L.anMoveNoArrival,
+                              L.adMoveDateArrival, L.anMovePriceArrival, L.acMoveKeyElim,
+                              G.acName2 as acGmidName, C.acName as acAnimalClassifName, MA.acName as acTypeArrivalName, ME.acName as acTypeOfElimName,
+                              O.acName as orientationName, HS.acStatusName as healthStatusName
+                           from tFA_LiveStock L
+                           left outer join tHE_SetSubj G on G.acSubject = L.acGmid
+                           left outer join tHE_SetItemCateg C on C.acClassif = L.acAnimalClassif
+                           left outer join tFA_SetLiveStockMoveType MA on MA.acCode = L.acTypeArrival
+                           left outer join tFA_SetLiveStockMoveType ME on ME.acCode = L.acTypeOfElim
+                           left outer join tFA_SetLiveStockOrientation O on O.acType = L.acOrientation
+                           left outer join tFA_SetOfAnimalStatus HS on HS.acStatusType = 'HS' and HS.acStatusCode = L.acStatusHealth
+                           where L.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return GenericSelect<Livestock>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockHealth>> GetLivestockHealthOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select H.anQId, H.acSetOfAnimalType, H.acAnimal, H.anNo, H.anGroupInputID, H.adDate, H.adDateEnd, H.adEndWithdrawalMeat, H.adEndWithdrawalMilk,
-                                  H.acDiagnosis, H.acVetService, VT.acName as acTypeName, V.acVetNameAndService
-                               from tFA_LiveStockHealth H
-                               left outer join tFA_SetVetEventType VT on VT.acCode = H.acType
-                               left outer join vFA_M_Vets V on V.acVetService = H.acVetService and V.anVetNo = H.anVetNo
-                               where H.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockHealth>(sql, syncTime);
-            }
+            string sql = @"select H.anQId, H.acSetOfAnimalType, H.acAnimal, H.anNo, H.anGroupInputID, H.adDate, H.adDateEnd, H.adEndWithdrawalMeat, H.adEndWithdrawalMilk,
+                              H.acDiagnosis, H.acVetService, VT.acName as acTypeName, V.acVetNameAndService
+                           from tFA_LiveStockHealth H
+                           left outer join tFA_SetVetEventType VT on VT.acCode = H.acType
+                           left outer join vFA_M_Vets V on V.acVetService = H.acVetService and V.anVetNo = H.anVetNo
+                           where H.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockHealth>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockHealthMedical>> GetLivestockHealthMedicalOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, anSeqNo, acMedical, anQty, acUM, adDateEnd, anRepetitions
-                               from tFA_LiveStockHealthMedical
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockHealthMedical>(sql, syncTime);
-            }
+            string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, anSeqNo, acMedical, anQty, acUM, adDateEnd, anRepetitions
+                           from tFA_LiveStockHealthMedical
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockHealthMedical>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockMovement>> GetLivestockMovementOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select M.anQId, M.acSetOfAnimalType, M.acAnimal, M.anPrice, M.anMoveDate, MT.acName as acMoveTypeName, M.acToLocation, M.acToLocationName,
-                                  M.acFromLocation, F.acName2 as acFromLocationName, M.acMovedAnimalsList
-                               from tFA_LiveStockMovement M
-                               left outer join tFA_SetLiveStockMoveType MT on MT.acCode = M.acMoveType
-                               left outer join tHE_SetSubj F on F.acSubject = M.acFromLocation
-                               where M.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockMovement>(sql, syncTime);
-            }
+            string sql = @"select M.anQId, M.acSetOfAnimalType, M.acAnimal, M.anPrice, M.anMoveDate, MT.acName as acMoveTypeName, M.acToLocation, M.acToLocationName,
+                              M.acFromLocation, F.acName2 as acFromLocationName, M.acMovedAnimalsList
+                           from tFA_LiveStockMovement M
+                           left outer join tFA_SetLiveStockMoveType MT on MT.acCode = M.acMoveType
+                           left outer join tHE_SetSubj F on F.acSubject = M.acFromLocation
+                           where M.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockMovement>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockWeighing>> GetLivestockWeighingOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, adDate, anWeight, acUM
-                               from tFA_LiveStockWeight
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockWeighing>(sql, syncTime);
-            }
+            string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, adDate, anWeight, acUM
+                           from tFA_LiveStockWeight
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockWeighing>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LactationCycle>> GetLivestockLactation(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acAnimal, anNo, adDateCalving, anMilkDay, anNormativeMilkQty305, anMilkControls305D, anMilkControlsFull, anActualMilkingQty
-                               from tFA_LiveStockLactation
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LactationCycle>(sql, syncTime);
-            }
+            string sql = @"select anQId, acAnimal, anNo, adDateCalving, anMilkDay, anNormativeMilkQty305, anMilkControls305D, anMilkControlsFull, anActualMilkingQty
+                           from tFA_LiveStockLactation
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LactationCycle>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockReproduction>> GetLivestockReproductionOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select R.anQId, R.anNo, R.acSetOfAnimalType, R.acAnimal, V.acVetNameAndService, R.anPriceNotice as anPrice, R.adDateStart, R.adDateStartPlan,
-                                  R.adDateEnd, R.adDateEndPlan, R.adDatePregCheck, R.adDateRemoval, IT.acName as acInseminTypeName, R.acFatherID, R.acFatherName, R.acFatherSID,
-                                  R.acIsPregnant, R.acResult, RT.acName as acResultName, R.anLiveCalfCount, R.anDeadCalfCount, R.anCalvesRemoved, R.acNote, R.acDocNo, R.adDateDry
-                               from tFA_LiveStockReprod R
-                               left outer join vFA_M_Vets V on V.acVetService = R.acVetService and V.anVetNo = R.anVetNo
-                               left outer join tFA_SetLiveStockInseminType IT on IT.acType = R.acInseminType
-                               left outer join tFA_SetLSReprodResultType RT on RT.acType = R.acResult
-                               where R.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockReproduction>(sql, syncTime);
-            }
+            string sql = @"select R.anQId, R.anNo, R.acSetOfAnimalType, R.acAnimal, V.acVetNameAndService, R.anPriceNotice as anPrice, R.adDateStart, R.adDateStartPlan,
+                              R.adDateEnd, R.adDateEndPlan, R.adDatePregCheck, R.adDateRemoval, IT.acName as acInseminTypeName, R.acFatherID, R.acFatherName, R.acFatherSID,
+                              R.acIsPregnant, R.acResult, RT.acName as acResultName, R.anLiveCalfCount, R.anDeadCalfCount, R.anCalvesRemoved, R.acNote, R.acDocNo, R.adDateDry
+                           from tFA_LiveStockReprod R
+                           left outer join vFA_M_Vets V on V.acVetService = R.acVetService and V.anVetNo = R.anVetNo
+                           left outer join tFA_SetLiveStockInseminType IT on IT.acType = R.acInseminType
+                           left outer join tFA_SetLSReprodResultType RT on RT.acType = R.acResult
+                           where R.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockReproduction>(sql, syncTime);
         }
 
         public async Task<IEnumerable<LivestockPasture>> GetLivestockPastureOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select PA.anQId, PA.anNo, PA.adDate, PA.adDateEnd, PA.acSetOfAnimalType, PA.acAnimalClassif, PA.anLStockUnits, PA.acNote, SI.acName
-                               from tFA_Pasture PA
-                               left outer join tHE_SetItemCateg SI on SI.acClassif = PA.acAnimalClassif
-                               where PA.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<LivestockPasture>(sql, syncTime);
-            }
+            string sql = @"select PA.anQId, PA.anNo, PA.adDate, PA.adDateEnd, PA.acSetOfAnimalType, PA.acAnimalClassif, PA.anLStockUnits, PA.acNote, SI.acName
+                           from tFA_Pasture PA
+                           left outer join tHE_SetItemCateg SI on SI.acClassif = PA.acAnimalClassif
+                           where PA.adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<LivestockPasture>(sql, syncTime);
         }
 
         public async Task<IEnumerable<EggProduction>> GetLivestockEggProductionOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acPackingItem, anQty, acPackedItem, anPackedEggsQty, anHatchedEggsQty, anEggsOnStock, anShrinkage, anEggsWeight, anNoOfItemsInPack,
-                                  acWarehouse, acAnimalGroup, adHatchingDate, adPackingDate, acHolding
-                               from tFA_EggProduction
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<EggProduction>(sql, syncTime);
-            }
+            string sql = @"select anQId, acPackingItem, anQty, acPackedItem, anPackedEggsQty, anHatchedEggsQty, anEggsOnStock, anShrinkage, anEggsWeight, anNoOfItemsInPack,
+                              acWarehouse, acAnimalGroup, adHatchingDate, adPackingDate, acHolding
+                           from tFA_EggProduction
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<EggProduction>(sql, syncTime);
         }
 
         public async Task<IEnumerable<BullRegister>> GetBullRegister(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acSireSemenID, acAnimal, acName, acIsActive
-                               from tFA_BullRegister
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<BullRegister>(sql, syncTime);
-            }
+            string sql = @"select anQId, acSireSemenID, acAnimal, acName, acIsActive
+                           from tFA_BullRegister
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<BullRegister>(sql, syncTime);
         }
 
         /// <summary>
@@ -241,32 +208,23 @@ namespace VetWebApi.Repository.Invoice
 
         public async Task<IEnumerable<SetItemNutriTypes>> GetNutriTypes(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acCode, acName from tFA_SetItemNutriType
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<SetItemNutriTypes>(sql, syncTime);
-            }
+            string sql = @"select anQId, acCode, acName from tFA_SetItemNutriType
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<SetItemNutriTypes>(sql, syncTime);
         }
 
         public async Task<IEnumerable<AnimalBreedType>> GetAnimalBreedType(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acCode, acName, acAnimalType from tFA_SetLiveStockBreed
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<AnimalBreedType>(sql, syncTime);
-            }
+            string sql = @"select anQId, acCode, acName, acAnimalType from tFA_SetLiveStockBreed
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<AnimalBreedType>(sql, syncTime);
         }
 
         public async Task<IEnumerable<Gmid>> GetGMIDOffline(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = SQLCommandsHelper.getSqlCommandString(SQLCommandsHelper.EnumSQL.getOurAnimalsGmidList)
-                             + " where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<Gmid>(sql, syncTime);
-            }
+            string sql = SQLCommandsHelper.getSqlCommandString(SQLCommandsHelper.EnumSQL.getOurAnimalsGmidList)
+                         + " where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return await GenericSelectAsync<Gmid>(sql, syncTime);
         }
 
         /// <summary>
@@ -296,24 +254,18 @@ namespace VetWebApi.Repository.Invoice
 
         public IEnumerable<LivestockTask> GetOfflineLivestockTask(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, acEvent, adDateNextEvent, acNote, acWorkersList, anTotalHours, adDate
-                               from tFA_LiveStockTask
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return conn.Query<LivestockTask>(sql, syncTime);
-            }
+            string sql = @"select anQId, acSetOfAnimalType, acAnimal, anNo, acEvent, adDateNextEvent, acNote, acWorkersList, anTotalHours, adDate
+                           from tFA_LiveStockTask
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return GenericSelect<LivestockTask>(sql, syncTime);
         }
 
         public IEnumerable<LivestockTaskWorker> GetOfflineLivestockTaskWorkers(SyncTime syncTime)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = @"select anQId, anQIdTask, acWorker, anTime
-                               from tFA_LiveStockTaskWorker
-                               where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return conn.Query<LivestockTaskWorker>(sql, syncTime);
-            }
+            string sql = @"select anQId, anQIdTask, acWorker, anTime
+                           from tFA_LiveStockTaskWorker
+                           where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+            return GenericSelect<LivestockTaskWorker>(sql, syncTime);
         }
 
         /// <summary>
@@ -566,17 +518,14 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public bool InsertMeal(Meal meal)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = meal.anQId == null
-                    ? @"insert into tFA_Meal (acMeal, acMealName, acAnimalType, acAbout, acAnimalBreed, acStatus, anAvarageAnimalMass, adTimeChg)
-                        values (@acMeal, @acMealName, @acAnimalType, @acAbout, @acAnimalBreed, @acStatus, @anAvarageAnimalMass, GETDATE())"
-                    : @"update tFA_Meal set acMeal = @acMeal, acMealName = @acMealName, acAnimalType = @acAnimalType, acAbout = @acAbout, acAnimalBreed = @acAnimalBreed,
-                        acStatus = @acStatus, anAvarageAnimalMass = @anAvarageAnimalMass, adTimeChg = GETDATE()
-                        where anQId = @anQId";
-                conn.Execute(sql, meal);
-                return true;
-            }
+            string sql = meal.anQId == null
+                ? @"insert into tFA_Meal (acMeal, acMealName, acAnimalType, acAbout, acAnimalBreed, acStatus, anAvarageAnimalMass, adTimeChg)
+                    values (@acMeal, @acMealName, @acAnimalType, @acAbout, @acAnimalBreed, @acStatus, @anAvarageAnimalMass, GETDATE())"
+                : @"update tFA_Meal set acMeal = @acMeal, acMealName = @acMealName, acAnimalType = @acAnimalType, acAbout = @acAbout, acAnimalBreed = @acAnimalBreed,
+                    acStatus = @acStatus, anAvarageAnimalMass = @anAvarageAnimalMass, adTimeChg = GETDATE()
+                    where anQId = @anQId";
+            GenericExecute(sql, meal);
+            return true;
         }
 
         /// <summary>
@@ -584,12 +533,9 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public bool DeleteMeal(Meal meal)
         {
-            using (var conn = GetOpenConnection())
-            {
-                conn.Execute(@"delete from tFA_MealItem where acMeal = (select acMeal from tFA_Meal where anQId = @anQId);
-                               delete from tFA_Meal where anQId = @anQId", new { anQId = meal.anQId });
-                return true;
-            }
+            GenericExecute(@"delete from tFA_MealItem where acMeal = (select acMeal from tFA_Meal where anQId = @anQId);
+                           delete from tFA_Meal where anQId = @anQId", new { anQId = meal.anQId });
+            return true;
         }
 
         /// <summary>
@@ -597,25 +543,19 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public bool InsertMealItem(LvMealItem mealItem)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = mealItem.anQId == null
-                    ? @"insert into tFA_MealItem (acMeal, anNo, acIdent, anQty, acUm, acNutriType, adTimeChg)
-                        values (@acMeal, @anNo, @acIdent, @anQty, @acUm, @acNutriType, GETDATE())"
-                    : @"update tFA_MealItem set acMeal = @acMeal, anNo = @anNo, acIdent = @acIdent, anQty = @anQty, acUm = @acUm, acNutriType = @acNutriType, adTimeChg = GETDATE()
-                        where anQId = @anQId";
-                conn.Execute(sql, mealItem);
-                return true;
-            }
+            string sql = mealItem.anQId == null
+                ? @"insert into tFA_MealItem (acMeal, anNo, acIdent, anQty, acUm, acNutriType, adTimeChg)
+                    values (@acMeal, @anNo, @acIdent, @anQty, @acUm, @acNutriType, GETDATE())"
+                : @"update tFA_MealItem set acMeal = @acMeal, anNo = @anNo, acIdent = @acIdent, anQty = @anQty, acUm = @acUm, acNutriType = @acNutriType, adTimeChg = GETDATE()
+                    where anQId = @anQId";
+            GenericExecute(sql, mealItem);
+            return true;
         }
 
         public bool DeleteMealItem(LvMealItem mealItem)
         {
-            using (var conn = GetOpenConnection())
-            {
-                conn.Execute("delete from tFA_MealItem where anQId = @anQId", new { anQId = mealItem.anQId });
-                return true;
-            }
+            GenericExecute("delete from tFA_MealItem where anQId = @anQId", new { anQId = mealItem.anQId });
+            return true;
         }
 
         /// <summary>
@@ -624,29 +564,23 @@ namespace VetWebApi.Repository.Invoice
         /// </summary>
         public bool InsertHerd(LivestockHerd herd)
         {
-            using (var conn = GetOpenConnection())
-            {
-                string sql = herd.anQId == null
-                    ? @"insert into tFA_Herd (acSetOfAnimalType, acCode, acName, acAlphaAnimal, acNote, acHousingType, acOrientation, acIsFeedlots, acAnimalClassif, acGmid,
-                          acRegistrationNumber, anMaxNoOfAnimals, adTimeChg)
-                        values (@acSetOfAnimalType, @acHerdCode, @acHerdName, @acAlphaAnimal, @acNote, @acHousingType, @acOrientation, @acIsFeedlots, @acAnimalClassif, @acGmid,
-                          @acRegistrationNumber, @anMaxNoOfAnimals, GETDATE())"
-                    : @"update tFA_Herd set acSetOfAnimalType = @acSetOfAnimalType, acCode = @acHerdCode, acName = @acHerdName, acAlphaAnimal = @acAlphaAnimal, acNote = @acNote,
-                          acHousingType = @acHousingType, acOrientation = @acOrientation, acIsFeedlots = @acIsFeedlots, acAnimalClassif = @acAnimalClassif, acGmid = @acGmid,
-                          acRegistrationNumber = @acRegistrationNumber, anMaxNoOfAnimals = @anMaxNoOfAnimals, adTimeChg = GETDATE()
-                        where anQId = @anQId";
-                conn.Execute(sql, herd);
-                return true;
-            }
+            string sql = herd.anQId == null
+                ? @"insert into tFA_Herd (acSetOfAnimalType, acCode, acName, acAlphaAnimal, acNote, acHousingType, acOrientation, acIsFeedlots, acAnimalClassif, acGmid,
+                      acRegistrationNumber, anMaxNoOfAnimals, adTimeChg)
+                    values (@acSetOfAnimalType, @acHerdCode, @acHerdName, @acAlphaAnimal, @acNote, @acHousingType, @acOrientation, @acIsFeedlots, @acAnimalClassif, @acGmid,
+                      @acRegistrationNumber, @anMaxNoOfAnimals, GETDATE())"
+                : @"update tFA_Herd set acSetOfAnimalType = @acSetOfAnimalType, acCode = @acHerdCode, acName = @acHerdName, acAlphaAnimal = @acAlphaAnimal, acNote = @acNote,
+                      acHousingType = @acHousingType, acOrientation = @acOrientation, acIsFeedlots = @acIsFeedlots, acAnimalClassif = @acAnimalClassif, acGmid = @acGmid,
+                      acRegistrationNumber = @acRegistrationNumber, anMaxNoOfAnimals = @anMaxNoOfAnimals, adTimeChg = GETDATE()
+                    where anQId = @anQId";
+            GenericExecute(sql, herd);
+            return true;
         }
 
         public bool DeleteHerd(LivestockHerd herd)
         {
-            using (var conn = GetOpenConnection())
-            {
-                conn.Execute("delete from tFA_Herd where anQId = @anQId", new { anQId = herd.anQId });
-                return true;
-            }
+            GenericExecute("delete from tFA_Herd where anQId = @anQId", new { anQId = herd.anQId });
+            return true;
         }
 
         /// <summary>
