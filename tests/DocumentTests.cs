@@ -70,6 +70,20 @@ namespace Tests
         }
 
         [Fact]
+        public void WholeAmountsPassTheDecimalPlacesRule()
+        {
+            var document = new
+            {
+                acKey = "2335000000005", acDocType = "3500", adDate = "2023-05-02T10:00:00", acReceiver = "KUPEC-5", anForPay = 5, anVAT = 1, anValue = 4,
+                moveItems = new[] { new { anNo = 1, acIdent = "MILK", acName = "Milk 1l", anQty = 1, acUM = "l", anPrice = 4, anRebate = 0, acVATCode = "1" } }
+            };
+            Assert.Equal("", (string)Ok(HttpMethod.Post, "api/document/", document)["error"]);
+
+            var rejected = api.Send(HttpMethod.Post, "api/document/", new { acKey = "2335000000006", acDocType = "3500", adDate = "2023-05-02T10:00:00", anForPay = 5.125 });
+            Assert.Equal(System.Net.HttpStatusCode.BadRequest, rejected.StatusCode);
+        }
+
+        [Fact]
         public void ParametersSync()
         {
             var parameters = Ok(HttpMethod.Post, "api/document/parameters", Window)["results"].Single(p => (string)p["acActiveWorker"] == "W-07");

@@ -43,17 +43,17 @@ namespace Model.Documents
         public string acDept { set; get; }
         public DateTime? adDateVAT { set; get; }
         /// <summary>
-        /// Validation matches the value's text against the pattern: optional sign, digits, a
-        /// separator, then at most two decimals.
+        /// Validation matches the value's text against the pattern: optional sign, digits, then an
+        /// optional separator with at most two decimals.
         /// </summary>
-        [RegularExpression(@"^[-+]?\d+.\d{0,2}$", ErrorMessage = "You can have max 2 numbers after dot.")]
+        [RegularExpression(@"^[-+]?\d+.?\d{0,2}$", ErrorMessage = "You can have max 2 numbers after dot.")]
         public decimal anForPay { set; get; }
 
         /// <summary>
         /// Unlike anForPay and anValue, the VAT amount has no decimal-place validation.
         /// </summary>
         public decimal anVAT { set; get; }
-        [RegularExpression(@"^[-+]?\d+.\d{0,2}$", ErrorMessage = "You can have max 2 numbers after dot.")]
+        [RegularExpression(@"^[-+]?\d+.?\d{0,2}$", ErrorMessage = "You can have max 2 numbers after dot.")]
         public decimal anValue { set; get; }
 
 

@@ -34,10 +34,10 @@ namespace Model.Documents
         [MaxLength(3)]
         public string acUM { set; get; }
         /// <summary>
-        /// Validation allows digits, a separator, then at most nine decimals, with no sign, so the
-        /// price cannot be negative.
+        /// Validation allows digits, then an optional separator with at most nine decimals, with no
+        /// sign, so the price cannot be negative.
         /// </summary>
-        [RegularExpression(@"^\d+.\d{0,9}$", ErrorMessage="You can have max 9 numbers after dot.")]
+        [RegularExpression(@"^\d+.?\d{0,9}$", ErrorMessage="You can have max 9 numbers after dot.")]
         public decimal anPrice { set; get; }
         /// <summary>
         /// VAT code, limited to two characters.

@@ -24,9 +24,9 @@ namespace Model.Manifacturing
         public DateTime? adSchedStartDate { get; set; }
         public DateTime? adSchedEndDate { get; set; }
         [Required]
-        public DateTime adStartDate { get; set; }
+        public DateTime? adStartDate { get; set; }
         [Required]
-        public DateTime adEndDate { get; set; }
+        public DateTime? adEndDate { get; set; }
         public int? anQIdResGroup { get; set; }
         /// <summary>
         /// Text code that getResourceTypeGroup maps to the enum.
@@ -73,7 +73,7 @@ namespace Model.Manifacturing
         /// </summary>
         public double getHoursBeetwinStartDateAndEndDate()
         {
-            return (adEndDate - adStartDate).TotalHours;
+            return (adEndDate - adStartDate).Value.TotalHours;
         }
     }
 }
