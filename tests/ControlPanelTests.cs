@@ -32,18 +32,20 @@ namespace Tests
             this.api = api;
         }
 
-        [Fact]
-        public void NextSavesTheLoginInTheRegistryAndOpensTheDatabasesPage()
+        [Theory]
+        [InlineData(ApiFixture.User, ApiFixture.Password)]
+        [InlineData("herdsman", "HerdsmanLongPassword2026")]
+        public void NextSavesTheLoginInTheRegistryAndOpensTheDatabasesPage(string user, string password)
         {
             using (var form = new APISettings())
             {
-                string shown = PressNext(form, "127.0.0.1," + api.SqlPort, ApiFixture.User, ApiFixture.Password);
+                string shown = PressNext(form, "127.0.0.1," + api.SqlPort, user, password);
 
                 Assert.Null(shown);
                 Assert.Equal(1, Field<TabControl>(form, "tabCollection").SelectedIndex);
                 var saved = Common.RegistryUtil.GetConnectionStringBuilderFromRegistry(true);
                 Assert.Equal("127.0.0.1," + api.SqlPort, saved.DataSource);
-                Assert.Equal(ApiFixture.User, saved.UserID);
+                Assert.Equal(user, saved.UserID);
                 Assert.Equal("master", saved.InitialCatalog);
             }
         }

@@ -35,12 +35,6 @@ namespace ControlPanel
         #region Variables
         private string SQLAppName = " vendor " + Assembly.GetCallingAssembly().GetName().Name;
         private string NoElevateArgument = "/noelevation";
-        /// <summary>
-        /// Crypt and Decrypt must use these same bytes. Text produced under other values cannot be
-        /// turned back.
-        /// </summary>
-        private byte[] key = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
-        private byte[] iv = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
         private string cUserPasswordPrefix = "Data";
         private string cUserPasswordSufix = "Lab";
         /// <summary>
@@ -142,22 +136,22 @@ namespace ControlPanel
             }));
         }
 
+        /// <summary>
+        /// Protected with the current user's data protection key, which no file of this program holds;
+        /// only that user can turn the text back with Decrypt.
+        /// </summary>
         public string Crypt(string text)
         {
-            DES des = DES.Create();
-            ICryptoTransform encryptor = des.CreateEncryptor(key, iv);
             // UTF-16 bytes, so Decrypt must decode with Encoding.Unicode as well to round-trip.
             byte[] data = Encoding.Unicode.GetBytes(text);
-            return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
+            return Convert.ToBase64String(ProtectedData.Protect(data, null, DataProtectionScope.CurrentUser));
         }
         public string Decrypt(string text)
         {
-            DES des = DES.Create();
-            ICryptoTransform decryptor = des.CreateDecryptor(key, iv);
             // Throws FormatException for text that is not Base64, and CryptographicException when
-            // the padding does not match this key.
+            // it was not protected by this user.
             byte[] data = Convert.FromBase64String(text);
-            byte[] decrypted = decryptor.TransformFinalBlock(data, 0, data.Length);
+            byte[] decrypted = ProtectedData.Unprotect(data, null, DataProtectionScope.CurrentUser);
             return Encoding.Unicode.GetString(decrypted);
         }
         #endregion
@@ -476,14 +470,14 @@ namespace ControlPanel
                 cPassword = cPassword.Substring(0, cPassword.Length - cUserPasswordSufix.Length);
 
                 string cSrv = "";
-                if (cSrv.Length < 20)
+                if (cPassword.Length < 20)
                     cSrv = cPassword.Substring(0, cPassword.Length);
                 else
                     cSrv = cPassword.Substring(0, 19);
 
-                // Hex of the whole wrapped text followed by the bare inner password. For the inner
-                // password "abc" that is 2 * 10 = 20 hex digits plus "abc", 23 chars in all. In
-                // general an inner length L gives 3L + 14 chars.
+                // Hex of the whole wrapped text followed by the inner password, cut to 19 chars. For
+                // the inner password "abc" that is 2 * 10 = 20 hex digits plus "abc", 23 chars in
+                // all. In general an inner length L below 20 gives 3L + 14 chars.
                 cPassword = EncryptToHex(cUserPasswordPrefix + cPassword + cUserPasswordSufix, 16371) + cSrv;
                 // Keeps at most the last 29 chars behind a leading "a". "abc" gives "a" plus all
                 // 23 chars. From an inner length of 5 up the tail is cut to 29, so the result is
@@ -607,7 +601,7 @@ namespace ControlPanel
         {
             txtConnection.Text = "Analysing Port availability..." + Environment.NewLine + "Please visit our How to Guide: https://usersite.example/Wiki/tabid/178/language/sl-SI/Default.aspx" + Environment.NewLine + Environment.NewLine;
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-            TcpClient tcpClient = new TcpClient();
+            using TcpClient tcpClient = new TcpClient();
             try
             {
                 var x = await PortInUse(PORT_NUMBER); 
@@ -664,7 +658,7 @@ namespace ControlPanel
                 txtConnectionWan.Text += "Can't find your public address. Something went wrong. ";
                 return;
             }
-            TcpClient tcpClient = new TcpClient();
+            using TcpClient tcpClient = new TcpClient();
             try
             {
                 txtConnectionWan.Text += APP_NAME + "'s public WAN address is: http://" + address + ":" + PORT_NUMBER + "/swagger/ui/index" + Environment.NewLine +
@@ -781,7 +775,7 @@ namespace ControlPanel
                 txtConnectionLan.Text += "Can't find your LAN address. Something went wrong. ";
                 return;
             }
-            TcpClient tcpClient = new TcpClient();
+            using TcpClient tcpClient = new TcpClient();
             try
             {
                 txtConnectionLan.Text += APP_NAME + "'s local (LAN) address is: http://" + address + ":" + PORT_NUMBER + "/swagger/ui/index" + Environment.NewLine + Environment.NewLine +

@@ -24,7 +24,9 @@ namespace Common
         {
             // Opens Software for writing and creates the developer and app keys when absent, so
             // this needs write access to HKLM.
-            RegistryKey vetRegKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, true).CreateSubKey(DeveloperKeyPath).CreateSubKey(AppKeyPath);
+            using RegistryKey softwareKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, true);
+            using RegistryKey devKey = softwareKey.CreateSubKey(DeveloperKeyPath);
+            using RegistryKey vetRegKey = devKey.CreateSubKey(AppKeyPath);
             // A missing or empty value is written back as an empty, unencrypted string so the key
             // exists afterwards; Decrypt is never reached for it.
             if (string.IsNullOrEmpty((string)vetRegKey.GetValue(key)))
@@ -43,7 +45,9 @@ namespace Common
         /// </summary>
         private static void SetKeyValue(string key, string value = "")
         {
-            RegistryKey vetRegKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, true).CreateSubKey(DeveloperKeyPath).CreateSubKey(AppKeyPath);
+            using RegistryKey softwareKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, true);
+            using RegistryKey devKey = softwareKey.CreateSubKey(DeveloperKeyPath);
+            using RegistryKey vetRegKey = devKey.CreateSubKey(AppKeyPath);
             vetRegKey.SetValue(key, SecurityHelper.Encrypt(value));
         }
 
@@ -95,7 +99,7 @@ namespace Common
         /// </summary>
         private static string OnlyReadPathValueKey(string key)
         {
-            RegistryKey softwareKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, false);
+            using RegistryKey softwareKey = Registry.LocalMachine.OpenSubKey(BaseSubKeyPath, false);
             if (softwareKey == null)
             {
                 throw new KeyNotFoundException("Can't find key path (Software), open control panel and write credentials for DB local connection.");
@@ -103,7 +107,7 @@ namespace Common
             RegistryKey devKey = softwareKey.OpenSubKey(DeveloperKeyPath);
             if (devKey == null)
             {
-                RegistryKey wow664Key = softwareKey.OpenSubKey(Wow6432NodeKeyPath);
+                using RegistryKey wow664Key = softwareKey.OpenSubKey(Wow6432NodeKeyPath);
                 if (wow664Key == null)
                 {
                     throw new KeyNotFoundException("Can't find key path (Developer in Software), open control panel and write credentials for DB local connection.");
@@ -114,7 +118,8 @@ namespace Common
                     throw new KeyNotFoundException("Can't find key path (Developer in Wow6432NodeKeyPath), open control panel and write credentials for DB local connection.");
                 }
             }
-            RegistryKey appNameKey = devKey.OpenSubKey(AppKeyPath);
+            using RegistryKey developerKey = devKey;
+            using RegistryKey appNameKey = devKey.OpenSubKey(AppKeyPath);
             if (appNameKey == null)
             {
                 throw new KeyNotFoundException("Can't find key path (AppName), open control panel and write credentials for DB local connection.");

@@ -1,4 +1,6 @@
--- Sign-in: an ERP database the farmer login may not open, and one it may open whose licence code is not valid.
+-- Sign-in: a login whose password is over 19 characters (the client sends the password derived from its first 19),
+-- an ERP database the farmer login may not open, and one it may open whose licence code is not valid.
+CREATE LOGIN [herdsman] WITH PASSWORD = 'a7F05BEA2A6HerdsmanLongPasswor';
 CREATE DATABASE [PA_Other] WITH SCHEMA = erp;
 USE [PA_Other];
 INSERT INTO tPA_SysParamSys (anBuildNo, acLocalization, acSerialNo, acRegUser) VALUES (2000, 'HR', 'OTHER-0001', 'Other Farm');

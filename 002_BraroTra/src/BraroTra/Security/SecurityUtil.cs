@@ -82,7 +82,7 @@ namespace BraroTra.Security
                 cPassword = cPassword.Substring(0, cPassword.Length - cUserPasswordSufix.Length);
 
                 string cSubstring = "";
-                if (cSubstring.Length < 20)
+                if (cPassword.Length < 20)
                 {
                     cSubstring = cPassword.Substring(0, cPassword.Length);
                 }
