@@ -46,10 +46,10 @@ namespace Tests
         [Fact]
         public void FailedImportIsRecordedInTheHostsErrorOutput()
         {
-            // The code-list stand-in has no rows for ZZ; the action fails after awaiting the service.
-            var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=ZZ");
+            // The service can't read a request with this character; the action fails after awaiting it.
+            var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=%01");
             Assert.False((bool)import["success"]);
-            Assert.Contains("ERROR /api/third_party/item?acLocalization=ZZ", api.ErrorOutput);
+            Assert.Contains("ERROR /api/third_party/item?acLocalization=%01", api.ErrorOutput);
         }
     }
 }

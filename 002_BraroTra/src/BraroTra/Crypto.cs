@@ -10,7 +10,6 @@ namespace BraroTra
     {
         private static readonly string PasswordHash = "PASSWORD_PLACEHOLDER";
         private static readonly string SaltKey = "SALT_PLACEHOLDER";
-        private static readonly string VIKey = "PLACEHOLDER_IV16";
 
         public static string Encrypt(string plainText)
         {
@@ -18,12 +17,15 @@ namespace BraroTra
 
             var keyBytes = new Rfc2898DeriveBytes(PasswordHash, Encoding.ASCII.GetBytes(SaltKey)).GetBytes(256 / 8);
             var symmetricKey = new RijndaelManaged() { Mode = CipherMode.CBC, Padding = PaddingMode.Zeros };
-            var encryptor = symmetricKey.CreateEncryptor(keyBytes, Encoding.ASCII.GetBytes(VIKey));
+            // A fresh random IV per message, written in front of the ciphertext for Decrypt.
+            symmetricKey.GenerateIV();
+            var encryptor = symmetricKey.CreateEncryptor(keyBytes, symmetricKey.IV);
 
             byte[] cipherTextBytes;
 
             using (var memoryStream = new MemoryStream())
             {
+                memoryStream.Write(symmetricKey.IV, 0, symmetricKey.IV.Length);
                 using (var cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write))
                 {
                     cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
@@ -40,13 +42,16 @@ namespace BraroTra
         {
             var cipherTextBytes = Convert.FromBase64String(encryptedText);
             var keyBytes = new Rfc2898DeriveBytes(PasswordHash, Encoding.ASCII.GetBytes(SaltKey)).GetBytes(256 / 8);
-            var symmetricKey = new RijndaelManaged() { Mode = CipherMode.CBC, Padding = PaddingMode.None };
-            var decryptor = symmetricKey.CreateDecryptor(keyBytes, Encoding.ASCII.GetBytes(VIKey));
-            var memoryStream = new MemoryStream(cipherTextBytes);
-            var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
+            using var symmetricKey = new RijndaelManaged() { Mode = CipherMode.CBC, Padding = PaddingMode.None };
+            // The first block is the IV that Encrypt wrote in front of the ciphertext.
+            using var decryptor = symmetricKey.CreateDecryptor(keyBytes, cipherTextBytes.Take(16).ToArray());
+            using var memoryStream = new MemoryStream(cipherTextBytes, 16, cipherTextBytes.Length - 16);
+            using var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             var plainTextBytes = new byte[cipherTextBytes.Length];
 
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int decryptedByteCount = 0, readCount;
+            while ((readCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                decryptedByteCount += readCount;
             memoryStream.Close();
             cryptoStream.Close();
             return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount).TrimEnd("\0".ToCharArray()); ;

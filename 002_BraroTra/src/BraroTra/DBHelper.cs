@@ -21,7 +21,7 @@ namespace BraroTra
             {
                 foreach (DataColumn column in dt.Columns)
                 {
-                    if (column.DataType == typeof(string))
+                    if (column.DataType == typeof(string) && !row.IsNull(column))
                     {
                         row[column] = row[column].ToString().Trim();
                     }
@@ -127,10 +127,14 @@ namespace BraroTra
                     {
                         original.Parameters.AddWithValue("@" + propertyInfo.Key, ToDBNull((decimal)propertyInfo.Value));
                     }
+                    if (propertyInfo.Value is bool || propertyInfo.Value is DateTime || propertyInfo.Value is Guid)
+                    {
+                        original.Parameters.AddWithValue("@" + propertyInfo.Key, propertyInfo.Value);
+                    }
                 }
-                catch (Exception)
+                catch (NullReferenceException)
                 {
-                    //custom parameter not found.
+                    //custom parameter not found (null value).
                     original.Parameters.AddWithValue("@" + propertyInfo.Key, DBNull.Value);
                 }
             }

@@ -197,6 +197,7 @@ namespace BraroTra.BL
 			{
 				return false;
 			}
+			Exception cause = null;
 			foreach(DatabaseUser user in listOfDatabases)
 			{
 				using (SqlConnection db = new SqlConnection(getConnString(user, true)))
@@ -208,11 +209,12 @@ namespace BraroTra.BL
 					}
 					catch (Exception e)
 					{
-						Console.WriteLine(Environment.StackTrace);
+						cause = e;
+						Console.WriteLine(e);
 					}
 				}
 			}
-			throw new Exception("When cheking for sql connection validations");
+			throw new Exception("When cheking for sql connection validations", cause);
 		}
 
 

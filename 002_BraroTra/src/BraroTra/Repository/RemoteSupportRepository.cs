@@ -100,6 +100,7 @@ namespace BraroTra.Repository
                             islSession.anuserid = intId == null ? null : intId.ToString();
                             return islSession;
                         }
+                        throw new Exception(acError);
                     }
                 }
             }

@@ -81,8 +81,14 @@ namespace BraroTra.Controllers.ThirdyPartyData
 
                             }).ToList();
                         }
+                        // No rows for the localization: nothing to merge.
+                        if (group.Count == 0)
+                        {
+                            CreateResult(0, typeof(int), ref rc, null);
+                            return Ok(rc);
+                        }
 
-                        string itemValues = group.Select(it => " ('" + it.acIdent.Replace("'", @"""") + "'," + "'" + it.acName.Replace("'", @"""") + "'," + "'" + it.acClassif.Replace("'", "''") + "'," + "'" + it.acSetOfItem.Replace("'", "''") + "'," + "'" + it.anVAT.Replace("'", "''") + "'," + "'" + it.acUM.Replace("'", "''") + "'," + "'" + it.acVATCode.Replace("'", "''") + "') "
+                        string itemValues = group.Select(it => " ('" + it.acIdent.Replace("'", "''") + "'," + "'" + it.acName.Replace("'", "''") + "'," + "'" + it.acClassif.Replace("'", "''") + "'," + "'" + it.acSetOfItem.Replace("'", "''") + "'," + "'" + it.anVAT.Replace("'", "''") + "'," + "'" + it.acUM.Replace("'", "''") + "'," + "'" + it.acVATCode.Replace("'", "''") + "') "
                             ).Aggregate((j, k) => j + "," + k).Replace("\n", "");
                         StringBuilder queryValues = new StringBuilder(@"DECLARE @x TABLE(acIdent CHAR(16),acName VARCHAR(80), acClassif CHAR(16),acSetOfItem VARCHAR(3),anVAT DECIMAL(6,2),acUM CHAR(3),acVATCode CHAR(2))
 

@@ -27,7 +27,7 @@ namespace BraroTra.Repository.Animal
                     // Next line number for this task: highest existing anNo plus one, or 1 when
                     // the task has none yet (ISNULL turns the empty MAX into 0). Read inside the
                     // transaction so the number and the insert share one unit of work.
-                    string xSql = "select isNull (MAX (anNo),0) + 1 from tFA_GmidActivityMaterial where acGmid = @acGmid";
+                    string xSql = "select isNull (MAX (anNo),0) + 1 from tFA_GmidActivityMaterial with (updlock, holdlock) where acGmid = @acGmid";
                     int xanNo = conn.Query<int>(xSql, new { acGmid = stableTask.acGmid }, tran, true).FirstOrDefault();
                     DynamicParameters xParam = new DynamicParameters(stableTask);
                     xParam.Add("anNo", xanNo, System.Data.DbType.Int32);
@@ -73,7 +73,7 @@ namespace BraroTra.Repository.Animal
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string xSql = "select isNull (MAX (anNo),0) + 1 from tFA_GmidActivityWork where acGmid = @acGmid";
+                    string xSql = "select isNull (MAX (anNo),0) + 1 from tFA_GmidActivityWork with (updlock, holdlock) where acGmid = @acGmid";
                     int xanNo = conn.Query<int>(xSql, new { acGmid = stableTaskResource.acGmid }, tran, true).FirstOrDefault();
                     DynamicParameters xParam = new DynamicParameters(stableTaskResource);
                     xParam.Add("anNo", xanNo, System.Data.DbType.Int32);

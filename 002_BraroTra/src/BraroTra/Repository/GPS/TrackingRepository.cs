@@ -44,7 +44,7 @@ namespace BraroTra.Repository.GPS
                                "                                    and cast(adDate as time)>=case @timeFrom when '' then '00:00' else @timeFrom end\r\n" +
                                "                                    and cast(adDate as time)<=case @timeTo when '' then '23:59:59' else @timeTo end \r\n" +
                                "                                    and acProvider = case @onlyGpsProvider when 'true' then 'g' else acProvider end\r\n" +
-                               "\t\t\t\t\t\t\t\t\tand anQId in (select max(anQId) from tFA_UserTracking group by adDate)\r\n" +
+                               "\t\t\t\t\t\t\t\t\tand anQId in (select max(anQId) from tFA_UserTracking group by adDate, anUserIns)\r\n" +
                                "                                    and anUserIns IN ");
 
                 // With a non-empty worker list Dapper expands @acWorkersUserId into an IN list; a
