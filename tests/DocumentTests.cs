@@ -88,8 +88,9 @@ namespace Tests
         [Fact]
         public void ChartsAnswerInTheSystemLanguage()
         {
-            var captions = Ok(HttpMethod.Post, "api/chart/bookcodedVariableName/")["results"].Where(c => (string)c["acVarName"] == "sqlFAMilk");
-            Assert.Equal("Mleko", (string)captions.Single()["acCaption"]);
+            var captions = Ok(HttpMethod.Post, "api/chart/bookcodedVariableName/")["results"];
+            Assert.Equal("Mleko", (string)captions.Single(c => (string)c["acVarName"] == "sqlFAMilk")["acCaption"]);
+            Assert.Equal("Stroski", (string)captions.Single(c => (string)c["acVarName"] == "sqlCosts")["acCaption"]);
 
             var chart = Ok(HttpMethod.Post, "api/chart/")["results"].Single(c => (string)c["acKey"] == "MILK");
             Assert.Equal("Mleko", (string)chart["acTitle"]);

@@ -30,9 +30,12 @@ namespace Tests
             Assert.Equal(27, before["results"].Count());
             Assert.All(before["results"], d => Assert.Empty(d["deletedAnQids"]));
 
-            var register = api.Succeed(HttpMethod.Put, "api/register", new { acUsername = ApiFixture.User, adLastDateTimeSync = "2024-06-10T10:00:00", abLastRowVersionSync = long.Parse(lastRowVersion), acDeviceId = "DEVICE-1", acAppId = "farm", acInstallId = "INSTALL-1" });
+            var device = new { acUsername = ApiFixture.User, adLastDateTimeSync = "2024-06-10T10:00:00", abLastRowVersionSync = long.Parse(lastRowVersion), acDeviceId = "DEVICE-1", acAppId = "farm", acInstallId = "INSTALL-1" };
+            api.Succeed(HttpMethod.Put, "api/register", device);
 
             Assert.True((bool)api.Call(HttpMethod.Put, "api/subject/delete", new { anQId = 5105 })["success"]);
+            // Registering again before the next sync prunes only what every device has seen.
+            api.Succeed(HttpMethod.Put, "api/register", device);
 
             var after = api.Succeed(HttpMethod.Post, "api/offline/deleted", body);
             Assert.Contains(5105, after["results"].Single(d => (string)d["name"] == "the_setsubj")["deletedAnQids"].Select(id => (int)id));

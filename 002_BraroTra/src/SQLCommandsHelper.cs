@@ -15,7 +15,7 @@ public class SQLCommandsHelper
         {EnumSQL.getLiveStockInseminType, "select acType, acName from tFA_SetLiveStockInseminType"},
         {EnumSQL.getLivestockReprodResultType, "select acType, acName from tFA_SetLSReprodResultType"},
         
-        {EnumSQL.getAcSetOfItemAgroActivities, "select acIdent, acName from tHE_SetItem where acSetOfItem in (select acSetOfItemAgroActivities from \r\n" +
+        {EnumSQL.getAcSetOfItemAgroActivities, "select acIdent, acName from tHE_SetItem where acSetOfItem in (select acSetOfItemAgroActivities from tFA_Param\r\n" +
         ") order by acIdent"},
         {EnumSQL.getAcTaskAgroActivities, "select acType, acName from  tFA_SetAgroTask"},
         {EnumSQL.getWorkersListOld, "select acSubject,acName from vFA_Prsn"},

@@ -7,7 +7,9 @@ INSERT INTO vFA_Param (anQId, acActiveWorker, acSetOfItemNutrition, acNutriClass
 INSERT INTO tFA_AnimalGroupsFilter (anQId, acAnimalGroupFilterName, acHerdCode, acSex, anAgeInDaysFrom, anAgeInDaysTo) VALUES (1, 'Heifers', 'H1', 'F', 300, 700);
 INSERT INTO tZE_AnlyCaptions (anQId, acVarName, acCaption, acLangId) VALUES
   (1, 'sqlFAMilk', 'Mleko', 'SI'),
-  (2, 'sqlFAMilk', 'Milk', 'EN');
+  (2, 'sqlFAMilk', 'Milk', 'EN'),
+  (3, 'sqlCosts', 'Stroski', 'SI'),
+  (4, 'sqlCosts', 'Costs', 'EN');
 INSERT INTO tZE_SetDash (anQid, acKey, acType, acData, acItemDesc, acTitle, acFilterField, acPA, acSQL) VALUES
   (1, 'MILK', 'G', 'anLiters', 'Milk per month', 'Milk', 'anMonth', 'F', 'SELECT 1 AS anMonth, 250.5 AS anLiters UNION ALL SELECT 2, 270');
 INSERT INTO tZE_SetDashLocal (acKey, acLangId, acTitle, acItemDesc) VALUES ('MILK', 'SI', 'Mleko', 'Mleko po mesecih');

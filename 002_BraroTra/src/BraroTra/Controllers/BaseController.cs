@@ -30,11 +30,11 @@ namespace BraroTra.Controllers
                 //create a page.. skip the pages + 1* pagesize - take pageSize
                 int skip = Convert.ToInt32(page) - 1;
                 int take = Convert.ToInt32(results);
-                rc.results = ((dynamic)list).Skip(skip * take).Take(take);
+                rc.results = ((IEnumerable<object>)list).Skip(skip * take).Take(take);
                 rc.resultsPage = ((IEnumerable<object>)rc.results).Count();
                 rc.page = Convert.ToInt32(page);
                 rc.nextPage = rc.page;
-                if (((dynamic)list).Skip((skip + 1) * take).Take(take).Count() > 0)
+                if (((IEnumerable<object>)list).Skip((skip + 1) * take).Take(take).Count() > 0)
                 {
                     rc.nextPage = rc.page + 1;
                 }

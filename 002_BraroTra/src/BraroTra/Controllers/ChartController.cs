@@ -38,16 +38,15 @@ namespace BraroTra.Controllers
             {
                 BaseRepository repository = new BaseRepository(GetSqlConnectionStringFromUser());
 
-                // The WHERE clause has no parentheses, so AND binds first: the language filter
-                // applies only to the sqlFA% rows, and sqlCosts, sqlIncome1 and sqlPerformance
-                // come back in every language present in the table.
+                // The language filter applies to the sqlFA% rows and to sqlCosts, sqlIncome1 and
+                // sqlPerformance alike.
                 var vars = repository.GenericSelect<BookcodedVariableName>
                 ("SELECT * FROM dbo.tZE_AnlyCaptions AS tzac " +
                  "WHERE acLangId=(SELECT acLocalization FROM dbo.tPA_SysParamSys) " +
-                 "and acVarName LIKE 'sqlFA%' " +
+                 "and (acVarName LIKE 'sqlFA%' " +
                  "OR acVarName = 'sqlCosts' " +
                  "OR acVarName = 'sqlIncome1' " +
-                 "OR acVarName = 'sqlPerformance'"
+                 "OR acVarName = 'sqlPerformance')"
                 );
 
                 CreateResults(vars, vars.GetType(), ref rc);

@@ -33,7 +33,7 @@ namespace VetWebApi.Repository
         {
             string query = @"select acHostIP from [Hermes].[dbo]._Host_server 
                             where ID=@hostId";
-            return conn.Query<string>(query, new { hostId }).First();
+            return conn.Query<string>(query, new { hostId }, transaction: trans).First();
         }
     }
 }

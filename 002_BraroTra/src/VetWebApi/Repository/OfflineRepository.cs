@@ -116,12 +116,12 @@ namespace VetWebApi.Repository
             // deleted.
             string deleteFromDeleted = @"delete d from " + tableName + @"_action a
                                                join " + tableName + @"_deleted d on a.id = d.action_id
-                                               where a.sequence > (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
+                                               where a.sequence <= (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
             string deleteFromInserted = @"delete i from " + tableName + @"_action a
                                                 join " + tableName + @"_inserted i on a.id = i.action_id
-                                                where a.sequence > (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
+                                                where a.sequence <= (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
             string deleteFromAction = @"delete  a from " + tableName + @"_action a
-                                             where a.sequence > (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
+                                             where a.sequence <= (select MIN(abLastRowVersionSync) from dbo.tFA_M_UserRegistry) ";
             try
             {
                 // The three statements are sent as a single batch inside the caller's transaction.

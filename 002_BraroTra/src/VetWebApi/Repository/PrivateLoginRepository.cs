@@ -36,7 +36,7 @@ AND OBJECT_ID(QUOTENAME(name) + '.[dbo].[tPA_SysParamSys]', 'U') IS NOT NULL ";
         {
             string query = @"select acHostIP from [Hermes].[dbo]._Host_server 
                             where ID=@hostId";
-            return conn.Query<string>(query, new { hostId }).First();
+            return conn.Query<string>(query, new { hostId }, transaction: trans).First();
         }
     }
 }
