@@ -75,6 +75,43 @@ namespace Tests
             Assert.Equal(documents, DocumentCount());
         }
 
+        [Theory]
+        [InlineData("api/fatteningfeeding?fatteningType=PIG", "acMeal", "NO-MEAL", "Meal NO-MEAL does not exist.")]
+        [InlineData("api/fattening/treatment?fatteningType=PIG", "adMeatWidhrawlEnd", "2024-05-01", "The meat withdrawal ends before the treatment.")]
+        [InlineData("api/fattening/disposal?fatteningType=PIG", "acBreed", "NO-ITEM", "Item NO-ITEM does not exist.")]
+        [InlineData("api/fatteningweighing?fatteningType=PIG", "acBreed", "NO-ITEM", "Item NO-ITEM does not exist.")]
+        public void ProcedureErrorBeforeTheGroupUpdatePostsNothing(string path, string field, string value, string error)
+        {
+            int documents = DocumentCount();
+            var group = Group("PIG", "PIG-ERR", "EVENT", 40, 1500);
+            var posting = new Dictionary<string, object> { ["fatteningGroup"] = group, ["adEventDate"] = "2024-05-10", ["acMeal"] = "FAT-MEAL", ["acGroup"] = "PIG-ERR", ["anQty"] = 1 };
+            (field == "acBreed" ? group : posting)[field] = value;
+
+            var rc = api.Call(HttpMethod.Put, path, new[] { path.Contains("weighing") ? group : posting });
+
+            Assert.False((bool)rc["success"]);
+            Assert.Equal(error, (string)rc["error"]);
+            Assert.Equal(documents, DocumentCount());
+        }
+
+        [Theory]
+        [InlineData("api/fatteningarrival", "NO-ITEM", "FS500", "Item NO-ITEM does not exist.")]
+        [InlineData("api/fatteningarrival/transfer", "NO-ITEM", "FS100;10;400", "Item NO-ITEM does not exist.")]
+        [InlineData("api/fatteningarrival/transfer", "FAT-PIG", "", "No animals to move.")]
+        public void ArrivalOrTransferRefusedByAProcedurePostsNothing(string path, string item, string serialOrAnimals, string error)
+        {
+            int documents = DocumentCount();
+            bool transfer = path.EndsWith("transfer");
+            var arrival = transfer ? Arrival("PIG", "PIG-REFUSED", null, 10, serialOrAnimals, item) : Arrival("PIG", "PIG-REFUSED", serialOrAnimals, 10, null, item);
+
+            var rc = api.Call(HttpMethod.Put, path, transfer ? arrival : new { fatteningType = "PIG", fatteningArrivals = new[] { arrival } });
+
+            Assert.False((bool)rc["success"]);
+            Assert.Equal(error, (string)rc["error"]);
+            Assert.Equal(documents, DocumentCount());
+            Assert.Empty(Rows("select acSerialNo from tFA_PigGroups where acHerdCode = 'PIG-REFUSED'", new { }));
+        }
+
         [Fact]
         public void TransferPostsTheMovedGroupUnderANewSerial()
         {
@@ -165,7 +202,7 @@ namespace Tests
             };
         }
 
-        private static object Arrival(string type, string herd, string serial, int animals, string animalsList = null)
+        private static object Arrival(string type, string herd, string serial, int animals, string animalsList = null, string item = null)
         {
             var group = Group(type, herd, "ARRIVAL", animals, 25 * animals);
             group["IsInsert"] = "T";
@@ -174,7 +211,7 @@ namespace Tests
             group["anWeightArrival"] = 25 * animals;
             group["acGmidArrival"] = "G900";
             group["acAnimalsList"] = animalsList;
-            var document = new { acIdent = Item(type), anQty = animals, acWarehouse = herd, acDocType = "1000", acIssuer = "SUPPLIER1", adDate = "2024-05-01", anPrice = 120 };
+            var document = new { acIdent = item ?? Item(type), anQty = animals, acWarehouse = herd, acDocType = "1000", acIssuer = "SUPPLIER1", adDate = "2024-05-01", anPrice = 120 };
             return new { document, group };
         }
 

@@ -1,6 +1,6 @@
 -- Fattening (tests/FatteningTests.cs): the pig and poultry items the documents look their unit of
 -- measure up by, the meal a feeding issues, and per job a pig group (G900 / <job herd> / FS100) and a
--- poultry group (G900 / <job herd>) that the feeding, weighing, treatment and disposal update.
+-- poultry group (G900 / <job herd>) that the feeding, weighing, treatment and disposal update; PIG-ERR for their refusals.
 USE [PA_Demo];
 INSERT INTO tHE_SetItem (anQId, acIdent, acName, acUM, adTimeChg) VALUES
   (9101, 'FAT-PIG', 'Fattening pig', 'KOS', '2024-03-10'),
@@ -14,7 +14,8 @@ INSERT INTO tFA_PigGroups (anQId, acGMID, acSerialNo, acHerdCode, acWarehouse, a
   (9101, 'G900', 'FS100', 'PIG-FEED', 'PIG-FEED', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
   (9102, 'G900', 'FS100', 'PIG-WEIGH', 'PIG-WEIGH', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
   (9103, 'G900', 'FS100', 'PIG-TREAT', 'PIG-TREAT', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
-  (9104, 'G900', 'FS100', 'PIG-DISP', 'PIG-DISP', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10');
+  (9104, 'G900', 'FS100', 'PIG-DISP', 'PIG-DISP', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
+  (9105, 'G900', 'FS100', 'PIG-ERR', 'PIG-ERR', 'FAT-PIG', 'FAT-PIG', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10');
 INSERT INTO tFA_PoultryGroups (anQId, acGMID, acSetOfAnimalType, acHerdCode, acWarehouse, acBreed, acIdent, acEventType, adDateOfArrival, anNoOfAnimalsArrival, anNoOfanimalsCurrent, anWeightArrival, anWeightCurrent, adTimeChg) VALUES
   (9101, 'G900', '907', 'POULTRY-FEED', 'POULTRY-FEED', 'FAT-BROILER', 'FAT-BROILER', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
   (9102, 'G900', '907', 'POULTRY-WEIGH', 'POULTRY-WEIGH', 'FAT-BROILER', 'FAT-BROILER', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),

@@ -1,6 +1,6 @@
 -- Disposes of anQty pigs of the item acIdent from the warehouse acWarehouse (FatteningRepository.AddFatteningDisposal):
 -- an issue document of type acDocType on adDate, issued by the warehouse to acIssuer, with the item at anPrice as its
--- one line. acKey is the new document's key.
+-- one line. acKey is the new document's key; an item not in tHE_SetItem is refused.
 CREATE PROCEDURE pFA_DoPostPigGroupDisposition
   @acIdent varchar(16) = NULL, @anQty int = NULL, @acWarehouse varchar(30) = NULL, @acUm varchar(3) = NULL,
   @acDocType varchar(4) = NULL, @acIssuer varchar(30) = NULL, @anPrice decimal(19,6) = NULL, @adDate datetime = NULL,
@@ -9,6 +9,7 @@ AS
 BEGIN
   -- An issue is a receipt the other way round: from the warehouse to acIssuer.
   EXEC pFA_PutIdentToWarehouse @acIdent = @acIdent, @anQty = @anQty, @acUm = @acUm, @acDocType = @acDocType, @adDate = @adDate, @anPrice = @anPrice,
-    @acWarehouse = @acIssuer, @acIssuer = @acWarehouse, @acKey = @acKey OUTPUT
-  SELECT '' AS acError, 'T' AS acStatus, @acKey AS acKey
+    @acWarehouse = @acIssuer, @acIssuer = @acWarehouse, @acKey = @acKey OUTPUT,
+    @acStatus = @acStatus OUTPUT, @acError = @acError OUTPUT
+  SELECT @acError AS acError, @acStatus AS acStatus, @acKey AS acKey
 END

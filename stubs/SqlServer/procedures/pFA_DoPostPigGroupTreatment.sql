@@ -2,6 +2,7 @@
 -- adEventDate: a group health record (disease acDisease of type acDiseaseType, vet service acVetService / anVetNo,
 -- meat withdrawal until adMeatWidhrawlEnd) and a work document from the holding to the group: the task acTask for
 -- anNoOfAnimals animals at anCost, worked by acWorker for anTotalHours hours. acKey is the document's key.
+-- A meat withdrawal that ends before the treatment is refused.
 CREATE PROCEDURE pFA_DoPostPigGroupTreatment
   @adEventDate datetime = NULL, @adMeatWidhrawlEnd datetime = NULL, @acTask varchar(16) = NULL, @acWorker varchar(30) = NULL,
   @acGmid varchar(30) = NULL, @acGroup varchar(30) = NULL, @acDisease varchar(30) = NULL, @acDiseaseType varchar(30) = NULL,
@@ -9,6 +10,11 @@ CREATE PROCEDURE pFA_DoPostPigGroupTreatment
   @acStatus varchar(1) = NULL OUTPUT, @acError varchar(1024) = NULL OUTPUT, @acKey varchar(13) = NULL OUTPUT
 AS
 BEGIN
+  IF @adMeatWidhrawlEnd < @adEventDate
+  BEGIN
+    SELECT 'The meat withdrawal ends before the treatment.' AS acError, 'F' AS acStatus
+    RETURN
+  END
   insert into tFA_LiveStockHealth (acIsGroupInput, acAnimal, anNo, adDate, acType, acCode, acVetService, anVetNo, adEndWithdrawalMeat, adTimeChg)
   select 'T', @acGroup, ISNULL(MAX(anNo), 0) + 1, @adEventDate, @acDiseaseType, @acDisease, @acVetService, @anVetNo, @adMeatWidhrawlEnd, GETDATE()
   from tFA_LiveStockHealth where acAnimal = @acGroup

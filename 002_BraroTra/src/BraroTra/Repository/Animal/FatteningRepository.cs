@@ -51,7 +51,12 @@ namespace BraroTra.Repository.Animal
                         //acUM
                         acUM = conn.Query<string>(sql, new { fa.document.acIdent }, transaction).FirstOrDefault();
                         //arrival
-                        acDocumentNo = this.PutIdentToWarehouse(fa.document, acUM, conn, transaction);
+                        acDocumentNo = this.PutIdentToWarehouse(fa.document, acUM, conn, transaction, out cError);
+                        if (!string.IsNullOrEmpty(cError))
+                        {
+                            retVal = false;
+                            break;
+                        }
 
                         // Only pig arrivals get a row in tHE_MoveItemSerialNo. It is written under
                         // the warehouse document key just returned, so it must run after
@@ -150,9 +155,13 @@ namespace BraroTra.Repository.Animal
 
                             acKey = parameters.Get<string>("acKey");
                             woKey = parameters.Get<string>("acWOKey");
-                            // cError is overwritten by the group procedure call below, and an error
-                            // from that call stops the loop.
+                            // An error from the feeding procedure stops the loop before the group
+                            // procedure runs.
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
                         }
                         catch (Exception e)
                         {
@@ -309,10 +318,14 @@ namespace BraroTra.Repository.Animal
                             conn.Query(procedureName, parameters, transaction, true, null, CommandType.StoredProcedure);
 
                             // The disposal document key returned here is used by the serial number
-                            // row and by the group update. A failure before this point breaks out
+                            // row and by the group update. A failure up to this point breaks out
                             // before either runs.
                             acDocumentNo = parameters.Get<string>("acKey");
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
 
                         }
                         catch (Exception e)
@@ -507,6 +520,10 @@ namespace BraroTra.Repository.Animal
                             conn.Query(procedureName, parameters, transaction, true, null, CommandType.StoredProcedure);
 
                             cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
                             // acDocumentNo is declared outside the loop. Each treatment overwrites
                             // it with its own key before the group update uses it.
                             acDocumentNo = parameters.Get<string>("acKey");
@@ -739,6 +756,12 @@ namespace BraroTra.Repository.Animal
 
                             conn.Query(procedureName, parameters, transaction, true, null, CommandType.StoredProcedure);
 
+                            cError = parameters.Get<string>("acError");
+                            if (!string.IsNullOrEmpty(cError))
+                            {
+                                break;
+                            }
+
                         }
                         catch (Exception e)
                         {
@@ -796,7 +819,11 @@ namespace BraroTra.Repository.Animal
                     acUM = conn.Query<string>(sql, new { acIdent = arrival.document.acIdent }, transaction).FirstOrDefault();
 
                     //arrival
-                    acDocumentNo = this.PutIdentToWarehouse(arrival.document, acUM, conn, transaction);
+                    acDocumentNo = this.PutIdentToWarehouse(arrival.document, acUM, conn, transaction, out cError);
+                    if (!string.IsNullOrEmpty(cError))
+                    {
+                        return false;
+                    }
 
                     //put serial number
                     this.PutSerialNumberForInternalTransfer(arrival.group, acSerial, acDocumentNo, conn, transaction);
@@ -830,6 +857,11 @@ namespace BraroTra.Repository.Animal
                     // The invoice key from the work order becomes the group's second document
                     // number.
                     acDocumentNo2 = parameters.Get<string>("acKeyInvoice");
+                    cError = parameters.Get<string>("acError");
+                    if (!string.IsNullOrEmpty(cError))
+                    {
+                        return false;
+                    }
 
                     //fattening group
                     DynamicParameters groupParameters = new DynamicParameters();
@@ -859,8 +891,8 @@ namespace BraroTra.Repository.Animal
                     groupParameters.Add("acStatus", null, dbType: DbType.String, direction: ParameterDirection.Output, 1);
                     groupParameters.Add("acError", null, dbType: DbType.String, direction: ParameterDirection.Output, 1024);
 
-                    // The work order's acError is not read; the group procedure's acError decides
-                    // the commit.
+                    // An error from the work order has already returned false above; the group
+                    // procedure's acError decides the commit.
                     conn.Query(fatteningProcedure, groupParameters, transaction, true, null, CommandType.StoredProcedure);
 
                     cError = groupParameters.Get<string>("acError");
@@ -1026,13 +1058,14 @@ namespace BraroTra.Repository.Animal
         /// <param name="acUm">Unit of measure</param>
         /// <param name="conn">SQLConnection</param>
         /// <param name="trans">SQLTransaction</param>
+        /// <param name="cError">Error</param>
         /// <returns>Document number</returns>
-        private string PutIdentToWarehouse(Document document, string acUm, SqlConnection conn, SqlTransaction trans)
+        private string PutIdentToWarehouse(Document document, string acUm, SqlConnection conn, SqlTransaction trans, out string cError)
         {
             string procedureName = "dbo.pFA_PutIdentToWarehouse";
 
-            // Document properties become procedure parameters by name. Output acError and acStatus
-            // are read but not returned, so a failed posting shows only as a null or empty key.
+            // Document properties become procedure parameters by name. A failed posting returns
+            // its acError in cError.
             DynamicParameters parameters = new DynamicParameters(document);
             parameters.Add("acUm", acUm, DbType.String);
             parameters.Add("acStatus", null, dbType: DbType.String, direction: ParameterDirection.Output, 1);
@@ -1041,7 +1074,7 @@ namespace BraroTra.Repository.Animal
 
             conn.Query(procedureName, parameters, trans, true, null, CommandType.StoredProcedure);
 
-            string cError = parameters.Get<string>("acError");
+            cError = parameters.Get<string>("acError");
             string acStatus = parameters.Get<string>("acStatus");
 
             // This key is the warehouse document number that later serial and group rows
