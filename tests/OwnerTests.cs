@@ -96,6 +96,18 @@ namespace Tests
             Assert.DoesNotContain(outside, values);
         }
 
+        [Theory]
+        [InlineData("api/bookcoded/offline", "ListPigDisposal")]
+        [InlineData("api/bookcoded/offline", "ListPoultryMeat")]
+        [InlineData("api/bookcoded/wine/offline", "bottleTypes")]
+        [InlineData("api/bookcoded/wine/offline", "wineWorkOrder")]
+        public void FullCodeBookSyncWithoutATimeFillsEachList(string path, string list)
+        {
+            var rc = api.Succeed(HttpMethod.Post, path, new { timeFromSync = (string)null });
+
+            Assert.NotEmpty(rc["results"][list]);
+        }
+
         [Fact]
         public void AuthorisationSyncReturnsTheFarmingFunctionsTheUserMaySelect()
         {

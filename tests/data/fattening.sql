@@ -21,3 +21,9 @@ INSERT INTO tFA_PoultryGroups (anQId, acGMID, acSetOfAnimalType, acHerdCode, acW
   (9102, 'G900', '907', 'POULTRY-WEIGH', 'POULTRY-WEIGH', 'FAT-BROILER', 'FAT-BROILER', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
   (9103, 'G900', '907', 'POULTRY-TREAT', 'POULTRY-TREAT', 'FAT-BROILER', 'FAT-BROILER', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10'),
   (9104, 'G900', '907', 'POULTRY-DISP', 'POULTRY-DISP', 'FAT-BROILER', 'FAT-BROILER', 'ARRIVAL', '2024-03-01', 40, 40, 1000, 1000, '2024-03-10');
+-- The feedlot herd PIG-DISP with the free pigs of FS100, as the pig disposal code book lists it.
+INSERT INTO tFA_Herd (acSetOfAnimalType, acCode, acName, acIsFeedlots, acGmid, adTimeChg) VALUES ('906', 'PIG-DISP', 'Feedlot', 'T', 'G900', '2024-03-10');
+INSERT INTO tHE_SetSubj (acSubject, acName2, acWarehouse, adTimeChg) VALUES ('PIG-DISP', 'Feedlot', 'T', '2024-03-10');
+INSERT INTO tHE_CostDrv (anQId, acCostDrv, acName, adTimeChg) VALUES (9104, 'PIG-DISP', 'Feedlot', '2024-03-10');
+INSERT INTO vFA_PigGroups (anQId, anWeightCurrent, acBreed, acGMID, acHerdCode, acIdent, acSerialNo, acEventType) VALUES (9104, 1000, 'FAT-PIG', 'G900', 'PIG-DISP', 'FAT-PIG', 'FS100', 'ARRIVAL');
+INSERT INTO vHE_SerialNoFree (acSerialNo, anStock, acIdent) VALUES ('FS100', 40, 'FAT-PIG');

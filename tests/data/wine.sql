@@ -35,3 +35,6 @@ INSERT INTO vHE_Move (acKey, acDocType, adDate, acReceiver, acIssuer) VALUES ('2
 INSERT INTO vHE_MoveItem (acKey, acIdent, anQty, acUM) VALUES ('2440000000001', 'MALV', 400, 'L');
 INSERT INTO tHF_LinkMoveItemWOExItem (ACKEY, ACLNKKEY) VALUES ('2440000000001', '2460000000001');
 INSERT INTO tHF_WOEx (anQId, ACKEY, anNo, ACIDENT, ADSCHEDSTARTTIME, ADSCHEDENDTIME, adTimeChg) VALUES (9001, '2460000000001', 1, 'PRESANJE', '2024-05-02 07:00', '2024-05-02 15:00', '2019-05-01');
+-- Work order 2460000000001 issued the grapes from SKL1 at these parameter levels.
+INSERT INTO tHF_WOExItem (anQId, ACKEY, anNo, acIdent, acIssuer, ANQTY, ADTIMECHG) VALUES (9001, '2460000000001', 2, 'GROZ1', 'SKL1', -500, '2019-05-01');
+INSERT INTO tFA_WineParamLevels (acWoKey, anSugarLevel, acSugarLevelUM, adTimeChg) VALUES ('2460000000001', 19, 'Oe', '2019-05-01');

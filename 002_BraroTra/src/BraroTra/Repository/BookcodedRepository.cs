@@ -155,7 +155,7 @@ namespace BraroTra.Repository
                          left join vFA_PigGroups pg on pg.acGMID=h.acGmid and pg.acHerdCode=h.acCode
                          inner join vHE_SerialNoFree sn on sn.acIdent=pg.acIdent and sn.acSerialNo=pg.acSerialNo
                          left join(select acHerdCode, max(adTimeChg) as adTimeChg from tFa_PigGroups group by acHerdCode) chg on chg.acHerdCode=h.acCode
-                         where s.acWarehouse='T' and h.acIsFeedlots='T' and pg.acEventType='ARRIVAL' and chg.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync  
+                         where s.acWarehouse='T' and h.acIsFeedlots='T' and pg.acEventType='ARRIVAL' and (@TimeFromSync is null or chg.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync)  
                          group by pg.anQId, h.acCode , h.acName , sn.acSerialNo, 
                          sn.anStock, sn.anStock, acBreed, chg.adTimeChg
 
@@ -164,7 +164,7 @@ namespace BraroTra.Repository
                          acEventType, acEventName, RTRIM(acMovedToGMID) as acMovedToGMID, RTRIM(acGMIDArrival) as acGMIDArrival, anNoOfAnimalsArrival, anNoOfanimalsCurrent, anWeightArrival, anWeightCurrent,
                          case isnull(g.acSubject, '') when '' then 'F' else 'T' end as isHomeGmid
                                          FROM tFA_PoultryGroups pg
-                         left join vFA_SubjGmid g on pg.acGMID=g.acSubject where pg.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync
+                         left join vFA_SubjGmid g on pg.acGMID=g.acSubject where (@TimeFromSync is null or pg.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync)
 
                          -- CONTRACTS --
                          SELECT anQId, adDateStart, adDateEnd, acContractNo, RTRIM(acGmid) as acGmid, RTRIM(acSubject) as acSubject
@@ -235,7 +235,7 @@ namespace BraroTra.Repository
                         from tFA_SetWineBottle WB
                         join tHE_SetItem SI on (SI.acIdent = WB.acIdent)
                         left outer join tHE_Stock ST on (ST.acIdent = SI.acIdent)
-						where ST.anStock is not null AND ST.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync
+						where ST.anStock is not null AND (@TimeFromSync is null or ST.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync)
                         -- FIXED ASSETS --
                         select  'O'+ RTrim(T.acInventNum) as acToolID, T.acInventNum, T.acName as acToolName , anqid
                         from tHE_FA as T  
@@ -262,7 +262,7 @@ namespace BraroTra.Repository
                         WPL.acInitialSulph, WPL.acNote, WPL.adTempStart, WPL.adTempEnd, WPL.anTempStart, WPL.anTempEnd, woi.anQId
                         FROM tFA_WineParamLevels WPL
                         JOIN tHF_WOExItem WOI ON (WPL.acWoKey = WOI.ACKEY) and (WOI.ANQTY < 0)
-                        where case when woi.adTimeChg>wpl.adTimeChg then woi.adTimeChg else wpl.adTimeChg end BETWEEN @TimeFromSync AND @TimeToSync                                             
+                        where (@TimeFromSync is null or case when woi.adTimeChg>wpl.adTimeChg then woi.adTimeChg else wpl.adTimeChg end BETWEEN @TimeFromSync AND @TimeToSync)                                             
                         ORDER BY WOI.adTimeChg DESC
                         -- OIL QUALITY
                         select acOilQuality, acOilQualityName, anQId from tFA_SetOfOilQuality {whereTime}
