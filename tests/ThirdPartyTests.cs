@@ -35,20 +35,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ServiceHttpErrorGivesItsReason()
+        public void ServiceHttpErrorGivesItsReasonAndIsRecordedInTheHostsErrorOutput()
         {
-            // A localization with a character XML does not allow makes a request the service can't read.
+            // A localization with a character XML does not allow makes a request the service can't read;
+            // the action fails after awaiting it.
             var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=%01");
             Assert.False((bool)import["success"]);
             Assert.Equal("Internal Server Error", (string)import["error"]);
-        }
-
-        [Fact]
-        public void FailedImportIsRecordedInTheHostsErrorOutput()
-        {
-            // The service can't read a request with this character; the action fails after awaiting it.
-            var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=%01");
-            Assert.False((bool)import["success"]);
             Assert.Contains("ERROR /api/third_party/item?acLocalization=%01", api.ErrorOutput);
         }
     }
