@@ -107,12 +107,12 @@ namespace Common
             RegistryKey devKey = softwareKey.OpenSubKey(DeveloperKeyPath);
             if (devKey == null)
             {
-                using RegistryKey wow664Key = softwareKey.OpenSubKey(Wow6432NodeKeyPath);
-                if (wow664Key == null)
+                using RegistryKey wow6432NodeKey = softwareKey.OpenSubKey(Wow6432NodeKeyPath);
+                if (wow6432NodeKey == null)
                 {
                     throw new KeyNotFoundException("Can't find key path (Developer in Software), open control panel and write credentials for DB local connection.");
                 }
-                devKey = wow664Key.OpenSubKey(DeveloperKeyPath);
+                devKey = wow6432NodeKey.OpenSubKey(DeveloperKeyPath);
                 if (devKey == null)
                 {
                     throw new KeyNotFoundException("Can't find key path (Developer in Wow6432NodeKeyPath), open control panel and write credentials for DB local connection.");
