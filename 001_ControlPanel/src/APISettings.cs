@@ -433,9 +433,8 @@ namespace ControlPanel
                 byte c = (byte)cStr[i];
                 // XOR mask is bits 8..15 of the current key. With key 16371 (0x3FF3) the mask is
                 // 63, so "D" (68) becomes 123.
-                byte nRee = (byte)DelphiShr(nKey, 8);
-                int nTmp = c ^ nRee;
-                result[i] = (char)nTmp;
+                byte nOption = (byte)DelphiShr(nKey, 8);
+                result[i] = (char)(c ^ nOption);
                 // Rolls the key forward from the output char just produced. Continuing the example
                 // gives (123 + 16371) * 20867 + 20795 = 344201093. Later steps exceed int range,
                 // and the result depends on the int arithmetic wrapping rather than throwing.
@@ -469,16 +468,16 @@ namespace ControlPanel
                 cPassword = cPassword.Substring(cUserPasswordPrefix.Length, cPassword.Length - cUserPasswordPrefix.Length);
                 cPassword = cPassword.Substring(0, cPassword.Length - cUserPasswordSufix.Length);
 
-                string cSrv = "";
+                string cSubstring = "";
                 if (cPassword.Length < 20)
-                    cSrv = cPassword.Substring(0, cPassword.Length);
+                    cSubstring = cPassword.Substring(0, cPassword.Length);
                 else
-                    cSrv = cPassword.Substring(0, 19);
+                    cSubstring = cPassword.Substring(0, 19);
 
                 // Hex of the whole wrapped text followed by the inner password, cut to 19 chars. For
                 // the inner password "abc" that is 2 * 10 = 20 hex digits plus "abc", 23 chars in
                 // all. In general an inner length L below 20 gives 3L + 14 chars.
-                cPassword = EncryptToHex(cUserPasswordPrefix + cPassword + cUserPasswordSufix, 16371) + cSrv;
+                cPassword = EncryptToHex(cUserPasswordPrefix + cPassword + cUserPasswordSufix, 16371) + cSubstring;
                 // Keeps at most the last 29 chars behind a leading "a". "abc" gives "a" plus all
                 // 23 chars. From an inner length of 5 up the tail is cut to 29, so the result is
                 // never longer than 30.
@@ -604,8 +603,7 @@ namespace ControlPanel
             using TcpClient tcpClient = new TcpClient();
             try
             {
-                var x = await PortInUse(PORT_NUMBER); 
-                if (x)
+                if (await PortInUse(PORT_NUMBER))
                 {
                     txtConnection.Text += "Port " + PORT_NUMBER + " opened!" + Environment.NewLine + Environment.NewLine;
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -731,7 +729,7 @@ namespace ControlPanel
             }
             return "";
         }
-        private void getIP4V()
+        private void getIPv4()
         {
             using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = true"))
             {
