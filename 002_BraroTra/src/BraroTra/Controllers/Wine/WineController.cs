@@ -184,10 +184,9 @@ namespace BraroTra.Controllers.Wine
 
                 Model.Wine.WineScaleWrapper ret = repository.getWineScaleData();
 
-                // ret is cast to object before GetType so the call resolves to the runtime type of
-                // the wrapper. If the repository returns null, GetType throws and the catch
-                // reports it as a failure.
-                CreateResult(ret, ((object)ret).GetType(), ref rc, null);
+                // If the repository returns null, GetType throws and the catch reports it as a
+                // failure.
+                CreateResult(ret, ret.GetType(), ref rc, null);
             }
             catch (Exception e)
             {
@@ -415,7 +414,7 @@ namespace BraroTra.Controllers.Wine
                 // A null result from getWineWorkOrderData makes GetType throw here, so an unknown
                 // acWineContainerSubject comes back as success false rather than as an empty
                 // object.
-                CreateResult(ret, ((object)ret).GetType(), ref rc, null);
+                CreateResult(ret, ret.GetType(), ref rc, null);
             }
             catch (Exception e)
             {
@@ -582,7 +581,7 @@ namespace BraroTra.Controllers.Wine
                 Model.Wine.GrapesDetailsData ret = repository.getBookCodedWineEdit();
 
                 // A null result makes GetType throw, and the request is then reported as failed.
-                CreateResult(ret, ((object)ret).GetType(), ref rc, null);
+                CreateResult(ret, ret.GetType(), ref rc, null);
             }
             catch (Exception e)
             {
