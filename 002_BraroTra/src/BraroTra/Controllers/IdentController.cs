@@ -75,9 +75,9 @@ namespace BraroTra.Controllers
                 // syncTime comes from the request body; a missing body makes it null and this line
                 // throws, which is then reported through rc.
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalIdents = await repository.GetAllIdentsOffline(syncTime);
+                var idents = await repository.GetAllIdentsOffline(syncTime);
 
-                CreateResults(clinicalIdents, clinicalIdents.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(idents, idents.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -98,9 +98,9 @@ namespace BraroTra.Controllers
             {
                 IdentRepository repository = new IdentRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalClassif = await repository.GetAllClassificationOffline(syncTime);
+                var classifs = await repository.GetAllClassificationOffline(syncTime);
 
-                CreateResults(clinicalClassif, clinicalClassif.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(classifs, classifs.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -121,9 +121,9 @@ namespace BraroTra.Controllers
             {
                 IdentRepository repository = new IdentRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalClassif = await repository.GetAllUnitMeasures(syncTime);
+                var unitMeasures = await repository.GetAllUnitMeasures(syncTime);
 
-                CreateResults(clinicalClassif, clinicalClassif.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(unitMeasures, unitMeasures.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -169,9 +169,9 @@ namespace BraroTra.Controllers
             {
                 IdentRepository repository = new IdentRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalClassif = await repository.GetAllIStockOffline(syncTime);
+                var stocks = await repository.GetAllIStockOffline(syncTime);
 
-                CreateResults(clinicalClassif, clinicalClassif.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(stocks, stocks.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -192,9 +192,9 @@ namespace BraroTra.Controllers
             {
                 IdentRepository repository = new IdentRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalClassif = await repository.GetAllWarehouseOffline(syncTime);
+                var warehouses = await repository.GetAllWarehouseOffline(syncTime);
 
-                CreateResults(clinicalClassif, clinicalClassif.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(warehouses, warehouses.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -244,9 +244,9 @@ namespace BraroTra.Controllers
             {
                 IdentRepository repository = new IdentRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var clinicalClassif = await repository.GetAllIProdStOffline(syncTime);
+                var prodSts = await repository.GetAllIProdStOffline(syncTime);
 
-                CreateResults(clinicalClassif, clinicalClassif.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(prodSts, prodSts.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {

@@ -25,9 +25,9 @@ namespace BraroTra.Controllers
                 // The server time is stamped before the read and returned so the next sync starts
                 // where this one ended; a null body throws here and is reported through rc.
                 syncTime.timeToSync = repository.getDBTimeString(null);
-                var companies = await repository.GetAllOwnersOffline(syncTime);
+                var owners = await repository.GetAllOwnersOffline(syncTime);
 
-                CreateResults(companies, companies.GetType(), ref rc, null, null, syncTime.timeToSync);
+                CreateResults(owners, owners.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
