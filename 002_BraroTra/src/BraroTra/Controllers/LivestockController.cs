@@ -455,10 +455,10 @@ namespace BraroTra.Controllers
             var rc = new ReturnClass();
             try
             {
-                var designRepository = new LivestockRepository(GetSqlConnectionStringFromUser());
+                var livestockRepository = new LivestockRepository(GetSqlConnectionStringFromUser());
                 // timeToSync is not refreshed from the database here. The wrapper comes back with
                 // the client's own value, or with whatever the repository left in it.
-                var mealWrapper = await designRepository.GetMealWrapper(syncTime);
+                var mealWrapper = await livestockRepository.GetMealWrapper(syncTime);
 
                 // CreateResult is the single-object variant, because the meal wrapper is one
                 // object and not a list.

@@ -333,8 +333,8 @@ namespace BraroTra.Controllers.Agriculture
                     acModule
                 };
 
-                IEnumerable<Cycle> gardens = br.GenericSelect<Cycle>(sqlStatement, param);
-                base.CreateResults(gardens, gardens.GetType(), ref rc, null, null);
+                IEnumerable<Cycle> cycles = br.GenericSelect<Cycle>(sqlStatement, param);
+                base.CreateResults(cycles, cycles.GetType(), ref rc, null, null);
 
 
             }

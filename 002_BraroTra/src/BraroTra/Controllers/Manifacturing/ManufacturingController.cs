@@ -86,8 +86,8 @@ namespace BraroTra.Controllers.Manifacturing {
             {
                 ManufacturingRepository manufacturingRepository = new ManufacturingRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = manufacturingRepository.getDBTimeString(null);
-                var resources = await manufacturingRepository.GetManufacturingWorkOrder(syncTime);
-                CreateResults(resources, resources.GetType(), ref rc, null, null, syncTime.timeToSync);
+                var workOrders = await manufacturingRepository.GetManufacturingWorkOrder(syncTime);
+                CreateResults(workOrders, workOrders.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -113,8 +113,8 @@ namespace BraroTra.Controllers.Manifacturing {
             {
                 ManufacturingRepository manufacturingRepository = new ManufacturingRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = manufacturingRepository.getDBTimeString(null);
-                var resources = await manufacturingRepository.GetManufacturingWorkOrderItems(syncTime);
-                CreateResults(resources, resources.GetType(), ref rc, null, null, syncTime.timeToSync);
+                var workOrderItems = await manufacturingRepository.GetManufacturingWorkOrderItems(syncTime);
+                CreateResults(workOrderItems, workOrderItems.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {
@@ -221,8 +221,8 @@ namespace BraroTra.Controllers.Manifacturing {
             {
                 ManufacturingRepository manufacturingRepository = new ManufacturingRepository(GetSqlConnectionStringFromUser());
                 syncTime.timeToSync = manufacturingRepository.getDBTimeString(null);
-                var resources = await manufacturingRepository.GetSetHoldUps(syncTime);
-                CreateResults(resources, resources.GetType(), ref rc, null, null, syncTime.timeToSync);
+                var holdUps = await manufacturingRepository.GetSetHoldUps(syncTime);
+                CreateResults(holdUps, holdUps.GetType(), ref rc, null, null, syncTime.timeToSync);
             }
             catch (Exception ex)
             {

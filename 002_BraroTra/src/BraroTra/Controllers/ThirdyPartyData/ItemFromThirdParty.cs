@@ -62,8 +62,8 @@ namespace BraroTra.Controllers.ThirdyPartyData
                     var response = await client.PostAsync(serviceAddress, c);
                     if (response.IsSuccessStatusCode)
                     {
-                        var webClient = response.Content.ReadAsStringAsync().Result;
-                        var doc = System.Xml.Linq.XDocument.Parse(webClient);
+                        var responseXml = response.Content.ReadAsStringAsync().Result;
+                        var doc = System.Xml.Linq.XDocument.Parse(responseXml);
                         List<ItemFromThirdParty> group = new List<ItemFromThirdParty>();
 
                         foreach (var node in doc.Root.Descendants("NewDataSet"))
