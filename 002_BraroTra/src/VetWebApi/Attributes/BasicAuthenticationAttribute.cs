@@ -146,15 +146,15 @@ namespace VetWebApi.Attributes
                 return;
             }
 
-            Tuple<string, string> userNameAndPasword = ExtractUserNameAndPassword(authorization.Parameter);
-            if (userNameAndPasword == null)
+            Tuple<string, string> userNameAndPassword = ExtractUserNameAndPassword(authorization.Parameter);
+            if (userNameAndPassword == null)
             {
                 context.ErrorResult = new AuthenticationFailureResult("Invalid credentials", request);
                 return;
             }
 
-            string userName = userNameAndPasword.Item1;
-            string password = userNameAndPasword.Item2;
+            string userName = userNameAndPassword.Item1;
+            string password = userNameAndPassword.Item2;
 
             var principal = await AuthenticateAsync(userName, password, cancellationToken);
             if (principal == null)
