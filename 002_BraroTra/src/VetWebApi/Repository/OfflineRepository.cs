@@ -20,7 +20,7 @@ namespace VetWebApi.Repository
         public OfflineRepository(String sqlConnection) : base(sqlConnection)
         {
            
- // The list must be filled before GetValuesStatmentForTableCheck and GetMultiSelectQueryString
+ // The list must be filled before GetValuesStatementForTableCheck and GetMultiSelectQueryString
  // run, since both index or iterate it.
  listForDeleted = getDeletedObjectsList();
         }
@@ -77,7 +77,7 @@ namespace VetWebApi.Repository
         /// </summary>
         private void CreateTableIfNotExists(SqlConnection conn)
         {
-            var getQuery = @"select * from ( " + GetValuesStatmentForTableCheck() + @")v (name)
+            var getQuery = @"select * from ( " + GetValuesStatementForTableCheck() + @")v (name)
                                             except
                                         select distinct actable_name from tpa_change_tracking_table";
             var list = conn.Query<string>(getQuery).ToList();
@@ -127,9 +127,9 @@ namespace VetWebApi.Repository
                 // The three statements are sent as a single batch inside the caller's transaction.
                 conn.Query(deleteFromDeleted + deleteFromInserted + deleteFromAction, null,trans);
             }
-            catch (Exception eneration)
+            catch (Exception ex)
             {
-                throw new Exception("When trying to delete old data from tracking tables",eneration);
+                throw new Exception("When trying to delete old data from tracking tables",ex);
             }
         }
 
@@ -147,9 +147,9 @@ namespace VetWebApi.Repository
                 param.Add("p_database_id", id);
                 conn.Query(createQuery,param, commandType: System.Data.CommandType.StoredProcedure);
             }
-            catch (Exception eneration)
+            catch (Exception ex)
             {
-                throw new Exception("When trying to insert new change track table to sql", eneration);
+                throw new Exception("When trying to insert new change track table to sql", ex);
             }
 
         }
@@ -161,7 +161,7 @@ namespace VetWebApi.Repository
         }
 
 
-        private string GetValuesStatmentForTableCheck()
+        private string GetValuesStatementForTableCheck()
         {
             StringBuilder sb = new StringBuilder();
             // Indexes [0] with no check, so an empty list throws. The result has the form
@@ -261,9 +261,9 @@ namespace VetWebApi.Repository
                 conn.Query(createQuery, param, commandType: System.Data.CommandType.StoredProcedure);
                 return true;
             }
-            catch (Exception eneration)
+            catch (Exception ex)
             {
-                throw new Exception("When trying to insert new change track table to sql", eneration);
+                throw new Exception("When trying to insert new change track table to sql", ex);
 
             }
 
