@@ -83,9 +83,9 @@ namespace VetWebApi.Repository.Document
         {
             using (var conn = GetOpenConnection())
             {
-                string galleryPhotosSql = @"select anQId, acWarehouse, acIdent, anStock, anValue from tHE_Stock
+                string stockSql = @"select anQId, acWarehouse, acIdent, anStock, anValue from tHE_Stock
                                  where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<Model.BookCodedModel.Stock>(galleryPhotosSql, syncTime);
+                return await conn.QueryAsync<Model.BookCodedModel.Stock>(stockSql, syncTime);
             }
         }
 
@@ -120,7 +120,7 @@ namespace VetWebApi.Repository.Document
         /// </summary>
         public async Task<PriceCalcForItemResult> getPriceCalcForItemResult(PriceCalcForItem item)
         {
-            Model.Documents.PriceCalcForItemResult priceCalclForResult = new PriceCalcForItemResult();
+            Model.Documents.PriceCalcForItemResult priceCalcResult = new PriceCalcForItemResult();
             using (var conn = GetOpenConnection())
             {
                 string proc = "pHe_PriceCalcForItem";
@@ -145,13 +145,13 @@ namespace VetWebApi.Repository.Document
                 await conn.ExecuteAsync(proc, p, commandType: CommandType.StoredProcedure);
 
                 // Get<double> throws if the procedure leaves an output as NULL.
-                priceCalclForResult.nVrniCena = p.Get<double>("nVrniCena");
-                priceCalclForResult.nVrniRabat = p.Get<double>("nVrniRabat");
-                priceCalclForResult.nVrniRabat2 = p.Get<double>("nVrniRabat2");
-                priceCalclForResult.nVrniRabat3 = p.Get<double>("nVrniRabat3");
-                priceCalclForResult.nVrniCenaMP = p.Get<double>("nVrniCenaMP");
+                priceCalcResult.nVrniCena = p.Get<double>("nVrniCena");
+                priceCalcResult.nVrniRabat = p.Get<double>("nVrniRabat");
+                priceCalcResult.nVrniRabat2 = p.Get<double>("nVrniRabat2");
+                priceCalcResult.nVrniRabat3 = p.Get<double>("nVrniRabat3");
+                priceCalcResult.nVrniCenaMP = p.Get<double>("nVrniCenaMP");
 
-                return priceCalclForResult;
+                return priceCalcResult;
             }
         }
         public async Task<IEnumerable<Model.Documents.Warehouse>> GetAllWarehouseOffline(SyncTime syncTime)
@@ -159,11 +159,11 @@ namespace VetWebApi.Repository.Document
             using (var conn = GetOpenConnection())
             {
                 // Only active warehouses with stock management type R are returned.
-                string galleryPhotosSql = @"select anQId, acSubject, acStockInMinus from tHE_SetSubj 
+                string warehouseSql = @"select anQId, acSubject, acStockInMinus from tHE_SetSubj 
                                  where acStockManage = 'R' and acActive = 'T' and 
                                  adTimeChg BETWEEN @timeFromSync AND @timeToSync 
                                 order by acSubject";
-                return await conn.QueryAsync<Model.Documents.Warehouse>(galleryPhotosSql, syncTime);
+                return await conn.QueryAsync<Model.Documents.Warehouse>(warehouseSql, syncTime);
             }
         }
 
@@ -171,8 +171,8 @@ namespace VetWebApi.Repository.Document
         {
             using (var conn = GetOpenConnection())
             {
-                string galleryPhotosSql = "select acIdent, anNo, acIdentChild, anQty, acUM, anQId, acNote from tHE_SetProdSt where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
-                return await conn.QueryAsync<SetProdSt>(galleryPhotosSql, new { timeFromSync = syncTime.timeFromSync, timeToSync = syncTime.timeToSync });
+                string prodStSql = "select acIdent, anNo, acIdentChild, anQty, acUM, anQId, acNote from tHE_SetProdSt where adTimeChg BETWEEN @timeFromSync AND @timeToSync";
+                return await conn.QueryAsync<SetProdSt>(prodStSql, new { timeFromSync = syncTime.timeFromSync, timeToSync = syncTime.timeToSync });
             }
         }
 
