@@ -190,7 +190,7 @@ namespace VetWebApi.Repository.Document
         /// </summary>
         private bool insertIntoTempTable(Move move, SqlConnection conn, SqlTransaction trans, bool isUnicode = false)
         {
-            var queryForcreatingTemptTable = @"CREATE TABLE [dbo].[#tHE_Move](                 
+            var queryForCreatingTempTables = @"CREATE TABLE [dbo].[#tHE_Move](                 
                                                           [acKey] [char](13) NOT NULL,
                                                           [acDocType] [char](4)  NULL,
                                                           [adDate] [smalldatetime] NULL,
@@ -242,11 +242,11 @@ namespace VetWebApi.Repository.Document
             {
                 // Switches the column types to their Unicode form so that text sent by the client
                 // is not narrowed to the database code page.
-                queryForcreatingTemptTable = replaceTextForUnicode(queryForcreatingTemptTable);
+                queryForCreatingTempTables = replaceTextForUnicode(queryForCreatingTempTables);
             }
             // The tables are created inside the transaction, so Insert can run at most once per
             // connection. A second CREATE would fail because the tables already exist.
-            conn.Query(queryForcreatingTemptTable, null, trans);
+            conn.Query(queryForCreatingTempTables, null, trans);
             var queryForMoveItemInsert = @"INSERT INTO [dbo].[#tHE_MoveItem]
                                                      ([acKey],                           
                                                       [anNo],
