@@ -106,10 +106,10 @@ namespace VetWebApi.Repository
         {
             using (var conn = GetOpenConnection())
             {
-                var insertSubjectProcedure = @"pFA_M_DoDeleteGmid";
+                var deleteHoldingProcedure = @"pFA_M_DoDeleteGmid";
                 var param = new DynamicParameters();
                 param.Add("anQId", gmid.anQId, System.Data.DbType.Int32);
-                conn.Execute(insertSubjectProcedure, param, commandType: System.Data.CommandType.StoredProcedure);
+                conn.Execute(deleteHoldingProcedure, param, commandType: System.Data.CommandType.StoredProcedure);
                 return true;
             }
         }
@@ -117,10 +117,10 @@ namespace VetWebApi.Repository
         {
             using (var conn = GetOpenConnection())
             {
-                var insertSubjectProcedure = @"pFA_M_DoDeleteSetSubj";
+                var deleteSubjectProcedure = @"pFA_M_DoDeleteSetSubj";
                 var param = new DynamicParameters();
                 param.Add("anQId", owner.anQId, System.Data.DbType.Int32);
-                conn.Execute(insertSubjectProcedure, param, commandType: System.Data.CommandType.StoredProcedure);
+                conn.Execute(deleteSubjectProcedure, param, commandType: System.Data.CommandType.StoredProcedure);
                 return true;
             }
         }
