@@ -19,31 +19,31 @@ namespace VetWebApi.Repository
         /// </summary>
         public static DataTable InsertLog(string text)
         {
-            SqlCommand selectSql = new SqlCommand(@"INSERT INTO [Hermes].[dbo].[_HOST_Log]
+            SqlCommand insertSql = new SqlCommand(@"INSERT INTO [Hermes].[dbo].[_HOST_Log]
            ([adDate]
            ,[acCommand])
             VALUES
            (GETDATE()
            ,@text)");
-            selectSql.CommandType = CommandType.Text;
+            insertSql.CommandType = CommandType.Text;
             // The "FA: " prefix marks entries written by this API in a log shared with other
             // sources.
-            selectSql.Parameters.AddWithValue("@text", "FA: " + text);
+            insertSql.Parameters.AddWithValue("@text", "FA: " + text);
             DataTable dt = new DataTable();
             SqlConnection cnn = new SqlConnection(ConfigurationManager.ConnectionStrings["dbNeuromancer"].ConnectionString);
             try
             {
                 cnn.Open();
-                selectSql.Connection = cnn;
+                insertSql.Connection = cnn;
 
                 // The INSERT returns no rows, so the returned table is always empty. ExecuteReader
                 // is used only to run the statement.
-                dt.Load(selectSql.ExecuteReader());
+                dt.Load(insertSql.ExecuteReader());
 
             }
             catch (Exception ex)
             {
-                if (selectSql != null) { selectSql.Dispose(); }
+                if (insertSql != null) { insertSql.Dispose(); }
                 if (cnn != null) { cnn.Close(); }
                 // Rethrows with the inner message when one exists, otherwise with the outer
                 // message.
@@ -51,7 +51,7 @@ namespace VetWebApi.Repository
             }
             finally
             {
-                if (selectSql != null) { selectSql.Dispose(); }
+                if (insertSql != null) { insertSql.Dispose(); }
                 if (cnn != null) { cnn.Close(); }
             }
             return dt;
