@@ -34,12 +34,12 @@ namespace VetWebApi.Attributes
             // headers are read ahead of the credentials.
             var loginBl = new BraroTra.BL.LoginBL(userName, password,SelectedDatabaseId);
             thisUser.SQLConectionString = loginBl.getConnString(null);
-            var genericIdentity = new MyPrincipal(new GenericIdentity(userName), new[] { "user" });
-            genericIdentity.UserDetails = thisUser;
+            var principal = new MyPrincipal(new GenericIdentity(userName), new[] { "user" });
+            principal.UserDetails = thisUser;
 
             if (loginBl.IsSucces)
             {
-                genericIdentity.Databases = loginBl.ListOfDatabases;
+                principal.Databases = loginBl.ListOfDatabases;
             }
             else
             {
@@ -49,9 +49,9 @@ namespace VetWebApi.Attributes
 
             // Controllers cast Thread.CurrentPrincipal directly, so the thread needs the principal
             // as well as HttpContext.
-            System.Threading.Thread.CurrentPrincipal = genericIdentity;
-            System.Web.HttpContext.Current.User = genericIdentity;
-            return genericIdentity;
+            System.Threading.Thread.CurrentPrincipal = principal;
+            System.Web.HttpContext.Current.User = principal;
+            return principal;
         }
     }
 
