@@ -11,13 +11,13 @@ namespace VetWebApi.Security
         {
             // The "PHV Custom Authentication" string is the identity's authentication type, not a
             // credential.
-            var customerIdentity = new ClaimsIdentity(new GenericIdentity(username, "PHV Custom Authentication"));
+            var customIdentity = new ClaimsIdentity(new GenericIdentity(username, "PHV Custom Authentication"));
             // Every identity built here gets the same constant SqlConnectionString claim value,
             // whatever the username.
             var connectionStringClaim = new Claim("SqlConnectionString", "sdadsadadasdsadads", ClaimValueTypes.String);
-            customerIdentity.AddClaim(connectionStringClaim);
+            customIdentity.AddClaim(connectionStringClaim);
 
-            AddIdentity(customerIdentity);
+            AddIdentity(customIdentity);
         }
     }
 }
