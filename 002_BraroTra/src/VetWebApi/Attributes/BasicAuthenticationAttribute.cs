@@ -93,12 +93,12 @@ namespace VetWebApi.Attributes
             }
         }
 
-        private static bool SkipAuthorization(HttpAuthenticationContext actionContext)
+        private static bool SkipAuthorization(HttpAuthenticationContext context)
         {
             // AllowAnonymous on the action or the controller skips the whole filter, so the dbid
             // and local headers are not read either.
-            return actionContext.ActionContext.ActionDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any()
-                   || actionContext.ActionContext.ControllerContext.ControllerDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any();
+            return context.ActionContext.ActionDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any()
+                   || context.ActionContext.ControllerContext.ControllerDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any();
         }
 
         public async Task AuthenticateAsync(HttpAuthenticationContext context, CancellationToken cancellationToken)
