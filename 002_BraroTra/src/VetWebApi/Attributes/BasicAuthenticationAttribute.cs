@@ -34,12 +34,12 @@ namespace VetWebApi.Attributes
             // headers are read ahead of the credentials.
             var loginBl = new BraroTra.BL.LoginBL(userName, password,SelectedDatabaseId);
             thisUser.SQLConectionString = loginBl.getConnString(null);
-            var genericIdentity = new MyPrincipal(new GenericIdentity(userName), new[] { "user" });
-            genericIdentity.UserDetails = thisUser;
+            var principal = new MyPrincipal(new GenericIdentity(userName), new[] { "user" });
+            principal.UserDetails = thisUser;
 
             if (loginBl.IsSucces)
             {
-                genericIdentity.Databases = loginBl.ListOfDatabases;
+                principal.Databases = loginBl.ListOfDatabases;
             }
             else
             {
@@ -49,9 +49,9 @@ namespace VetWebApi.Attributes
 
             // Controllers cast Thread.CurrentPrincipal directly, so the thread needs the principal
             // as well as HttpContext.
-            System.Threading.Thread.CurrentPrincipal = genericIdentity;
-            System.Web.HttpContext.Current.User = genericIdentity;
-            return genericIdentity;
+            System.Threading.Thread.CurrentPrincipal = principal;
+            System.Web.HttpContext.Current.User = principal;
+            return principal;
         }
     }
 
@@ -93,12 +93,12 @@ namespace VetWebApi.Attributes
             }
         }
 
-        private static bool SkipAuthorization(HttpAuthenticationContext actionContext)
+        private static bool SkipAuthorization(HttpAuthenticationContext context)
         {
             // AllowAnonymous on the action or the controller skips the whole filter, so the dbid
             // and local headers are not read either.
-            return actionContext.ActionContext.ActionDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any()
-                   || actionContext.ActionContext.ControllerContext.ControllerDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any();
+            return context.ActionContext.ActionDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any()
+                   || context.ActionContext.ControllerContext.ControllerDescriptor.GetCustomAttributes<AllowAnonymousAttribute>().Any();
         }
 
         public async Task AuthenticateAsync(HttpAuthenticationContext context, CancellationToken cancellationToken)
@@ -146,15 +146,15 @@ namespace VetWebApi.Attributes
                 return;
             }
 
-            Tuple<string, string> userNameAndPasword = ExtractUserNameAndPassword(authorization.Parameter);
-            if (userNameAndPasword == null)
+            Tuple<string, string> userNameAndPassword = ExtractUserNameAndPassword(authorization.Parameter);
+            if (userNameAndPassword == null)
             {
                 context.ErrorResult = new AuthenticationFailureResult("Invalid credentials", request);
                 return;
             }
 
-            string userName = userNameAndPasword.Item1;
-            string password = userNameAndPasword.Item2;
+            string userName = userNameAndPassword.Item1;
+            string password = userNameAndPassword.Item2;
 
             var principal = await AuthenticateAsync(userName, password, cancellationToken);
             if (principal == null)
