@@ -76,7 +76,7 @@ namespace BraroTra.Controllers
         {
              if (Thread.CurrentPrincipal is MyPrincipal castedUser)
              {
-                 return castedUser.UserDetails.SQLConectionString;
+                 return castedUser.UserDetails.SQLConnectionString;
              }
  
              return string.Empty;

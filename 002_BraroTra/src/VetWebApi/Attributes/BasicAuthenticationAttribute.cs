@@ -33,7 +33,7 @@ namespace VetWebApi.Attributes
             // SelectedDatabaseId was stored by the base class before this call, because the
             // headers are read ahead of the credentials.
             var loginBl = new BraroTra.BL.LoginBL(userName, password,SelectedDatabaseId);
-            thisUser.SQLConectionString = loginBl.getConnString(null);
+            thisUser.SQLConnectionString = loginBl.getConnString(null);
             var principal = new MyPrincipal(new GenericIdentity(userName), new[] { "user" });
             principal.UserDetails = thisUser;
 

@@ -7,7 +7,7 @@ namespace VetWebApi.UserBased
     /// </summary>
     public class MyUser
     {
-        public string SQLConectionString
+        public string SQLConnectionString
         {
             get;
             set;
