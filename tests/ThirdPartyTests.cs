@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -42,7 +43,11 @@ namespace Tests
             var import = api.Call(HttpMethod.Post, "api/third_party/item?acLocalization=%01");
             Assert.False((bool)import["success"]);
             Assert.Equal("Internal Server Error", (string)import["error"]);
-            Assert.Contains("ERROR /api/third_party/item?acLocalization=%01", api.ErrorOutput);
+            // The host writes the line before it answers, but it reaches this process through a pipe read on another thread.
+            const string line = "ERROR /api/third_party/item?acLocalization=%01";
+            for (int i = 0; i < 50 && !api.ErrorOutput.Contains(line); i++)
+                Thread.Sleep(100);
+            Assert.Contains(line, api.ErrorOutput);
         }
     }
 }
