@@ -86,7 +86,7 @@ namespace BraroTra.BL
                 }
                 else
                 {
-                    d.minMobileVersionCode = VersionHelper.getMinimalMobileVersion(Convert.ToInt32(10000000));
+                    d.minMobileVersionCode = VersionHelper.getMinimalMobileVersion(10000000);
                 }
             }
         }
@@ -304,9 +304,9 @@ namespace BraroTra.BL
 
 		private string changePass(string pass)
 		{
-			Security.SecurityUtil secutiry = new Security.SecurityUtil();
+			Security.SecurityUtil security = new Security.SecurityUtil();
 
-			return secutiry.GetChangedPassWord(pass);
+			return security.GetChangedPassWord(pass);
 		}
 	}
 }

@@ -58,15 +58,15 @@ namespace BraroTra.Security
         #region EncryptToHex
         public string EncryptToHex(string cStr, int nKey)
         {
-            string sToRetun = "";
+            string sToReturn = "";
             string sEncrypted = Encrypt(cStr, nKey);
 
             for (int i = 0; i < sEncrypted.Length; i++)
             {
-                sToRetun += ((int)sEncrypted[i]).ToString("X2");
+                sToReturn += ((int)sEncrypted[i]).ToString("X2");
             }
 
-            return sToRetun;
+            return sToReturn;
         }
 
         #endregion End of EncryptToHex
