@@ -22,10 +22,10 @@ namespace BraroTra.BL
         private void transformData()
         {
             listOfWorkOrderItemInput = new List<Model.Manifacturing.InputWorkOrderItem>();
-            fillListOfWorkOrderItemInputFromTulip();
+            fillListOfWorkOrderItemInputFromTuple();
         }
 
-        private void fillListOfWorkOrderItemInputFromTulip()
+        private void fillListOfWorkOrderItemInputFromTuple()
         {
             setResourceTupleList();
             foreach (Tuple<WoExItemResources, WoExItemResources, WoExItemResources, WoExItemResourcesMaterial> resourceTuple in resourceTupleList)
@@ -37,8 +37,8 @@ namespace BraroTra.BL
 
                     // The CA lookup returns null when no CA row matches the resource's anQId.
                     // Reading anArea from null then throws, which is turned into the error below.
-                    inputWoe.anCASurface = ((WoExItemResourcesCA)woExItemWrapper.resourcesCAList.Where(x => x.anQIdRes == resourceTuple.Item1.anQId).FirstOrDefault()).anArea;
-                    inputWoe.anCASurfacePlan = ((WoExItemResourcesCA)woExItemWrapper.resourcesCAList.Where(x => x.anQIdRes == resourceTuple.Item1.anQId).FirstOrDefault()).anPlanArea;
+                    inputWoe.anCASurface = woExItemWrapper.resourcesCAList.Where(x => x.anQIdRes == resourceTuple.Item1.anQId).FirstOrDefault().anArea;
+                    inputWoe.anCASurfacePlan = woExItemWrapper.resourcesCAList.Where(x => x.anQIdRes == resourceTuple.Item1.anQId).FirstOrDefault().anPlanArea;
                 }
                 catch(NullReferenceException e)
                 {
