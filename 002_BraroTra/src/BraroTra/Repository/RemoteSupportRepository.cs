@@ -64,10 +64,10 @@ namespace BraroTra.Repository
         /// <summary>
         /// Get isl session data
         /// </summary>
-        /// <param name="decription">description of session call</param>
+        /// <param name="description">description of session call</param>
         /// <param name="acUserId">admins user id</param>
         /// <returns></returns>
-        public IslSession getIslSession(string decription, string acUserId)
+        public IslSession getIslSession(string description, string acUserId)
         {
             string acError = "";
             IslSession islSession = new IslSession();
@@ -85,7 +85,7 @@ namespace BraroTra.Repository
                         try
                         {
                             values.Add("iUser_id", anUserId);
-                            values.Add("cDescription", decription);
+                            values.Add("cDescription", description);
                             values.Add("iInt_id", dbType: DbType.Int64, direction: ParameterDirection.Output, size: 1024);
                             conn.Query(cmdStr, values, commandType: CommandType.StoredProcedure, transaction: trans);
                         }

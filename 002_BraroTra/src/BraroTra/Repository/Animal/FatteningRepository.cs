@@ -258,11 +258,11 @@ namespace BraroTra.Repository.Animal
         /// <summary>
         /// Adds disposal for fattening
         /// </summary>
-        /// <param name="fatteningDisposelList">Added fattening disposal with fattening type poultry/pig</param>
+        /// <param name="fatteningDisposalList">Added fattening disposal with fattening type poultry/pig</param>
         /// <param name="fatteningType">Fattening type (poultry or pig)</param>
         /// <param name="cError">Error</param>
         /// <returns>True or false</returns>
-        public bool AddFatteningDisposal(IEnumerable<FatteningDisposal> fatteningDisposelList, string fatteningType, out string cError)
+        public bool AddFatteningDisposal(IEnumerable<FatteningDisposal> fatteningDisposalList, string fatteningType, out string cError)
         {
             string procedureName = "";
             string fatteningProcedure = "";
@@ -286,7 +286,7 @@ namespace BraroTra.Repository.Animal
             {
                 using (SqlTransaction transaction = conn.BeginTransaction())
                 {
-                    foreach (FatteningDisposal fatteningDisposel in fatteningDisposelList)
+                    foreach (FatteningDisposal fatteningDisposal in fatteningDisposalList)
                     {
                         string acDocumentNo = "";
 
@@ -298,19 +298,19 @@ namespace BraroTra.Repository.Animal
 
                             string sql = "select acUM from dbo.tHE_SetItem where acIdent=@acIdent";
                             //acUm
-                            acUM = conn.Query<string>(sql, new { acIdent = fatteningDisposel.fatteningGroup.acBreed }, transaction).FirstOrDefault();
+                            acUM = conn.Query<string>(sql, new { acIdent = fatteningDisposal.fatteningGroup.acBreed }, transaction).FirstOrDefault();
 
                             //decrease qty and finish
                             DynamicParameters parameters = new DynamicParameters();
 
-                            parameters.Add("acIdent", fatteningDisposel.fatteningGroup.acBreed);
-                            parameters.Add("anQty", fatteningDisposel.anQty);
-                            parameters.Add("acWarehouse", fatteningDisposel.fatteningGroup.acWarehouse);
+                            parameters.Add("acIdent", fatteningDisposal.fatteningGroup.acBreed);
+                            parameters.Add("anQty", fatteningDisposal.anQty);
+                            parameters.Add("acWarehouse", fatteningDisposal.fatteningGroup.acWarehouse);
                             parameters.Add("acUm", acUM);
-                            parameters.Add("acDocType", fatteningDisposel.acDocType);
-                            parameters.Add("acIssuer", fatteningDisposel.acIssuer);
-                            parameters.Add("anPrice", fatteningDisposel.anPrice);
-                            parameters.Add("adDate", fatteningDisposel.adDate);
+                            parameters.Add("acDocType", fatteningDisposal.acDocType);
+                            parameters.Add("acIssuer", fatteningDisposal.acIssuer);
+                            parameters.Add("anPrice", fatteningDisposal.anPrice);
+                            parameters.Add("adDate", fatteningDisposal.adDate);
                             parameters.Add("acStatus", null, dbType: DbType.String, direction: ParameterDirection.Output, 1);
                             parameters.Add("acError", null, dbType: DbType.String, direction: ParameterDirection.Output, 1024);
                             parameters.Add("acKey", null, dbType: DbType.String, direction: ParameterDirection.Output, 13);
@@ -342,10 +342,10 @@ namespace BraroTra.Repository.Animal
                             try
                             {
                                 DynamicParameters parameters = new DynamicParameters();
-                                parameters.Add("acSerialNo", fatteningDisposel.fatteningGroup.acSerialNo);
-                                parameters.Add("anQty", fatteningDisposel.anQty);
+                                parameters.Add("acSerialNo", fatteningDisposal.fatteningGroup.acSerialNo);
+                                parameters.Add("anQty", fatteningDisposal.anQty);
                                 parameters.Add("acKey", acDocumentNo);
-                                parameters.Add("acIdent", fatteningDisposel.fatteningGroup.acBreed);
+                                parameters.Add("acIdent", fatteningDisposal.fatteningGroup.acBreed);
 
 
                                 // Pig disposals also record the serial number against the disposal
@@ -371,38 +371,38 @@ namespace BraroTra.Repository.Animal
                             DynamicParameters parameters = new DynamicParameters();
 
 
-                            parameters.Add("IsInsert", fatteningDisposel.fatteningGroup.IsInsert);
-                            parameters.Add("acGMID", fatteningDisposel.fatteningGroup.acGMID);
-                            parameters.Add("acHerdCode", fatteningDisposel.fatteningGroup.acHerdCode);
-                            parameters.Add("acIdent", fatteningDisposel.fatteningGroup.acIdent);
-                            parameters.Add("acTypeArrival", fatteningDisposel.fatteningGroup.acTypeArrival);
-                            parameters.Add("acMovedToGMID", fatteningDisposel.fatteningGroup.acMovedToGMID);
-                            parameters.Add("acGMIDArrival", fatteningDisposel.fatteningGroup.acGmidArrival);
-                            parameters.Add("adDocumentDate", fatteningDisposel.fatteningGroup.adDocumentDate);
+                            parameters.Add("IsInsert", fatteningDisposal.fatteningGroup.IsInsert);
+                            parameters.Add("acGMID", fatteningDisposal.fatteningGroup.acGMID);
+                            parameters.Add("acHerdCode", fatteningDisposal.fatteningGroup.acHerdCode);
+                            parameters.Add("acIdent", fatteningDisposal.fatteningGroup.acIdent);
+                            parameters.Add("acTypeArrival", fatteningDisposal.fatteningGroup.acTypeArrival);
+                            parameters.Add("acMovedToGMID", fatteningDisposal.fatteningGroup.acMovedToGMID);
+                            parameters.Add("acGMIDArrival", fatteningDisposal.fatteningGroup.acGmidArrival);
+                            parameters.Add("adDocumentDate", fatteningDisposal.fatteningGroup.adDocumentDate);
                             parameters.Add("acDocumentNo", acDocumentNo);
-                            parameters.Add("acSetOfAnimalType", fatteningDisposel.fatteningGroup.acSetOfAnimalType);
-                            parameters.Add("acWarehouse", fatteningDisposel.fatteningGroup.acWarehouse);
-                            parameters.Add("anWeightArrival", fatteningDisposel.fatteningGroup.anWeightArrival);
-                            parameters.Add("anWeightCurrent", fatteningDisposel.fatteningGroup.anWeightCurrent);
-                            parameters.Add("anNoOfAnimalsArrival", fatteningDisposel.fatteningGroup.anNoOfAnimalsArrival);
-                            parameters.Add("anNoOfAnimalsCurrent", fatteningDisposel.fatteningGroup.anNoOfAnimalsCurrent);
-                            parameters.Add("adDateOfArrival", fatteningDisposel.fatteningGroup.adDateOfArrival);
+                            parameters.Add("acSetOfAnimalType", fatteningDisposal.fatteningGroup.acSetOfAnimalType);
+                            parameters.Add("acWarehouse", fatteningDisposal.fatteningGroup.acWarehouse);
+                            parameters.Add("anWeightArrival", fatteningDisposal.fatteningGroup.anWeightArrival);
+                            parameters.Add("anWeightCurrent", fatteningDisposal.fatteningGroup.anWeightCurrent);
+                            parameters.Add("anNoOfAnimalsArrival", fatteningDisposal.fatteningGroup.anNoOfAnimalsArrival);
+                            parameters.Add("anNoOfAnimalsCurrent", fatteningDisposal.fatteningGroup.anNoOfAnimalsCurrent);
+                            parameters.Add("adDateOfArrival", fatteningDisposal.fatteningGroup.adDateOfArrival);
                             // The disposal date becomes the group's departure date.
-                            parameters.Add("adDateOfDeparture", fatteningDisposel.adDate);
-                            parameters.Add("acEventType", fatteningDisposel.fatteningGroup.acEventType);
-                            parameters.Add("acEventName", fatteningDisposel.fatteningGroup.acEventName);
-                            parameters.Add("acHerdCodeMoveFrom", fatteningDisposel.fatteningGroup.acHerdCodeMoveFrom);
-                            parameters.Add("acBreed", fatteningDisposel.fatteningGroup.acBreed);
+                            parameters.Add("adDateOfDeparture", fatteningDisposal.adDate);
+                            parameters.Add("acEventType", fatteningDisposal.fatteningGroup.acEventType);
+                            parameters.Add("acEventName", fatteningDisposal.fatteningGroup.acEventName);
+                            parameters.Add("acHerdCodeMoveFrom", fatteningDisposal.fatteningGroup.acHerdCodeMoveFrom);
+                            parameters.Add("acBreed", fatteningDisposal.fatteningGroup.acBreed);
 
                             if (fatteningType.Equals("POULTRY"))
                             {
-                                parameters.Add("anWeightArrivalAverage", fatteningDisposel.fatteningGroup.anWeightArrivalAverage);
-                                parameters.Add("anWeightCurrentAverage", fatteningDisposel.fatteningGroup.anWeightCurrentAverage);
+                                parameters.Add("anWeightArrivalAverage", fatteningDisposal.fatteningGroup.anWeightArrivalAverage);
+                                parameters.Add("anWeightCurrentAverage", fatteningDisposal.fatteningGroup.anWeightCurrentAverage);
                             }
                             else if (fatteningType.Equals("PIG"))
                             {
-                                parameters.Add("acAccompanyingID", fatteningDisposel.fatteningGroup.acAccompanyingID);
-                                parameters.Add("acSerialNo", fatteningDisposel.fatteningGroup.acSerialNo);
+                                parameters.Add("acAccompanyingID", fatteningDisposal.fatteningGroup.acAccompanyingID);
+                                parameters.Add("acSerialNo", fatteningDisposal.fatteningGroup.acSerialNo);
                             }
 
                             parameters.Add("acStatus", null, dbType: DbType.String, direction: ParameterDirection.Output, 1);

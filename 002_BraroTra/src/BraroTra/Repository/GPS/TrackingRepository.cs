@@ -67,7 +67,7 @@ namespace BraroTra.Repository.GPS
         /// Stores one point and returns true once committed; a failing insert throws rather than
         /// returning false.
         /// </summary>
-        public bool InsertGPSTracking(UserTracking userTrackingList)
+        public bool InsertGPSTracking(UserTracking userTracking)
      {
          bool result = false;
          using (SqlConnection conn = GetOpenConnection())
@@ -87,7 +87,7 @@ namespace BraroTra.Repository.GPS
                                             ,(geometry::STGeomFromText('Point(' + CONVERT(VARCHAR(30),@anLongitude ) + ' ' + CONVERT(VARCHAR(30),@anLatitude) +' '+CONVERT(VARCHAR(30),@anAltitude)+' '+CONVERT(VARCHAR(30),@anAccuracy)+')' , 3857))
                                             ,@provider)";
 
-                 conn.Execute(sqlInsertUserTracking, userTrackingList, transactionScope);
+                 conn.Execute(sqlInsertUserTracking, userTracking, transactionScope);
 
                  transactionScope.Commit();
                  result = true;
