@@ -196,12 +196,12 @@ namespace BraroTra.Repository.Wine
             {
                 // One row per serial lot with positive stock of the wine classification configured
                 // in tFA_Param. If tFA_Param is empty, the subquery yields null and no rows match.
-                string queryGetRecievedWine = @"select SI.acIdent, SI.acName, SSN.anStock, SSN.acSerialNo, acUM, SSN.acWarehouse, '' as acSetOfFadnCode, 'F' as acIsSelfProduced
+                string queryGetReceivedWine = @"select SI.acIdent, SI.acName, SSN.anStock, SSN.acSerialNo, acUM, SSN.acWarehouse, '' as acSetOfFadnCode, 'F' as acIsSelfProduced
                                  from tHE_SetItem SI
                                  join tHE_StockSerialNo SSN on (SI.acIdent = SSN.acIdent)
                                  where SSN.anStock > 0 and acClassif = (select top 1 acClassifWine from tFA_Param)";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetRecievedWine, commandType: CommandType.Text);
+                var responses = await conn.QueryAsync<WineProcessed>(queryGetReceivedWine, commandType: CommandType.Text);
 
                 return responses;
             }
@@ -230,7 +230,7 @@ namespace BraroTra.Repository.Wine
             {
                 // Rows come pre-selected (acIsSelected = 1). Only containers that still hold
                 // positive stock of the requested ident and serial number are returned.
-                string queryGetRecievedWine = @"select distinct acIsSelected = 1, WC.acWineCellarSubject as acWarehouse, WC.acWineContainerSubject, WC.anNo, 
+                string queryGetProcessedWine = @"select distinct acIsSelected = 1, WC.acWineCellarSubject as acWarehouse, WC.acWineContainerSubject, WC.anNo, 
                                    SU.anWarehouseCapacity, SSN.anStock, SU.acWarehouseCapacityUM as acUM, WC.acWineType, WC.anWineColor, WC.acWineContainerType, WC.acSerialNo,
                                    '' as acDocument, WC.acIdent, SI.acName, WC.acOriginCode
                             from tFA_WineCellar WC
@@ -239,7 +239,7 @@ namespace BraroTra.Repository.Wine
                             join tHE_StockSerialNo SSN on (SSN.acWarehouse = WC.acWineContainerSubject) and (SSN.acSerialNo = WC.acSerialNo) and (SSN.anStock > 0)
                             WHERE WC.acIdent = @acIdent and WC.acSerialNo = @acSerialNo";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetRecievedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
+                var responses = await conn.QueryAsync<WineProcessed>(queryGetProcessedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
 
                 return responses;
             }
@@ -412,7 +412,7 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWineContainer";
+                    string storeProcThatPostsContainer = @"dbo.pFA_DoPostWineContainer";
 
                     DynamicParameters parameterWineContainer = SetBasicOutputParametersForSqlProcedure();
 
@@ -450,7 +450,7 @@ namespace BraroTra.Repository.Wine
 
 
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWineContainer, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsContainer, parameterWineContainer, tran, commandType: CommandType.StoredProcedure);
 
                     acError = parameterWineContainer.Get<string>("acError");
                     // A non-empty acError leaves the transaction uncommitted, so disposing it
@@ -478,7 +478,7 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWinemakingWO";
+                    string storeProcThatPostsWorkOrder = @"dbo.pFA_DoPostWinemakingWO";
                     string storeProcThatInserts = @"dbo.pFA_DoPostWinemakingWOItems";
 
                     // A missing wine type defaults to "2", the same value used for new containers.
@@ -493,7 +493,7 @@ namespace BraroTra.Repository.Wine
                     parameterWorkOrder.Add("acWOKey", dbType: DbType.String, direction: ParameterDirection.Output, size: 13);
 
                     // this procedure returns acWOKey, filling wineAddTaskModel.wineWorkOrderItems.acWOKey = acWOKey to set it up for the next command
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsWorkOrder, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
 
                     String acWOKey = parameterWorkOrder.Get<string>("acWOKey");
 
@@ -580,13 +580,13 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostOilAnalysis";
+                    string storeProcThatPostsAnalysis = @"dbo.pFA_DoPostOilAnalysis";
 
-                    DynamicParameters parameterWorkOrder = SetBasicOutputParametersForSqlProcedure(oilAnalysis);
+                    DynamicParameters parameterAnalysis = SetBasicOutputParametersForSqlProcedure(oilAnalysis);
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsAnalysis, parameterAnalysis, tran, commandType: CommandType.StoredProcedure);
 
-                    acError = parameterWorkOrder.Get<string>("acError");
+                    acError = parameterAnalysis.Get<string>("acError");
                     if (String.IsNullOrEmpty(acError))
                     {
                         tran.Commit();
@@ -611,13 +611,13 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWineAnalysis";
+                    string storeProcThatPostsAnalysis = @"dbo.pFA_DoPostWineAnalysis";
 
-                    DynamicParameters parameterWorkOrder = SetBasicOutputParametersForSqlProcedure(wineAnalysis);
+                    DynamicParameters parameterAnalysis = SetBasicOutputParametersForSqlProcedure(wineAnalysis);
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsAnalysis, parameterAnalysis, tran, commandType: CommandType.StoredProcedure);
 
-                    acError = parameterWorkOrder.Get<string>("acError");
+                    acError = parameterAnalysis.Get<string>("acError");
                     if (String.IsNullOrEmpty(acError))
                     {
                         tran.Commit();
