@@ -55,9 +55,8 @@ namespace BraroTra.Repository.GPS
 
                     // The filter object supplies every parameter by name, so renaming a property
                     // breaks the query.
-                    var userTrackingResult = await conn.QueryAsync<UserTracking>(sql.ToString(), filter);
+                    return await conn.QueryAsync<UserTracking>(sql.ToString(), filter);
 
-                    return userTrackingResult;
                 }
             
         }

@@ -28,9 +28,8 @@ namespace BraroTra.Repository.Invoice
                                 left join vpa_authorization_user_acquired_security UA on SAF.acFunction=UA.acFunction
                                 where UA.anUserId=(select dbo.fPA_UserGetCurrentUserId()) and SAF.acFunction like 'FARMING%' and anPermissionSelect=1";
 
-                    var authorizationTable = await conn.QueryAsync<Model.Authorization>(GetAuthorizationsSql, syncTime);
+                    return await conn.QueryAsync<Model.Authorization>(GetAuthorizationsSql, syncTime);
 
-                    return authorizationTable;
                 }
 
             }

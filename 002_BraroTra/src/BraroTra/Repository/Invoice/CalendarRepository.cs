@@ -30,9 +30,8 @@ namespace BraroTra.Repository.Invoice
                                       left outer join tFA_LiveStock LS on LS.acSetOfAnimalType=C.acSetOfAnimalType and LS.acAnimal=C.acAnimal where C.adTimeChg BETWEEN @TimeFromSync AND @TimeToSync";
 
 
-                var calendarTable = await conn.QueryAsync<CalendarEvent>(GetCalendarEventsSql, syncTime);
+                return await conn.QueryAsync<CalendarEvent>(GetCalendarEventsSql, syncTime);
 
-                return calendarTable;
 
             }
         }

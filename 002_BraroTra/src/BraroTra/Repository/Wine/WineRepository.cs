@@ -102,13 +102,11 @@ namespace BraroTra.Repository.Wine
                 var responsesTypes = conn.Query<WineScale>(query, commandType: CommandType.Text);
                 var responsesContent = conn.Query<WineScaleContent>(queryContent, commandType: CommandType.Text);
 
-                WineScaleWrapper wineScaleWrapper = new WineScaleWrapper()
+                return new WineScaleWrapper()
                 {
                     wineScale = responsesTypes,
                     wineScaleContent = responsesContent
                 };
-
-                return wineScaleWrapper;
             }
 
         }
@@ -164,12 +162,11 @@ namespace BraroTra.Repository.Wine
                                     WHERE acIssuer = @acWineContainerSubject                                               
                                     ORDER BY WOI.ADTIMECHG DESC";
 
-                var workOrder = conn.Query<WineWorkOrderData>(query, new
+                return conn.Query<WineWorkOrderData>(query, new
                 {
                     acWineContainerSubject = acWineContainerSubject
                 }, commandType: CommandType.Text).FirstOrDefault();
 
-                return workOrder;
             }
         }
 
@@ -183,9 +180,8 @@ namespace BraroTra.Repository.Wine
                                  where (acWarehouse = 'T') and (acSubject not in (select acWineContainerSubject from tFA_WineCellar)) 
                                  order by acSubject";
 
-                var responses = await conn.QueryAsync<WineWarehouse>(query, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineWarehouse>(query, commandType: CommandType.Text);
 
-                return responses;
             }
         }
 
@@ -201,9 +197,8 @@ namespace BraroTra.Repository.Wine
                                  join tHE_StockSerialNo SSN on (SI.acIdent = SSN.acIdent)
                                  where SSN.anStock > 0 and acClassif = (select top 1 acClassifWine from tFA_Param)";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetReceivedWine, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineProcessed>(queryGetReceivedWine, commandType: CommandType.Text);
 
-                return responses;
             }
         }
 
@@ -217,9 +212,8 @@ namespace BraroTra.Repository.Wine
                                  from tHE_SetItem 
                                  where acClassif = (select top 1 acClassifWine from tFA_Param)";
 
-                var responses = await conn.QueryAsync<CellarByproductItem>(queryProductItems, commandType: CommandType.Text);
+                return await conn.QueryAsync<CellarByproductItem>(queryProductItems, commandType: CommandType.Text);
 
-                return responses;
             }
 
         }
@@ -239,9 +233,8 @@ namespace BraroTra.Repository.Wine
                             join tHE_StockSerialNo SSN on (SSN.acWarehouse = WC.acWineContainerSubject) and (SSN.acSerialNo = WC.acSerialNo) and (SSN.anStock > 0)
                             WHERE WC.acIdent = @acIdent and WC.acSerialNo = @acSerialNo";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetProcessedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineProcessed>(queryGetProcessedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
 
-                return responses;
             }
 
         }
@@ -270,10 +263,9 @@ namespace BraroTra.Repository.Wine
                                   )     
                             order by WC.acWineCellarSubject, WC.anNo";
 
-                var responses = await conn.QueryAsync<WineObject>(queryWine, new { acWineType = acWineType, acSerialNo = acSerialNo }, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineObject>(queryWine, new { acWineType = acWineType, acSerialNo = acSerialNo }, commandType: CommandType.Text);
 
 
-                return responses;
             }
         }
 
