@@ -71,7 +71,7 @@ namespace BraroTra.Repository.GPS
          bool result = false;
          using (SqlConnection conn = GetOpenConnection())
          {
-             using (var transactionScope = conn.BeginTransaction())
+             using (var transaction = conn.BeginTransaction())
              {
                  // Both geometry columns get the same WKT point built from longitude, latitude,
                  // altitude and accuracy as X Y Z M, with SRID 3857.
@@ -86,9 +86,9 @@ namespace BraroTra.Repository.GPS
                                             ,(geometry::STGeomFromText('Point(' + CONVERT(VARCHAR(30),@anLongitude ) + ' ' + CONVERT(VARCHAR(30),@anLatitude) +' '+CONVERT(VARCHAR(30),@anAltitude)+' '+CONVERT(VARCHAR(30),@anAccuracy)+')' , 3857))
                                             ,@provider)";
 
-                 conn.Execute(sqlInsertUserTracking, userTracking, transactionScope);
+                 conn.Execute(sqlInsertUserTracking, userTracking, transaction);
 
-                 transactionScope.Commit();
+                 transaction.Commit();
                  result = true;
 
              }
