@@ -55,9 +55,8 @@ namespace BraroTra.Repository.GPS
 
                     // The filter object supplies every parameter by name, so renaming a property
                     // breaks the query.
-                    var userTrackingResult = await conn.QueryAsync<UserTracking>(sql.ToString(), filter);
+                    return await conn.QueryAsync<UserTracking>(sql.ToString(), filter);
 
-                    return userTrackingResult;
                 }
             
         }
@@ -67,12 +66,12 @@ namespace BraroTra.Repository.GPS
         /// Stores one point and returns true once committed; a failing insert throws rather than
         /// returning false.
         /// </summary>
-        public bool InsertGPSTracking(UserTracking userTrackingList)
+        public bool InsertGPSTracking(UserTracking userTracking)
      {
          bool result = false;
          using (SqlConnection conn = GetOpenConnection())
          {
-             using (var transactionScope = conn.BeginTransaction())
+             using (var transaction = conn.BeginTransaction())
              {
                  // Both geometry columns get the same WKT point built from longitude, latitude,
                  // altitude and accuracy as X Y Z M, with SRID 3857.
@@ -87,9 +86,9 @@ namespace BraroTra.Repository.GPS
                                             ,(geometry::STGeomFromText('Point(' + CONVERT(VARCHAR(30),@anLongitude ) + ' ' + CONVERT(VARCHAR(30),@anLatitude) +' '+CONVERT(VARCHAR(30),@anAltitude)+' '+CONVERT(VARCHAR(30),@anAccuracy)+')' , 3857))
                                             ,@provider)";
 
-                 conn.Execute(sqlInsertUserTracking, userTrackingList, transactionScope);
+                 conn.Execute(sqlInsertUserTracking, userTracking, transaction);
 
-                 transactionScope.Commit();
+                 transaction.Commit();
                  result = true;
 
              }

@@ -102,13 +102,11 @@ namespace BraroTra.Repository.Wine
                 var responsesTypes = conn.Query<WineScale>(query, commandType: CommandType.Text);
                 var responsesContent = conn.Query<WineScaleContent>(queryContent, commandType: CommandType.Text);
 
-                WineScaleWrapper wineScaleWrapper = new WineScaleWrapper()
+                return new WineScaleWrapper()
                 {
                     wineScale = responsesTypes,
                     wineScaleContent = responsesContent
                 };
-
-                return wineScaleWrapper;
             }
 
         }
@@ -164,12 +162,11 @@ namespace BraroTra.Repository.Wine
                                     WHERE acIssuer = @acWineContainerSubject                                               
                                     ORDER BY WOI.ADTIMECHG DESC";
 
-                var workOrder = conn.Query<WineWorkOrderData>(query, new
+                return conn.Query<WineWorkOrderData>(query, new
                 {
                     acWineContainerSubject = acWineContainerSubject
                 }, commandType: CommandType.Text).FirstOrDefault();
 
-                return workOrder;
             }
         }
 
@@ -183,9 +180,8 @@ namespace BraroTra.Repository.Wine
                                  where (acWarehouse = 'T') and (acSubject not in (select acWineContainerSubject from tFA_WineCellar)) 
                                  order by acSubject";
 
-                var responses = await conn.QueryAsync<WineWarehouse>(query, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineWarehouse>(query, commandType: CommandType.Text);
 
-                return responses;
             }
         }
 
@@ -196,14 +192,13 @@ namespace BraroTra.Repository.Wine
             {
                 // One row per serial lot with positive stock of the wine classification configured
                 // in tFA_Param. If tFA_Param is empty, the subquery yields null and no rows match.
-                string queryGetRecievedWine = @"select SI.acIdent, SI.acName, SSN.anStock, SSN.acSerialNo, acUM, SSN.acWarehouse, '' as acSetOfFadnCode, 'F' as acIsSelfProduced
+                string queryGetReceivedWine = @"select SI.acIdent, SI.acName, SSN.anStock, SSN.acSerialNo, acUM, SSN.acWarehouse, '' as acSetOfFadnCode, 'F' as acIsSelfProduced
                                  from tHE_SetItem SI
                                  join tHE_StockSerialNo SSN on (SI.acIdent = SSN.acIdent)
                                  where SSN.anStock > 0 and acClassif = (select top 1 acClassifWine from tFA_Param)";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetRecievedWine, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineProcessed>(queryGetReceivedWine, commandType: CommandType.Text);
 
-                return responses;
             }
         }
 
@@ -217,9 +212,8 @@ namespace BraroTra.Repository.Wine
                                  from tHE_SetItem 
                                  where acClassif = (select top 1 acClassifWine from tFA_Param)";
 
-                var responses = await conn.QueryAsync<CellarByproductItem>(queryProductItems, commandType: CommandType.Text);
+                return await conn.QueryAsync<CellarByproductItem>(queryProductItems, commandType: CommandType.Text);
 
-                return responses;
             }
 
         }
@@ -230,7 +224,7 @@ namespace BraroTra.Repository.Wine
             {
                 // Rows come pre-selected (acIsSelected = 1). Only containers that still hold
                 // positive stock of the requested ident and serial number are returned.
-                string queryGetRecievedWine = @"select distinct acIsSelected = 1, WC.acWineCellarSubject as acWarehouse, WC.acWineContainerSubject, WC.anNo, 
+                string queryGetProcessedWine = @"select distinct acIsSelected = 1, WC.acWineCellarSubject as acWarehouse, WC.acWineContainerSubject, WC.anNo, 
                                    SU.anWarehouseCapacity, SSN.anStock, SU.acWarehouseCapacityUM as acUM, WC.acWineType, WC.anWineColor, WC.acWineContainerType, WC.acSerialNo,
                                    '' as acDocument, WC.acIdent, SI.acName, WC.acOriginCode
                             from tFA_WineCellar WC
@@ -239,9 +233,8 @@ namespace BraroTra.Repository.Wine
                             join tHE_StockSerialNo SSN on (SSN.acWarehouse = WC.acWineContainerSubject) and (SSN.acSerialNo = WC.acSerialNo) and (SSN.anStock > 0)
                             WHERE WC.acIdent = @acIdent and WC.acSerialNo = @acSerialNo";
 
-                var responses = await conn.QueryAsync<WineProcessed>(queryGetRecievedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineProcessed>(queryGetProcessedWine, new { acIdent = acIdent, acSerialNo = acSerialNo }, commandType: CommandType.Text);
 
-                return responses;
             }
 
         }
@@ -270,10 +263,9 @@ namespace BraroTra.Repository.Wine
                                   )     
                             order by WC.acWineCellarSubject, WC.anNo";
 
-                var responses = await conn.QueryAsync<WineObject>(queryWine, new { acWineType = acWineType, acSerialNo = acSerialNo }, commandType: CommandType.Text);
+                return await conn.QueryAsync<WineObject>(queryWine, new { acWineType = acWineType, acSerialNo = acSerialNo }, commandType: CommandType.Text);
 
 
-                return responses;
             }
         }
 
@@ -412,7 +404,7 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWineContainer";
+                    string storeProcThatPostsContainer = @"dbo.pFA_DoPostWineContainer";
 
                     DynamicParameters parameterWineContainer = SetBasicOutputParametersForSqlProcedure();
 
@@ -450,7 +442,7 @@ namespace BraroTra.Repository.Wine
 
 
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWineContainer, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsContainer, parameterWineContainer, tran, commandType: CommandType.StoredProcedure);
 
                     acError = parameterWineContainer.Get<string>("acError");
                     // A non-empty acError leaves the transaction uncommitted, so disposing it
@@ -478,7 +470,7 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWinemakingWO";
+                    string storeProcThatPostsWorkOrder = @"dbo.pFA_DoPostWinemakingWO";
                     string storeProcThatInserts = @"dbo.pFA_DoPostWinemakingWOItems";
 
                     // A missing wine type defaults to "2", the same value used for new containers.
@@ -493,7 +485,7 @@ namespace BraroTra.Repository.Wine
                     parameterWorkOrder.Add("acWOKey", dbType: DbType.String, direction: ParameterDirection.Output, size: 13);
 
                     // this procedure returns acWOKey, filling wineAddTaskModel.wineWorkOrderItems.acWOKey = acWOKey to set it up for the next command
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsWorkOrder, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
 
                     String acWOKey = parameterWorkOrder.Get<string>("acWOKey");
 
@@ -580,13 +572,13 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostOilAnalysis";
+                    string storeProcThatPostsAnalysis = @"dbo.pFA_DoPostOilAnalysis";
 
-                    DynamicParameters parameterWorkOrder = SetBasicOutputParametersForSqlProcedure(oilAnalysis);
+                    DynamicParameters parameterAnalysis = SetBasicOutputParametersForSqlProcedure(oilAnalysis);
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsAnalysis, parameterAnalysis, tran, commandType: CommandType.StoredProcedure);
 
-                    acError = parameterWorkOrder.Get<string>("acError");
+                    acError = parameterAnalysis.Get<string>("acError");
                     if (String.IsNullOrEmpty(acError))
                     {
                         tran.Commit();
@@ -611,13 +603,13 @@ namespace BraroTra.Repository.Wine
             {
                 using (var tran = conn.BeginTransaction())
                 {
-                    string storeProcThatCalculatesTotalPrice = @"dbo.pFA_DoPostWineAnalysis";
+                    string storeProcThatPostsAnalysis = @"dbo.pFA_DoPostWineAnalysis";
 
-                    DynamicParameters parameterWorkOrder = SetBasicOutputParametersForSqlProcedure(wineAnalysis);
+                    DynamicParameters parameterAnalysis = SetBasicOutputParametersForSqlProcedure(wineAnalysis);
 
-                    conn.Query(storeProcThatCalculatesTotalPrice, parameterWorkOrder, tran, commandType: CommandType.StoredProcedure);
+                    conn.Query(storeProcThatPostsAnalysis, parameterAnalysis, tran, commandType: CommandType.StoredProcedure);
 
-                    acError = parameterWorkOrder.Get<string>("acError");
+                    acError = parameterAnalysis.Get<string>("acError");
                     if (String.IsNullOrEmpty(acError))
                     {
                         tran.Commit();
