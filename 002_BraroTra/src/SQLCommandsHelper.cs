@@ -238,7 +238,7 @@ order by adDate desc"},
     }
 
     // TEMP TABLES SCRIPTS
-    public static string fillScriptForVetTempTabels()
+    public static string fillScriptForVetTempTables()
     {
 
         // The script expects the caller to have filled #temp_LiveStockHealth,

@@ -36,7 +36,7 @@ namespace BraroTra.Controllers
                 // devices consistent with the timestamps stored on rows.
                 syncTime.timeToSync = repository.getDBTimeString();
 
-                var result = await repository.GetCalendarEventsnOffline(syncTime);
+                var result = await repository.GetCalendarEventsOffline(syncTime);
 
                 // The stamp captured before the query is returned with the events.
                 CreateResults(result, result.GetType(), ref rc, null,null, syncTime.timeToSync);

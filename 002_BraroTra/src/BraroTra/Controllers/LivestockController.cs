@@ -727,7 +727,7 @@ namespace BraroTra.Controllers
             {
                 var errorMessage = "";
                 var animalsRepository = new LivestockRepository(GetSqlConnectionStringFromUser());
-                var milkDiaryResult = animalsRepository.InserMilkDiary(milkDiary, out errorMessage);
+                var milkDiaryResult = animalsRepository.InsertMilkDiary(milkDiary, out errorMessage);
                 rc.success = milkDiaryResult;
                 rc.error = errorMessage;
             }

@@ -18,7 +18,7 @@ namespace BraroTra.Repository.Invoice
         /// Returns calendar events whose adTimeChg falls inside the sync window, both ends
         /// inclusive, so a boundary change can appear in two consecutive syncs.
         /// </summary>
-        public async Task<IEnumerable<CalendarEvent>> GetCalendarEventsnOffline(VetWebApi.Models.SyncTime syncTime)
+        public async Task<IEnumerable<CalendarEvent>> GetCalendarEventsOffline(VetWebApi.Models.SyncTime syncTime)
         {
             using (SqlConnection conn = GetOpenConnection())
             {

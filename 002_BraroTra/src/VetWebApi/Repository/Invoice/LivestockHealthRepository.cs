@@ -19,7 +19,7 @@ namespace VetWebApi.Repository.Invoice
 
         /// <summary>
         /// Fills the session's health temp tables (the treatment, its medications with their
-        /// sequence numbers, the selected animals) and runs SQLCommandsHelper.fillScriptForVetTempTabels
+        /// sequence numbers, the selected animals) and runs SQLCommandsHelper.fillScriptForVetTempTables
         /// on the same connection, which writes tFA_LiveStockHealth and tFA_LiveStockHealthMedical
         /// and recalculates the status of the animals. A failure of the script reaches the caller
         /// as an exception.
@@ -119,7 +119,7 @@ END
                     ? String.Join("\r", health.temp_SelectedLivestock.Where(a => a.acIsSelected == "T").Select(a => a.acAnimal))
                     : treatment.acAnimal;
 
-                conn.Execute(SQLCommandsHelper.fillScriptForVetTempTabels(), new
+                conn.Execute(SQLCommandsHelper.fillScriptForVetTempTables(), new
                 {
                     acIsGroupInput = treatment.acIsGroupInput,
                     acIsInsert = treatment.acIsInsert,

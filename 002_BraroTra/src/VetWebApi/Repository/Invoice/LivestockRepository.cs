@@ -404,7 +404,7 @@ namespace VetWebApi.Repository.Invoice
         /// <summary>
         /// The diary row, then one row per worker with the diary's anQId.
         /// </summary>
-        public bool InserMilkDiary(MilkDiary milkDiary, out string error)
+        public bool InsertMilkDiary(MilkDiary milkDiary, out string error)
         {
             error = "";
             using (SqlConnection conn = GetOpenConnection())
